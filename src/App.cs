@@ -901,6 +901,8 @@ public class App {
 	public const string BASIC_URL_USER = "http://203.0.113.10/golden_poker/index.php/api/user/";
 	public const string BASIC_URL_MASTER = "http://203.0.113.10/golden_poker/index.php/api/master/";
 	public const string BASIC_URL_IMAGE = "http://203.0.113.10/golden_poker/image/";
+	public static readonly string url = BASIC_URL_USER.Substring(0, BASIC_URL_USER.Length - "user/".Length);
+	public static readonly string baseUrl = BASIC_URL_IMAGE.Substring(0, BASIC_URL_IMAGE.Length - "/image/".Length);
 
 	public static string mempictsmall;
 	public static string facebookId;

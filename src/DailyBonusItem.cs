@@ -24,13 +24,13 @@ public class DailyBonusItem : MonoBehaviour
 			string message = string.Empty;
 
 			switch (App.language) {
-			case App.EN:
+			case App.LANGUAGE_ENGLISH:
 				message = "Bonus is already taken";
 				break;
-			case App.ID:
+			case App.LANGUAGE_BAHASA:
 				message = "Bonus sudah diambil";
 				break;
-			case App.KOR:
+			case App.LANGUAGE_CHINESE:
 				message = "cang cing cong";
 				break;
 			}
@@ -56,13 +56,13 @@ public class DailyBonusItem : MonoBehaviour
 
 			string message = string.Empty;
 			switch (App.language) {
-			case App.EN:
+			case App.LANGUAGE_ENGLISH:
 				message = "Success take bonus " + imageName;
 				break;
-			case App.ID:
+			case App.LANGUAGE_BAHASA:
 				message = "Sukses mengambil bonus " + imageName;
 				break;
-			case App.KOR:
+			case App.LANGUAGE_CHINESE:
 				message = "cang cing cong " + imageName;
 				break;
 			}

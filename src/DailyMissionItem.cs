@@ -24,17 +24,17 @@ public class DailyMissionItem : MonoBehaviour
 	{
 		id = idInput;
 		switch (App.language) {
-		case App.EN:
+		case App.LANGUAGE_ENGLISH:
 			name.text = "Name : " + nameInput;
 			description.text = "Description : " + descInput;
 			bonus.text = "Bonus : " + bonusInput + " chips";
 			break;
-		case App.ID:
+		case App.LANGUAGE_BAHASA:
 			name.text = "Nama : " + nameInput;
 			description.text = "Deskripsi : " + descInput;
 			bonus.text = "Bonus : " + bonusInput + " chip";
 			break;
-		case App.KOR:
+		case App.LANGUAGE_CHINESE:
 			name.text = "Cang : " + nameInput;
 			description.text = "Cing : " + descInput;
 			bonus.text = "Cong : " + bonusInput + " chip";

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using ExitGames.Client.Photon;
-using Photon;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>
@@ -133,13 +132,13 @@ public class HowToPlay : MonoBehaviour
 		//Based on app language, set initial text, tutorial currentPage 0
 		switch(App.language)
 		{
-		case (int)Language.ENGLISH:
+		case App.LANGUAGE_ENGLISH:
 			dialogText.text = dialog0;
 			break;
-		case (int)Language.INDONESIA:
+		case App.LANGUAGE_BAHASA:
 			dialogText.text = dialog9;
 			break;
-		case (int)Language.MANDARIN:
+		case App.LANGUAGE_CHINESE:
 			dialogText.text = dialog18;
 			break;
 		}
@@ -292,13 +291,13 @@ public class HowToPlay : MonoBehaviour
 			backText.color = disableColor;
 			switch(App.language)
 			{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog0;
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog9;
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog18;
 				break;
 			}
@@ -313,13 +312,13 @@ public class HowToPlay : MonoBehaviour
 			backText.color = enableColor;
 			switch(App.language)
 			{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog1;
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog10;
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog19;
 				break;
 			}
@@ -336,13 +335,13 @@ public class HowToPlay : MonoBehaviour
 		case 2:
 			switch(App.language)
 			{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog2;
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog11;
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog20;
 				break;
 			}
@@ -370,13 +369,13 @@ public class HowToPlay : MonoBehaviour
 		case 3:
 			switch(App.language)
 			{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog3;
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog12;
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog21;
 				break;
 			}
@@ -398,13 +397,13 @@ public class HowToPlay : MonoBehaviour
 		case 4:
 			switch(App.language)
 			{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog4; 
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog13; 
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog22; 
 				break;
 			}
@@ -422,13 +421,13 @@ public class HowToPlay : MonoBehaviour
 		case 5:
 			switch(App.language)
 			{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog5;
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog14;
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog23;
 				break;
 			}
@@ -448,13 +447,13 @@ public class HowToPlay : MonoBehaviour
 		case 6:
 			switch(App.language)
 			{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog6;
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog15;
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog24;
 				break;
 			}
@@ -477,15 +476,15 @@ public class HowToPlay : MonoBehaviour
 			nextText.color = enableColor;
 			switch(App.language)
 		{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog7;
 				nextText.text = "Next";
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog16;
 				nextText.text = "Lanjut";
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog25;
 				nextText.text = "下一步";
 				break;
@@ -510,15 +509,15 @@ public class HowToPlay : MonoBehaviour
 			nextText.color = disableColor;
 			switch(App.language)
         	{
-			case (int)Language.ENGLISH:
+			case App.LANGUAGE_ENGLISH:
 				dialogText.text = dialog8;
 				nextText.text = "Play";
 				break;
-			case (int)Language.INDONESIA:
+			case App.LANGUAGE_BAHASA:
 				dialogText.text = dialog17;
 				nextText.text = "Main";
 				break;
-			case (int)Language.MANDARIN:
+			case App.LANGUAGE_CHINESE:
 				dialogText.text = dialog26;
 				nextText.text = "开始";
 				break;

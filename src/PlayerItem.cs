@@ -1528,17 +1528,17 @@ using System;
 
             switch (App.language)
             {
-                case (int)App.LANGUAGE.ENGLISH:
+                case App.LANGUAGE_ENGLISH:
                 {
                     statusText.text = "THINKING";
                     break;
                 }
-                case (int)App.LANGUAGE.MALAY:
+                case App.LANGUAGE_BAHASA:
                 {
                     statusText.text = "BERFIKIR";
                     break;
                 }
-                case (int)App.LANGUAGE.CHINESE:
+                case App.LANGUAGE_CHINESE:
                 {
                     statusText.text = "思维";
                     break;
@@ -1566,17 +1566,17 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 statusText.text = "RAISE";
                                 break;
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 statusText.text = "NAIK";
                                 break;
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 statusText.text = "加注";
                                 break;
@@ -1589,17 +1589,17 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 statusText.text = "ALL IN";
                                 break;
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 statusText.text = "SEMUA MASUK";
                                 break;
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 statusText.text = "所有";
                                 break;
@@ -1612,17 +1612,17 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 statusText.text = "CALL";
                                 break;
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 statusText.text = "PANGGIL";
                                 break;
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 statusText.text = "跟注";
                                 break;
@@ -1635,17 +1635,17 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 statusText.text = "CHECK";
                                 break;
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 statusText.text = "PERIKSA";
                                 break;
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 statusText.text = "过牌";
                                 break;
@@ -1658,17 +1658,17 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 statusText.text = "FOLD";
                                 break;
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 statusText.text = "MELIPAT";
                                 break;
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 statusText.text = "弃牌";
                                 break;
@@ -1684,17 +1684,17 @@ using System;
                         nameCounter = 0;
                         switch (App.language)
                         {
-                            case (int)App.LANGUAGE.ENGLISH:
+                            case App.LANGUAGE_ENGLISH:
                                 {
                                     statusText.text = "WAITING";
                                     break;
                                 }
-                            case (int)App.LANGUAGE.MALAY:
+                            case App.LANGUAGE_BAHASA:
                                 {
                                     statusText.text = "MENUNGGU";
                                     break;
                                 }
-                            case (int)App.LANGUAGE.CHINESE:
+                            case App.LANGUAGE_CHINESE:
                             {
                                 statusText.text = "等待";
                                 break;
@@ -1732,15 +1732,15 @@ using System;
         {
             switch (App.language)
             {
-                case (int)App.LANGUAGE.ENGLISH:
+                case App.LANGUAGE_ENGLISH:
                     {
                         return "Tinking";
                     }
-                case (int)App.LANGUAGE.MALAY:
+                case App.LANGUAGE_BAHASA:
                     {
                         return "Berfikir";
                     }
-                case (int)App.LANGUAGE.CHINESE:
+                case App.LANGUAGE_CHINESE:
                     {
                         return "思维";
                     }
@@ -1753,15 +1753,15 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 return "Raise";
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 return "Menaikan";
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 return "加注";
                             }
@@ -1772,15 +1772,15 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 return "All in";
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 return "Semua masuk";
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 return "所有";
                             }
@@ -1791,15 +1791,15 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 return "Call";
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 return "Panggil";
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 return "跟注";
                             }
@@ -1810,15 +1810,15 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 return "Check";
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 return "Periksa";
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 return "过牌";
                             }
@@ -1829,15 +1829,15 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 return "Fold";
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 return "Melipat";
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 return "弃牌";
                             }
@@ -1848,15 +1848,15 @@ using System;
                 {
                     switch (App.language)
                     {
-                        case (int)App.LANGUAGE.ENGLISH:
+                        case App.LANGUAGE_ENGLISH:
                             {
                                 return "Waiting";
                             }
-                        case (int)App.LANGUAGE.MALAY:
+                        case App.LANGUAGE_BAHASA:
                             {
                                 return "Menunggu";
                             }
-                        case (int)App.LANGUAGE.CHINESE:
+                        case App.LANGUAGE_CHINESE:
                             {
                                 return "等待";
                             }

@@ -21,7 +21,7 @@ public class TextController : MonoBehaviour {
             case App.LANGUAGE_ENGLISH:
                 me.text = english;
                 break;
-            case App.LANGUAGE_INDONESIA:
+            case App.LANGUAGE_BAHASA:
                 me.text = bahasa;
                 break;
             case App.LANGUAGE_CHINESE:

@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: the build's scene list, in App.SCENE_* order with the testing screen last. Each
+/// scene names its root objects and sets what its scene file would hold that the code needs; the
+/// player wires the rest. The scene to start is 0, or the index given on the command line.
+/// </summary>
+public class Program
+{
+	public const int SCENE_TESTING = 18;
+
+	static Root Root<T>(Action<T> setup = null, params Type[] more) where T : Component
+	{
+		return new Root(typeof(T).Name, go => setup?.Invoke(go.GetComponent<T>()), new[] { typeof(T) }.Concat(more).ToArray());
+	}
+
+	static T Child<T>(Component parent, string name, Vector3 localPosition) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		go.transform.localPosition = localPosition;
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	static Root[] Scene(params Root[] roots)
+	{
+		return new[] { Root<Loading>(), Root<Toast>(), Root<Brightness>() }.Concat(roots).ToArray();
+	}
+
+	public static readonly Root[][] scenes = {
+		// 0 Login
+		Scene(Root<LoginController>(c => c.listText = new TextController[0])),
+		// 1 Menu
+		Scene(Root<PlayNow>(), Root<DailyBonus>(c => c.items = Enumerable.Range(0, 6).Select(i => {
+			DailyBonusItem item = Child<DailyBonusItem>(c, "items[" + i + "]", new Vector3(i * 100, 0, 0));
+			item.index = i;
+			item.bonus = (i + 1) * 10000 + string.Empty;
+			item.imageName = "day " + (i + 1);
+			return item;
+		}).ToArray()), Root<Lotery>(c => {
+			// The wheel turns with both rewards on it; the indicator stays at the top.
+			c.transform = Child<Transform>(c, "wheel", new Vector3(0, 0, 0));
+			c.reward0 = Child<Transform>(c.transform, "reward0", new Vector3(0, 100, 0));
+			c.reward1 = Child<Transform>(c.transform, "reward1", new Vector3(0, -100, 0));
+			c.rewardIndicator = Child<Transform>(c, "rewardIndicator", new Vector3(0, 100, 0));
+			c.rewardIndicator.localScale = new Vector3(50, 50, 1);
+		}), Root<MenuController>()),
+		// 2 Room
+		Scene(Root<PlayNow>(), Root<KickedOut>(), Root<FriendInvitation>(), Root<RoomController>()),
+		// 3 Game
+		Scene(Root<StartCardController>(), Root<WinnerCardStatus>(), Root<InitialChipSetting>(), Root<RaiseSlider>(),
+			Root<NormalAction>(), Root<AutomaticAction>(), Root<SendTipDealer>(), Root<Handshake>(), Root<ChatDetail>(),
+			Root<BadConnection>(), Root<GiftAnimationController>(c => c.list = new GiftAnimation[1]),
+			Root<SettingController>(c => c.gameObject = ((Component)c).gameObject),
+			Root<GameController>(c => {
+				c.players = Enumerable.Range(0, GameController.MAX_PLAYER).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
+				c.glowBg = new PlayerGlowBackground[GameController.MAX_PLAYER];
+				c.tableCards = Enumerable.Range(0, 5).Select(i => {
+					TableCard card = Child<TableCard>(c, "tableCards[" + i + "]", new Vector3(i * 80, 200, 0));
+					card.gameObject = ((Component)card).gameObject;
+					return card;
+				}).ToArray();
+				c.randomAIName = Enumerable.Range(1, 100).Select(i => "Bot " + i).ToArray();
+				c.randomAIGender = Enumerable.Range(0, 100).Select(i => i % 2).ToArray();
+			}, typeof(PhotonView))),
+		// 4 Setting
+		Scene(Root<SettingController>()),
+		// 5 Tournament
+		Scene(Root<KickedOut>(), Root<TournamentController>()),
+		// 6 HowToPlay
+		Scene(Root<HowToPlay>()),
+		// 7 Shop
+		Scene(Root<Soomla.Store.Example.ShopController>()),
+		// 8 Tool
+		Scene(Root<ToolController>()),
+		// 9 Event
+		Scene(Root<EventController>()),
+		// 10 Message
+		Scene(Root<MessageController>()),
+		// 11 Interact
+		Scene(Root<FriendDetail>(), Root<InteractController>()),
+		// 12 Support
+		Scene(Root<SupportController>(), Root<FeedbackController>()),
+		// 13 DetailProfile
+		Scene(Root<DetailProfileController>()),
+		// 14 Achievement
+		Scene(Root<AchievementController>()),
+		// 15 DailyMission
+		Scene(Root<DailyMission>()),
+		// 16 AllUser
+		Scene(Root<AllUser>()),
+		// 17 AllFeedback
+		Scene(Root<AllFeedback>()),
+		// 18 the testing screen
+		new[] { Root<TestingController>(c => c.players = new TestingPlayer[GameController.MAX_PLAYER]) },
+	};
+
+	public static void Main(string[] args)
+	{
+		Player.Run(scenes, args.Length > 0 ? int.Parse(args[0]) : 0, Console.In);
+	}
+}
