@@ -55,6 +55,9 @@ namespace UnityEngine
 		public static void Run(Root[][] sceneList, int start, TextReader input)
 		{
 			scenes = sceneList;
+			messages.Clear();
+			coroutines.Clear();
+			pendingScene = -1;
 			LoadScene(start);
 			var lines = new BlockingCollection<string>();
 			var reader = new Thread(() => { string l; while ((l = input.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true };

@@ -1,0 +1,70 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the server stand-in once for every test, on a free port of this machine.
+public class ServerFixture : IDisposable
+{
+	readonly Process server;
+
+	public ServerFixture()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Server.dll")) { RedirectStandardOutput = true, RedirectStandardError = true };
+		start.Environment["SERVER_PORT"] = port.ToString();
+		server = Process.Start(start);
+		server.ErrorDataReceived += (s, e) => { };
+		server.BeginErrorReadLine();
+		server.StandardOutput.ReadLine();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+		Environment.SetEnvironmentVariable("GAME_DATA", Directory.CreateTempSubdirectory("game-data").FullName);
+	}
+
+	public void Dispose() { server.Kill(); }
+}
+
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<ServerFixture> { }
+
+// Runs the program as its start does, on a console script, and gives back what it printed.
+public static class Game
+{
+	public static string Run(int scene, params string[] commands)
+	{
+		PhotonNetwork.room = null;
+		var output = new StringWriter();
+		Player.output = output;
+		Player.Run(Program.scenes, scene, new StringReader(string.Join("\n", commands)));
+		return output.ToString();
+	}
+
+	// A new device, so a new guest; the script then runs from the Menu.
+	public static string AsNewGuest(params string[] commands)
+	{
+		Environment.SetEnvironmentVariable("DEVICE_MAC", "02:" + Guid.NewGuid().ToString("N").Substring(0, 10));
+		return AsGuest(commands);
+	}
+
+	public static string AsGuest(params string[] commands)
+	{
+		string[] login = { "call LoginController.LoginGuest", "wait 2" };
+		return Run(0, Concat(login, commands));
+	}
+
+	static string[] Concat(string[] a, string[] b)
+	{
+		string[] all = new string[a.Length + b.Length];
+		a.CopyTo(all, 0);
+		b.CopyTo(all, a.Length);
+		return all;
+	}
+}
