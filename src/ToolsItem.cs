@@ -123,13 +123,13 @@ public class ToolsItem : MonoBehaviour
 
         if (www.error == null) {
             Debug.Log(www.text);
-            Toast.self.Show("success buy tool");
 
             string result = www.text;
 
             try {
                 JSONNode jsonObject = JSON.Parse(result);
                 if (jsonObject["result"].AsBool) {
+                    Toast.self.Show("success buy tool");
 
                     App.coin -= packagePrice;
                     ToolController.self.SetCoin();

@@ -60,9 +60,12 @@ namespace ServerStandIn
 			dailyMissions = List(seed, "dailyMissions");
 			friends = List(seed, "friends");
 			messages = List(seed, "messages");
-			// Seeded users take the new-user defaults for every key they do not set.
+			// Seeded users take the new-user defaults for every key they do not set. A seeded
+			// PLAYED_TODAY counts the hands played on the day the server starts.
 			users = List(seed, "users").Select(u =>
 			{
+				if (u.ContainsKey("PLAYED_TODAY"))
+					u["PLAYED_DATE"] = Today();
 				foreach (var kv in newUser)
 					if (!u.ContainsKey(kv.Key))
 						u[kv.Key] = kv.Value?.DeepClone();
