@@ -65,8 +65,8 @@ public class Brightness : MonoBehaviour
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", App.userId);        
-		// Sent as a whole percentage, truncated: 0.756 becomes 75.
-		form.AddField("brightness_setting", "" + (int)(brightnessValue*100.0f));
+		// Sent as a whole percentage, rounded: 0.756 becomes 76.
+		form.AddField("brightness_setting", "" + (int)(brightnessValue*100.0f + 0.5f));
 		WWW www = new WWW("http://203.0.113.10/golden_poker/index.php/api/user/set_user_brigthness", form);
 		yield return www;
 

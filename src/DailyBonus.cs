@@ -34,7 +34,7 @@ public class DailyBonus : MonoBehaviour
 		if (targetDay > 5) {
 			App.bonusData.bonusTime = App.GetCurrentTimeMillis () - (60 * 60 * 24);
 			App.SaveBonus ();
-			targetDay = 1;
+			targetDay = 0;
 		}
 
 

@@ -193,7 +193,7 @@ public class MenuController : MonoBehaviour
 			Loading.self.Open();
 			WWWForm form = new WWWForm();
 			form.AddField("user_id", App.userId);
-			form.AddField("language_setting", "setting");
+			form.AddField("language_setting", App.language);
 			WWW www = new	WWW("http://203.0.113.10/golden_poker/index.php/api/user/set_user_language", form);
 			yield return www;
 			if(www.error == null)

@@ -86,7 +86,7 @@ public class RoomListController : MonoBehaviour {
 		minmax.text = App.GetFormatedNumber(min) + "/" + App.GetFormatedNumber(max);
 		littlebig.text = App.GetFormatedNumber(little) + "/" + App.GetFormatedNumber(big);
 		
-		this.maxPlayer = 4;
+		this.maxPlayer = maxPlayerInput;
 		
 		playerNumber.minValue = 0;
 		playerNumber.maxValue = (float)maxPlayer;
