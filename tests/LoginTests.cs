@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [Collection("game")]
@@ -13,5 +14,47 @@ public class LoginTests
 		Assert.Contains("MenuController/chip: 1.000.000", screen);
 		Assert.Contains("MenuController/level: LEVEL : 1", screen);
 		Assert.Contains("MenuController/winLose: WIN : 0 , LOSE : 0", screen);
+	}
+}
+
+[Collection("game")]
+public class LoginJobTests
+{
+	[Fact]
+	public void SecondStartWithTheSameMacIsTheSameUser()
+	{
+		string first = Game.AsNewGuest("show"), second = Game.AsGuest("show");
+		string name = Regex.Match(first, "username: .*").Value;
+		Assert.Contains("Guest", name);
+		Assert.Contains(name, second);
+	}
+
+	// The server refuses the unknown account; the code then posts create_user and logs in again.
+	[Fact]
+	public void FacebookLoginCreatesTheAccountThenShowsItsName()
+	{
+		Environment.SetEnvironmentVariable("FB_ID", "7" + DateTime.Now.Ticks);
+		Environment.SetEnvironmentVariable("FB_NAME", "Face Tester");
+		string screen = Game.Run(0, "call LoginController.LoginFacebook", "wait 3", "show");
+		Assert.Contains("scene 1", screen);
+		Assert.Contains("MenuController/username: Face Tester", screen);
+	}
+
+	[Fact]
+	public void LanguageChosenBeforeLoginLocalisesTheMenu()
+	{
+		string screen = Game.Run(0, "call LoginController.SetLanguage 1", "call LoginController.LoginGuest", "wait 2", "show");
+		App.language = 0;
+		Assert.Matches("level: TINGKATAN : \\d+", screen);
+		Assert.Matches("winLose: MENANG : \\d+ , KALAH : \\d+", screen);
+	}
+
+	[Fact]
+	public void SettingAndSupportOpenTheirScenesAndSettingReturnsToLogin()
+	{
+		string setting = Game.Run(0, "call LoginController.Setting", "wait 1", "show", "call SettingController.Back", "wait 1", "show");
+		Assert.StartsWith("scene 4", setting);
+		Assert.Contains("\nscene 0", setting);
+		Assert.StartsWith("scene 12", Game.Run(0, "call LoginController.Support", "wait 1", "show"));
 	}
 }

@@ -1,0 +1,219 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class LobbyTests
+{
+	static string[] Shows(string output) => Regex.Split(output, "^(?=scene )", RegexOptions.Multiline).Skip(1).ToArray();
+
+	static string[] RoomNames(string show) => Regex.Matches(show, "RoomList\\(Clone\\)[^/]*/id: (.*)").Select(m => m.Groups[1].Value).ToArray();
+
+	static JsonNode ServerUser()
+	{
+		var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "user_id", App.userId } });
+		var reply = new HttpClient().PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER") + "/api/user/get_user_by_id", form).Result;
+		return JsonNode.Parse(reply.Content.ReadAsStringAsync().Result);
+	}
+
+	static string AsSeeded(int user, params string[] commands)
+	{
+		Environment.SetEnvironmentVariable("DEVICE_MAC", "02:00:00:00:00:0" + user);
+		return Game.AsGuest(commands);
+	}
+
+	[Fact]
+	public void MenuShowsTheUsersScoreAndEveryButtonChangesScene()
+	{
+		Assert.Contains("MenuController/winLose: WIN : 12 , LOSE : 8", AsSeeded(1, "show"));
+		var buttons = new[] { ("TapTable", 2), ("Setting", 4), ("TapTournament", 5), ("TapHowToPlay", 6), ("Shop", 7), ("TapTool", 8), ("TapEvent", 9), ("TapMessage", 10),
+			("TapInteract", 11), ("Help", 12), ("Profile", 13), ("Achievement", 14), ("DailyMission", 15), ("AllUser", 16), ("AllFeedback", 17), ("Logout", 0) };
+		foreach (var (button, scene) in buttons)
+			Assert.StartsWith("scene " + scene + "\n", Game.Run(1, "call MenuController." + button, "wait 1", "show"));
+	}
+
+	[Fact]
+	public void DailyBonusIsTakenOnceAndAddedOnTheServer()
+	{
+		App.bonusData = new BonusData();
+		App.SaveBonus();
+		string[] s = Shows(Game.AsNewGuest("call MenuController.GetChip", "show", "call DailyBonusItem[0].TakeBonus", "wait 1", "show", "call DailyBonusItem[0].TakeBonus", "show"));
+		Assert.Contains("items[0]/image: Textures/Daily bonus/day 1\n", s[0]);
+		Assert.Contains("Toast/text: Success take bonus day 1", s[1]);
+		Assert.Contains("MenuController/chip: 1.010.000", s[1]);
+		Assert.Contains("Toast/text: Bonus is already taken", s[2]);
+		Assert.True(File.Exists(Application.persistentDataPath + "/bonusData1.dat"));
+		Assert.Equal(1010000, (long)ServerUser()["USER_CHIPS"]);
+	}
+
+	// Days since the saved claim, less one, pick the tile; after more than six days the count
+	// starts again at the first tile, and showing again does not open a second one.
+	[Theory]
+	[InlineData(3, "items[2]/image: Textures/Daily bonus/day 3\n")]
+	[InlineData(9, "items[0]/image: Textures/Daily bonus/day 1\n")]
+	public void DailyBonusTileFollowsTheDayCount(int daysAgo, string tile)
+	{
+		App.bonusData = new BonusData { bonusTime = App.GetCurrentTimeMillis() - daysAgo * 86400 };
+		App.SaveBonus();
+		string screen = Game.AsNewGuest("call MenuController.GetChip", "call DailyBonus.Cancel", "call MenuController.GetChip", "show");
+		Assert.Contains(tile, screen);
+		Assert.Single(Regex.Matches(screen, "Daily bonus/day \\d\n"));
+	}
+
+	[Fact]
+	public void LotteryGivesChipsOnceADay()
+	{
+		App.rouleteData = new RouleteData();
+		App.SaveRoulete();
+		// With this seed the wheel stops with the 1M reward under the indicator.
+		UnityEngine.Random.InitState(3);
+		string[] s = Shows(Game.AsNewGuest("call Lotery.ToggleMiniGame", "call Lotery.LotteryHandle", "wait 12", "show", "call Lotery.ToggleMiniGame", "show"));
+		Assert.Contains("Toast/text: You get aditional 1M chips", s[0]);
+		Assert.Equal(2000000, App.chip);
+		Assert.True(File.Exists(Application.persistentDataPath + "/roulete.dat"));
+		Assert.Contains("Toast/text: You already do roulete today", s[1]);
+	}
+
+	[Fact]
+	public void LanguageAndBonusAreSentToTheServer()
+	{
+		Game.AsNewGuest("call MenuController.SetUserLanguage", "call MenuController.SendBonus", "wait 1");
+		JsonNode user = ServerUser();
+		Assert.Equal("0", (string)user["LANGUAGE_SETTING"]);
+		Assert.Equal(1000000, (long)user["BONUS_CHIPS"]);
+	}
+
+	[Fact]
+	public void PlayNowOpensTheGameInARoomTheChipsBuyOrShowsTheError()
+	{
+		Assert.StartsWith("scene 3", Game.AsNewGuest("call PlayNow.TapPlayNow", "wait 2", "show"));
+		Assert.Equal("S0002", PhotonNetwork.room.name);
+		Assert.Equal("5000", PhotonNetwork.room.customProperties["little"]);
+		App.chip = 1000;
+		Assert.Contains("Toast/text: Not enough chips", Game.Run(1, "call PlayNow.TapPlayNow", "wait 1", "show"));
+	}
+
+	[Fact]
+	public void RoomListJoinsARowOrRefusesTooFewChips()
+	{
+		string[] s = Shows(Game.AsNewGuest("call MenuController.TapTable", "wait 1", "show", "click RoomController/contentParent/RoomList(Clone)#5/button", "show",
+			"click RoomController/contentParent/RoomList(Clone)/button", "wait 1", "show"));
+		Assert.Equal(new[] { "Beginner 1", "Basic 1", "Advance 1", "Expert 1" }, RoomNames(s[0]));
+		Assert.Contains("Toast/text: You dont have sufficient chip to join this room", s[1]);
+		Assert.StartsWith("scene 3", s[2]);
+		Assert.Equal("H0001", PhotonNetwork.room.name);
+	}
+
+	[Fact]
+	public void RoomFiltersShowAndHideRows()
+	{
+		string[] s = Shows(Game.AsNewGuest("call MenuController.TapTable", "wait 1", "click RoomController/fast", "call RoomController.ToggleSpeed", "show",
+			"click RoomController/settingPlayer9", "call RoomController.Toggle9Players", "show", "click RoomController/settingFull", "call RoomController.ToggleFull", "show",
+			"click RoomController/settingEmpty", "call RoomController.ToggleEmpty", "show", "call RoomController.ToggleInnerLevel 2", "show"));
+		Assert.Equal(new[] { "Beginner 2", "Beginner 3", "Basic 2", "Advance 2", "Expert 2" }, RoomNames(s[0]));
+		Assert.Equal(new[] { "Beginner 2", "Basic 2", "Expert 2" }, RoomNames(s[1]));
+		Assert.Empty(RoomNames(s[2]));
+		Assert.Equal(5, RoomNames(s[3]).Length);
+		// A level shows its rooms of both speeds.
+		Assert.Equal(new[] { "Advance 1", "Advance 2" }, RoomNames(s[4]));
+	}
+
+	[Fact]
+	public void RoomRefreshAddCoinAndBack()
+	{
+		Game.AsNewGuest();
+		Assert.Equal(4, RoomNames(Game.Run(2, "call RoomController.Refresh", "wait 1", "show")).Length);
+		Assert.StartsWith("scene 7", Game.Run(2, "call RoomController.AddCoin", "wait 1", "show"));
+		Assert.StartsWith("scene 1", Game.Run(2, "call RoomController.Back", "wait 1", "show"));
+	}
+
+	const string Panel = "RoomController/createRoom/";
+
+	[Fact]
+	public void VipRoomInvitesAFriendAndOpensTheGameInVipMode()
+	{
+		AsSeeded(1, "call MenuController.TapTable", "wait 1", "call RoomController.Vip", "set " + Panel + "userName Club", "set " + Panel + "little 1000", "set " + Panel + "big 2000",
+			"set " + Panel + "min 3000", "set " + Panel + "max 5000", "call CreateRoom.Invite", "wait 1", "click FriendInvitation/parent/InviteFriendItem(Clone)/toggle",
+			"call FriendInvitation.Done", "call CreateRoom.Create", "wait 2");
+		Assert.Equal(3, Player.sceneIndex);
+		Assert.StartsWith("V", PhotonNetwork.room.name);
+		Assert.Equal(2, typeof(GameController).GetField("PLAYING_MODE", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+		string messages = AsSeeded(2, "call MenuController.TapMessage", "wait 2", "show");
+		Assert.Matches("MessageItem\\(Clone\\)[^/]*/name: VIP Tester\n.*\n.*message: Invitation to join VIP room", messages);
+	}
+
+	[Fact]
+	public void CreateRoomChecksItsFields()
+	{
+		string[] s = Shows(AsSeeded(1, "call MenuController.TapTable", "wait 1", "call RoomController.Vip", "call CreateRoom.Create", "show", "set " + Panel + "userName Club",
+			"set " + Panel + "little 0", "set " + Panel + "big 2000", "set " + Panel + "min 1000", "set " + Panel + "max 5000", "call CreateRoom.Create", "show",
+			"set " + Panel + "little 2000", "call CreateRoom.Create", "show", "set " + Panel + "little 1000", "call CreateRoom.Create", "show",
+			"set " + Panel + "min 3000", "call CreateRoom.Create", "show"));
+		string[] toasts = { "Please fill in the blank field", "LITTLE BET cannot be zero", "BIG BET must be bigger than LITTLE BET", "MIN CASH must be bigger than BIG BET", "Please specify invite list" };
+		for (int i = 0; i < toasts.Length; i++)
+			Assert.Contains("Toast/text: " + toasts[i] + "\n", s[i]);
+	}
+
+	[Fact]
+	public void TournamentRefusesAClosedRoomAndWaitsInAnOpenOne()
+	{
+		string[] pops = { "call TournamentController.PopSetting", "call TournamentController.PopQuestion", "wait 1" };
+		Game.AsNewGuest(new[] { "call MenuController.TapTournament", "wait 1" }.Concat(pops).Concat(pops).ToArray());
+		Assert.False(TournamentController.self.settingPopup.activeSelf || TournamentController.self.questionPopup.activeSelf);
+		string[] s = Shows(Game.Run(5, "wait 1", "show",
+			"click TournamentController/contentParent/RoomList(Clone)#2/button", "wait 1", "show", "click TournamentController/contentParent/RoomList(Clone)/button", "wait 1.5", "show"));
+		Assert.Equal(new[] { "Shootout 3", "Shootout 6", "Shootout Closed" }, RoomNames(s[0]));
+		Assert.Contains("Toast/text: You cant join this tournament", s[1]);
+		Assert.Contains("waitingController/loadingText: .\n", s[2]);
+		Assert.Equal("T0001", PhotonNetwork.room.name);
+		Game.Run(5, "click TournamentController/contentParent/RoomList(Clone)/button", "wait 1", "call WaitingController.Cancel", "wait 1");
+		Assert.Null(PhotonNetwork.room);
+		Assert.StartsWith("scene 1", Game.Run(5, "call TournamentController.Back", "wait 1", "show"));
+	}
+
+	[Fact]
+	public void HowToPlayWalksNinePagesThenPlays()
+	{
+		Game.Run(6, "call HowToPlay.PopCard", "wait 1", "call HowToPlay.ScreenTap");
+		Assert.False(Player.Find("HowToPlay").GetComponent<HowToPlay>().popupCardGameObject.activeSelf);
+		var script = new List<string>();
+		for (int i = 0; i < 8; i++)
+			script.AddRange(new[] { "call HowToPlay.Next", "show" });
+		script.AddRange(new[] { "call HowToPlay.Back", "show", "call HowToPlay.Next", "call HowToPlay.Next", "wait 1", "show" });
+		string[] s = Shows(Game.Run(6, script.ToArray()));
+		Assert.Contains("progress: 0.25\n", s[1]);
+		Assert.Contains("tableCard4: Textures/Card/Diamonds/12", s[1]);
+		Assert.Contains("playerCard1: Textures/Card Glow/Diamonds/4", s[3]);
+		Assert.Contains("progress: 1\n", s[7]);
+		Assert.Contains("nextText: Play", s[7]);
+		Assert.Contains("progress: 0.875\n", s[8]);
+		Assert.StartsWith("scene 3", s[9]);
+		Assert.StartsWith("S", PhotonNetwork.room.name);
+	}
+
+	[Fact]
+	public void SettingsAreKeptForTheNextLogin()
+	{
+		Game.AsNewGuest("call MenuController.Setting", "wait 1", "set SettingController/volume 0.5", "call SettingController.VolumeChange", "set SettingController/brightnessSlider 0.6",
+			"call SettingController.BrightnessChange", "click SettingController/sitAutomatic", "call SettingController.SitAutomaticChange", "call SettingController.GetNewsChange",
+			"click SettingController/chipCalculation", "call SettingController.ChipCalculation", "call SettingController.CheckUpgrade", "wait 1");
+		Assert.True(Player.Find("SettingController/upgradeController").GetComponent<UpgradeController>().animator.GetBool("isshow"));
+		Assert.False(SettingController.isNews);
+		Assert.True(SettingController.isChipCalculation);
+		SettingController.isNews = true;
+		string[] s = Shows(Game.AsGuest("call MenuController.Setting", "wait 1", "show", "click SettingController/muteSound", "call SettingController.MuteSoundChange", "call SettingController.Back", "wait 1", "show"));
+		Assert.Contains("volume: 0.5\n", s[0]);
+		Assert.Contains("sitAutomatic: [x]", s[0]);
+		Assert.StartsWith("scene 1", s[1]);
+		string third = Game.AsGuest("call MenuController.Setting", "wait 1", "show");
+		Assert.Contains("muteSound: [x]", third);
+		Assert.Contains("volume: 0\n", third);
+		Assert.Matches("brightnessSlider: 0\\.(6|5999)", third);
+	}
+}
