@@ -286,6 +286,7 @@ public class InteractController: MonoBehaviour
 				message = "Cang cing cong ceng";
 				break;
 			}
+			Toast.self.Show(message);
 		}
 	}
 
