@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class SocialTests
+{
+	const string VIP = "02:00:00:00:00:01", FRIEND = "02:00:00:00:00:02";
+
+	static string As(string mac, params string[] commands)
+	{
+		Environment.SetEnvironmentVariable("DEVICE_MAC", mac);
+		return Game.AsGuest(commands);
+	}
+
+	// What Debug.Log wrote while the script ran.
+	static string Log(Action run)
+	{
+		var log = new StringWriter();
+		TextWriter old = Console.Error;
+		Console.SetError(log);
+		try { run(); } finally { Console.SetError(old); }
+		return log.ToString();
+	}
+
+	static byte[] Send(string path, params string[] fields)
+	{
+		var form = new List<KeyValuePair<string, string>>();
+		for (int i = 0; i < fields.Length; i += 2) form.Add(new(fields[i], fields[i + 1]));
+		using var http = new HttpClient();
+		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/x/" + path;
+		return (form.Count > 0 ? http.PostAsync(url, new FormUrlEncodedContent(form)) : http.GetAsync(url)).Result.Content.ReadAsByteArrayAsync().Result;
+	}
+
+	// A new guest A who asked a new guest B to be friends (add_friend, as at the table: no second
+	// player can sit there, so it is posted). Leaves B's device set.
+	static (string a, string macA) Request()
+	{
+		Game.AsNewGuest();
+		string a = App.userId, macA = Environment.GetEnvironmentVariable("DEVICE_MAC");
+		Game.AsNewGuest();
+		Send("index.php/api/user/add_friend", "user_id", a, "user_friend_id", App.userId);
+		return (a, macA);
+	}
+
+	static FriendItem Row() => InteractController.self.friendsParent.Cast<Transform>().Single().GetComponent<FriendItem>();
+
+	[Fact]
+	public void EventListDetailCreateAndBack()
+	{
+		string screen = null;
+		string log = Log(() => screen = Game.AsNewGuest("call MenuController.TapEvent", "wait 1",
+			"click EventController/footerParent/EventItem(Clone)#1/toggle", "wait 1", "show",
+			"call EventController.CreateUerEvent", "wait 1", "call EventController.Back", "wait 1", "show"));
+		Assert.Contains("EventItem(Clone)/text: Weekend Bonus", screen);
+		Assert.Contains("EventItem(Clone)/toggle: [ ]", screen);
+		Assert.Contains("EventItem(Clone)#1/toggle: [x]", screen);
+		Assert.Contains("EventController/contentTitle: Shootout Week", screen);
+		Assert.Contains("EventController/contentDate: 2030-06-30 23:59:59", screen);
+		Assert.Contains("EventController/contentValue: Win a shootout this week", screen);
+		// The code sends the literal "event_id"; the server's answer is logged.
+		Assert.Contains("\"error\":\"no event event_id\"", log);
+		Assert.StartsWith("1\n", screen.Split("scene ")[2]);
+	}
+
+	[Fact]
+	public void EventLotteryWheelSpinsAndHides()
+	{
+		Game.AsNewGuest("call MenuController.TapEvent", "wait 1", "call EventController.Lottery", "call EventController.LotteryHandle", "wait 1",
+			"call EventController.Lottery", "wait 1.1");
+		EventController e = EventController.self;
+		Assert.NotEqual(0f, e.loteryBoard.localRotation.eulerAngles.z);
+		Assert.False(e.loteryPanel.activeSelf || e.loteryAnimator.GetBool("isshow"));
+	}
+
+	[Fact]
+	public void MessagesInTheirTabsOpenTheirDetail()
+	{
+		string screen = null;
+		string log = Log(() => screen = As(VIP, "call MenuController.TapMessage", "wait 2", "show", "call MessageController.TapSystem",
+			"click MessageController/systemParent/MessageItem(Clone)/button", "wait 1", "show", "call MessageController.UpdateMessage", "wait 1"));
+		string[] shows = screen.Split("scene 10");
+		Assert.DoesNotContain("systemParent", shows[1]);
+		Assert.Contains("systemParent/MessageItem(Clone)/name: SYSTEM", shows[2]);
+		Assert.DoesNotContain("personalParent", shows[2]);
+		Assert.Contains("messageDetail/from: From : SYSTEM", shows[2]);
+		Assert.Contains("Message : \nWelcome to the VIP club.", shows[2]);
+		Assert.Contains("\"error\":\"no message message_id for this user\"", log);
+	}
+
+	[Fact]
+	public void DeletedMessageIsGoneNextVisit()
+	{
+		string screen = As(VIP, "call MenuController.TapMessage", "wait 2", "show", "call MessageItem.DeleteMessage", "wait 1",
+			"call MessageController.Back", "wait 1", "call MenuController.TapMessage", "wait 2", "show");
+		string[] shows = screen.Split("scene 10");
+		Assert.Contains("personalParent/MessageItem(Clone)/message: Hi! Invite me", shows[1]);
+		Assert.DoesNotContain("Hi! Invite me", shows[2]);
+	}
+
+	[Fact]
+	public void VipInvitationJoinsTheRoomInVipMode()
+	{
+		As(VIP, "call MenuController.TapTable", "wait 2", "call RoomController.Vip", "call CreateRoom.Invite", "wait 2",
+			"click FriendInvitation/parent/InviteFriendItem(Clone)/toggle", "call FriendInvitation.Done",
+			"set RoomController/createRoom/userName Club", "set RoomController/createRoom/little 1000", "set RoomController/createRoom/big 2000",
+			"set RoomController/createRoom/min 50000", "set RoomController/createRoom/max 500000", "call CreateRoom.Create", "wait 3");
+		GameController.InitParam("", "", 0, 0, 0, 0);
+		string screen = As(FRIEND, "call MenuController.TapMessage", "wait 2", "show", "click MessageController/personalParent/MessageItem(Clone)/button", "wait 3", "show");
+		Assert.Contains("personalParent/MessageItem(Clone)/name: VIP Tester", screen);
+		Assert.Contains("personalParent/MessageItem(Clone)/message: Invitation to join VIP room", screen);
+		Assert.Contains("scene 3", screen);
+		// VIP mode: the room's own size, and no automatic sit or seated bots.
+		Assert.StartsWith("V", GameController.ROOM_ID);
+		Assert.Equal(2, GameController.MAX_PLAYER);
+		Assert.DoesNotContain("InitialChipSetting/min", screen);
+		Assert.DoesNotContain("players[0]/coin", screen);
+	}
+
+	[Fact]
+	public void RequestAcceptedBecomesFriendAndGiftMovesChips()
+	{
+		var (a, macA) = Request();
+		string screen = Game.AsGuest("call MenuController.TapInteract", "wait 2", "show");
+		Assert.Contains("newsParent/NewsItem(Clone)/name: New tables", screen);
+		Assert.Contains("newsParent/NewsItem(Clone)#1/desc: VIP members can create", screen);
+		Assert.Contains("friendsParent/Friend Item(Clone)/username: Guest " + int.Parse(a.Substring(1)), screen);
+		Assert.True(Row().acceptGameObject.activeSelf);
+
+		screen = Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Accept", "wait 1",
+			"call FriendItem.Detail", "call InteractController.SendGift", "wait 1", "show");
+		Assert.False(Row().acceptGameObject.activeSelf);
+		Assert.Contains("FriendDetail/online: Offline", screen);
+		Assert.Contains("FriendDetail/asset: 1.000.000", screen);
+		long sent = 1000000 - App.chip;
+		Assert.InRange(sent, 100, 99999);
+
+		Game.AsGuest("call MenuController.TapInteract", "wait 2");
+		Assert.False(Row().acceptGameObject.activeSelf);
+		As(macA, "wait 0");
+		Assert.Equal(1000000 + sent, App.chip);
+	}
+
+	[Fact]
+	public void GiftWithNoFriendSelectedOnlyWarns()
+	{
+		string screen = Game.AsNewGuest("call MenuController.TapInteract", "wait 1", "call InteractController.SendGift", "wait 1", "show");
+		Assert.Contains("Toast/text: Please select friend first", screen);
+		Assert.Equal(1000000, App.chip);
+	}
+
+	[Fact]
+	public void FailedAcceptIsLoggedAndLeavesNoError()
+	{
+		Request();
+		// Two taps before the answer: the second accept finds no pending request.
+		string log = Log(() => Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Accept", "call FriendItem.Accept", "wait 1"));
+		Assert.Contains("no pending friend request from", log);
+		Assert.DoesNotContain("Exception", log);
+		Assert.False(Row().acceptGameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SupportPanelsOpenAndClose()
+	{
+		string[] panels = { "Feedback", "GameSupport", "FirstPage", "FAQ", "PrivacyAgreement", "PaymentTutorial" };
+		string[] titles = { "FEEDBACK", "GAME SUPPORT", "FIRST PAGE", "FAQ", "PRIVACY AGREEMENT", "PAYMENT TUTORIAL" };
+		var script = new List<string> { "call MenuController.Help", "wait 1" };
+		foreach (string p in panels) script.AddRange(new[] { "call SupportController." + p, "show", "call SupportController.Back", "show" });
+		script.AddRange(new[] { "call SupportController.Back", "wait 1", "show" });
+		string[] shows = Game.AsNewGuest(script.ToArray()).Split("scene ");
+		for (int i = 0; i < panels.Length; i++)
+		{
+			Assert.Contains("SupportController/title: " + titles[i] + "\n", shows[2 * i + 1]);
+			Assert.Contains("SupportController/title: SUPPORT\n", shows[2 * i + 2]);
+		}
+		Assert.StartsWith("1\n", shows[^1]);
+	}
+
+	[Fact]
+	public void FeedbackIsSentAndAnEmptyOneOnlyWarns()
+	{
+		string text = "Feedback " + Guid.NewGuid();
+		string screen = Game.AsNewGuest("call MenuController.Help", "wait 1", "call SupportController.Feedback", "call FeedbackController.CreateFeedback", "wait 0.5", "show",
+			"set FeedbackController/inputField " + text, "call FeedbackController.CreateFeedback", "wait 1", "show",
+			"call SupportController.Back", "wait 1", "call MenuController.AllFeedback", "wait 1", "show");
+		string[] shows = screen.Split("scene ");
+		Assert.Contains("Toast/text: Please fill in the input", shows[1]);
+		Assert.Contains("SupportController/title: FEEDBACK", shows[1]);
+		Assert.Contains("SupportController/title: SUPPORT", shows[2]);
+		Assert.Contains("\"FEEDBACK_DESC\":\"" + text + "\"", shows[3]);
+	}
+
+	[Fact]
+	public void ProfileTabShowsTheUsersRecord()
+	{
+		string[] shows = As(VIP, "show", "call MenuController.Profile", "wait 2", "show").Split("scene ");
+		string menu = shows[1], profile = shows[2];
+		Assert.Contains("DetailProfileController/username: VIP Tester", profile);
+		Assert.Contains("DetailProfileController/id: U0001", profile);
+		Assert.Contains("DetailProfileController/chip: " + menu.Split("MenuController/chip: ")[1].Split("\n")[0] + "\n", profile);
+		var wl = System.Text.RegularExpressions.Regex.Match(menu, "WIN : (\\d+) , LOSE : (\\d+)");
+		Assert.Contains("DetailProfileController/winLose: " + wl.Groups[1] + " win, " + wl.Groups[2] + " lose", profile);
+		Assert.Matches("DetailProfileController/card: [A-Z]", profile);
+	}
+
+	[Fact]
+	public void ToolsAndPaymentTabsListWhatWasBought()
+	{
+		Game.AsNewGuest("call MenuController.TapTool", "wait 2", "click ToolController/contentParent/ToolsItem(Clone)/button", "wait 2");
+		string[] shows = Game.AsGuest("call MenuController.Profile", "wait 1", "call DetailProfileController.TapTools", "wait 1", "show",
+			"call DetailProfileController.TapPayment", "wait 1", "show", "call DetailProfileController.TapProfile", "show").Split("scene ");
+		Assert.Contains("toolsPanel/Tools User Item(Clone)/text: Chip Bag", shows[1]);
+		Assert.DoesNotContain("paymentPanel", shows[1]);
+		Assert.Contains("paymentPanel/Payment Item(Clone)/name: COIN", shows[2]);
+		Assert.Contains("paymentPanel/Payment Item(Clone)/message: 500K Chips for 10 coins", shows[2]);
+		Assert.DoesNotContain("toolsPanel", shows[2]);
+		Assert.DoesNotContain("Panel", shows[3]);
+	}
+
+	[Fact]
+	public void ChangePhotoUploadsTheGalleryPicture()
+	{
+		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+		File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII="));
+		Environment.SetEnvironmentVariable("GALLERY_PICTURE", file);
+		string screen = Game.AsNewGuest("call MenuController.Profile", "wait 1", "call DetailProfileController.ChangePhoto", "wait 2", "show");
+		Environment.SetEnvironmentVariable("GALLERY_PICTURE", null);
+		Assert.Contains("DetailProfileController/profileImage: (picture 3x2)", screen);
+		byte[] png = Send("image/" + App.userId + ".png");
+		Assert.Equal(new byte[] { 0, 0, 0, 3, 0, 0, 0, 2 }, png.Skip(16).Take(8));
+	}
+}
