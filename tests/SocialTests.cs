@@ -230,6 +230,7 @@ public class SocialTests
 		Environment.SetEnvironmentVariable("GALLERY_PICTURE", file);
 		string screen = Game.AsNewGuest("call MenuController.Profile", "wait 1", "call DetailProfileController.ChangePhoto", "wait 2", "show");
 		Environment.SetEnvironmentVariable("GALLERY_PICTURE", null);
+		File.Delete(file);
 		Assert.Contains("DetailProfileController/profileImage: (picture 3x2)", screen);
 		byte[] png = Send("image/" + App.userId + ".png");
 		Assert.Equal(new byte[] { 0, 0, 0, 3, 0, 0, 0, 2 }, png.Skip(16).Take(8));
