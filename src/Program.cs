@@ -11,6 +11,7 @@ using UnityEngine.SceneManagement;
 public class Program
 {
 	public const int SCENE_TESTING = 18;
+	public const int SEATS = 9;
 
 	static Root Root<T>(Action<T> setup = null, params Type[] more) where T : Component
 	{
@@ -56,8 +57,8 @@ public class Program
 			Root<BadConnection>(), Root<GiftAnimationController>(c => c.list = new GiftAnimation[1]),
 			Root<SettingController>(c => c.gameObject = ((Component)c).gameObject),
 			Root<GameController>(c => {
-				c.players = Enumerable.Range(0, GameController.MAX_PLAYER).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
-				c.glowBg = new PlayerGlowBackground[GameController.MAX_PLAYER];
+				c.players = Enumerable.Range(0, SEATS).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
+				c.glowBg = new PlayerGlowBackground[SEATS];
 				c.tableCards = Enumerable.Range(0, 5).Select(i => {
 					TableCard card = Child<TableCard>(c, "tableCards[" + i + "]", new Vector3(i * 80, 200, 0));
 					card.gameObject = ((Component)card).gameObject;
@@ -95,7 +96,7 @@ public class Program
 		// 17 AllFeedback
 		Scene(Root<AllFeedback>()),
 		// 18 the testing screen
-		new[] { Root<TestingController>(c => c.players = new TestingPlayer[GameController.MAX_PLAYER]) },
+		new[] { Root<TestingController>(c => c.players = new TestingPlayer[SEATS]) },
 	};
 
 	public static void Main(string[] args)
