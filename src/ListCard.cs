@@ -649,8 +649,10 @@ public class ListCard
 			currentType=listCard[toCompareClone[i]].type;
 			for(int j=0;j<toCompareClone.Length;j++)
 			{
-				if(currentType==listCard[toCompareClone[j]].type)
+				if(currentType==listCard[toCompareClone[j]].type && (totalSameType<5 || max[0]-max[4]!=4))
 				{
+					// With six or seven cards of the suit, the five kept slide down to the highest run.
+					if(totalSameType==5) { System.Array.Copy(max,1,max,0,4); totalSameType=4; }
 					max[totalSameType]=toCompareClone[j];
 					totalSameType++;
 				}
@@ -728,8 +730,10 @@ public class ListCard
 			currentType=listCard[toCompareClone2[i]].type;
 			for(int j=0;j<toCompareClone2.Length;j++)
 			{
-				if(currentType==listCard[toCompareClone2[j]].type)
+				if(currentType==listCard[toCompareClone2[j]].type && (totalSameType<5 || max[0]-max[4]!=4))
 				{
+					// With six or seven cards of the suit, the five kept slide down to the highest run.
+					if(totalSameType==5) { System.Array.Copy(max,1,max,0,4); totalSameType=4; }
 					max[totalSameType]=toCompareClone2[j];
 					totalSameType++;
 				}
@@ -2298,7 +2302,7 @@ public class ListCard
 			// do loop until remaining just 5 check
 			for(int i=0;toCompareInput.Length-i>=5;i++)
 			{
-				if(toCompareInput[i]-toCompareInput[i+4]==4)
+				if(toCompareInput[i+4]-toCompareInput[i]==4)
 				{
 					return true;
 				}
