@@ -87,7 +87,7 @@ public class SendTipDealer : MonoBehaviour {
 	IEnumerator AnimateChip() {
 		for (int i = 0; i < 10; i++) {					
 			GameObject chip = (GameObject)Instantiate(Resources.Load("Prefabs/Chip0"));
-			chip.transform.SetParent(GameController.self.players[GameController.self.playerPosition].rectTransform, false);
+			chip.transform.SetParent(GameController.self.players[GameController.self.calculatedPlayerPosition].rectTransform, false);
 			StartCoroutine(DoMoveChip(chip.transform));
 			yield return new WaitForSeconds(0.2f);
 		}
