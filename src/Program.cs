@@ -56,8 +56,9 @@ public class Program
 			Root<BadConnection>(), Root<GiftAnimationController>(c => c.list = new GiftAnimation[1]),
 			Root<SettingController>(c => c.gameObject = ((Component)c).gameObject),
 			Root<GameController>(c => {
-				c.players = Enumerable.Range(0, GameController.MAX_PLAYER).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
-				c.glowBg = new PlayerGlowBackground[GameController.MAX_PLAYER];
+				// The scene holds nine seats whatever the room's MAX_PLAYER is when it loads.
+				c.players = Enumerable.Range(0, 9).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
+				c.glowBg = new PlayerGlowBackground[9];
 				c.tableCards = Enumerable.Range(0, 5).Select(i => {
 					TableCard card = Child<TableCard>(c, "tableCards[" + i + "]", new Vector3(i * 80, 200, 0));
 					card.gameObject = ((Component)card).gameObject;

@@ -250,10 +250,10 @@ public class GameTests
 	[Fact]
 	public void AVipTableIsJoinedAndWaitsForASecondPlayer()
 	{
-		Game.AsNewGuest("call MenuController.TapMessage", "wait 1", "call MessageItem.JoinRoom H0001", "wait 2",
-			"call GameController.UserTap 2", "call InitialChipSetting.Submit", "wait 30");
+		Game.AsNewGuest("call MenuController.TapMessage", "wait 1", "call MessageItem.JoinRoom H0003", "wait 2",
+			"call GameController.UserTap 6", "call InitialChipSetting.Submit", "wait 30");
 		Assert.Equal(3, Player.sceneIndex);
-		Assert.True(Gc.players[2].IsSitting());
+		Assert.True(Gc.players[6].IsSitting());
 		Assert.DoesNotContain(Gc.players, p => p.cardsTransforms[0].gameObject.activeSelf);
 	}
 
