@@ -25,6 +25,14 @@ public class Program
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
+	// A slider whose On Value Changed the scene wires to the method given.
+	static UnityEngine.UI.Slider Slider(Component parent, string name, Action changed)
+	{
+		UnityEngine.UI.Slider slider = Child<UnityEngine.UI.Slider>(parent, name, new Vector3(0, 0, 0));
+		slider.onValueChanged.AddListener(v => changed());
+		return slider;
+	}
+
 	static Root[] Scene(params Root[] roots)
 	{
 		return new[] { Root<Loading>(), Root<Toast>(), Root<Brightness>() }.Concat(roots).ToArray();
@@ -51,14 +59,18 @@ public class Program
 		// 2 Room
 		Scene(Root<PlayNow>(), Root<KickedOut>(), Root<FriendInvitation>(), Root<RoomController>()),
 		// 3 Game
-		Scene(Root<StartCardController>(), Root<WinnerCardStatus>(), Root<InitialChipSetting>(), Root<RaiseSlider>(),
-			Root<NormalAction>(), Root<AutomaticAction>(), Root<SendTipDealer>(), Root<Handshake>(), Root<ChatDetail>(),
+		Scene(Root<StartCardController>(), Root<WinnerCardStatus>(),
+			Root<InitialChipSetting>(c => c.slider = Slider(c, "slider", c.ValueChange)),
+			Root<RaiseSlider>(c => c.slider = Slider(c, "slider", c.OnRaiseChanged)), Root<NormalAction>(), Root<AutomaticAction>(),
+			Root<SendTipDealer>(c => c.slider = Slider(c, "slider", c.ValueChange)), Root<Handshake>(), Root<ChatDetail>(),
 			Root<BadConnection>(), Root<GiftAnimationController>(c => c.list = new GiftAnimation[1]),
 			Root<SettingController>(c => c.gameObject = ((Component)c).gameObject),
 			Root<GameController>(c => {
 				// The scene holds nine seats whatever the room's MAX_PLAYER is when it loads.
 				c.players = Enumerable.Range(0, 9).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
 				c.glowBg = new PlayerGlowBackground[9];
+				c.profilePopupPanel = Child<ProfilePopupPanel>(c, "profilePopupPanel", new Vector3(0, 0, 0));
+				c.profilePopupPanel.chipSlider = Slider(c.profilePopupPanel, "chipSlider", c.profilePopupPanel.OnSendChipValueChanged);
 				c.tableCards = Enumerable.Range(0, 5).Select(i => {
 					TableCard card = Child<TableCard>(c, "tableCards[" + i + "]", new Vector3(i * 80, 200, 0));
 					card.gameObject = ((Component)card).gameObject;

@@ -136,7 +136,7 @@ public class GameTests
 		long pot = Gc.players.Sum(p => p.currentBet);
 		Do("call RaiseSlider.OnePot");
 		Assert.Equal(Math.Clamp(pot, (long)RaiseSlider.self.slider.minValue, stack), (long)RaiseSlider.self.slider.value);
-		string screen = Do("set RaiseSlider/slider 20000", "call RaiseSlider.OnRaiseChanged", "show");
+		string screen = Do("set RaiseSlider/slider 20000", "show");
 		Assert.Contains("RaiseSlider/raiseValue: 20.000", screen);
 		Do("call NormalAction.DoCall");
 		Assert.False(RaiseSlider.self.IsActive());
