@@ -179,7 +179,7 @@ public class GameTests
 		Environment.SetEnvironmentVariable("DEVICE_MAC", otherMac);
 		string screen = Game.AsGuest("show", "call MenuController.TapInteract", "wait 2", "show");
 		Assert.Contains("MenuController/chip: 1.005.000", screen);
-		Assert.Contains(": " + me, screen.Substring(screen.IndexOf("scene 11")));
+		Assert.Matches(": " + me + "\r?\n", screen.Substring(screen.IndexOf("scene 11")));
 	}
 
 	[Fact]
