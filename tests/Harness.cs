@@ -68,3 +68,16 @@ public static class Game
 		return all;
 	}
 }
+
+// What Debug.Log wrote (standard error) while the script ran.
+static class Logged
+{
+	public static string During(Action run)
+	{
+		TextWriter old = Console.Error;
+		var log = new StringWriter();
+		Console.SetError(log);
+		try { run(); } finally { Console.SetError(old); }
+		return log.ToString();
+	}
+}

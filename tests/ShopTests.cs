@@ -1,20 +1,6 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
-
-// What Debug.Log wrote (standard error) while the script ran.
-static class Logged
-{
-	public static string During(Action run)
-	{
-		TextWriter old = Console.Error;
-		var log = new StringWriter();
-		Console.SetError(log);
-		try { run(); } finally { Console.SetError(old); }
-		return log.ToString();
-	}
-}
 
 [Collection("game")]
 public class ShopTests

@@ -17,16 +17,6 @@ public class SocialTests
 		return Game.AsGuest(commands);
 	}
 
-	// What Debug.Log wrote while the script ran.
-	static string Log(Action run)
-	{
-		var log = new StringWriter();
-		TextWriter old = Console.Error;
-		Console.SetError(log);
-		try { run(); } finally { Console.SetError(old); }
-		return log.ToString();
-	}
-
 	static byte[] Send(string path, params string[] fields)
 	{
 		var form = new List<KeyValuePair<string, string>>();
@@ -53,7 +43,7 @@ public class SocialTests
 	public void EventListDetailCreateAndBack()
 	{
 		string screen = null;
-		string log = Log(() => screen = Game.AsNewGuest("call MenuController.TapEvent", "wait 1",
+		string log = Logged.During(() => screen = Game.AsNewGuest("call MenuController.TapEvent", "wait 1",
 			"click EventController/footerParent/EventItem(Clone)#1/toggle", "wait 1", "show",
 			"call EventController.CreateUerEvent", "wait 1", "call EventController.Back", "wait 1", "show"));
 		Assert.Contains("EventItem(Clone)/text: Weekend Bonus", screen);
@@ -81,7 +71,7 @@ public class SocialTests
 	public void MessagesInTheirTabsOpenTheirDetail()
 	{
 		string screen = null;
-		string log = Log(() => screen = As(VIP, "call MenuController.TapMessage", "wait 2", "show", "call MessageController.TapSystem",
+		string log = Logged.During(() => screen = As(VIP, "call MenuController.TapMessage", "wait 2", "show", "call MessageController.TapSystem",
 			"click MessageController/systemParent/MessageItem(Clone)/button", "wait 1", "show", "call MessageController.UpdateMessage", "wait 1"));
 		string[] shows = screen.Split("scene 10");
 		Assert.DoesNotContain("systemParent", shows[1]);
@@ -158,7 +148,7 @@ public class SocialTests
 	{
 		Request();
 		// Two taps before the answer: the second accept finds no pending request.
-		string log = Log(() => Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Accept", "call FriendItem.Accept", "wait 1"));
+		string log = Logged.During(() => Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Accept", "call FriendItem.Accept", "wait 1"));
 		Assert.Contains("no pending friend request from", log);
 		Assert.DoesNotContain("Exception", log);
 		Assert.False(Row().acceptGameObject.activeSelf);
