@@ -131,13 +131,14 @@ namespace UnityEngine
 			Time.deltaTime = delta * Time.timeScale;
 			Time.time += Time.deltaTime;
 			RunMessages();
-			foreach (MonoBehaviour m in Behaviours())
+			var behaviours = Behaviours();
+			foreach (MonoBehaviour m in behaviours)
 			{
 				if (m.started || !m.awoken || !m.enabled || !m.gameObject.activeInHierarchy || m.destroyed) continue;
 				m.started = true;
 				Invoke(m, "Start");
 			}
-			foreach (MonoBehaviour m in Behaviours())
+			foreach (MonoBehaviour m in behaviours)
 				if (m.started && m.enabled && m.gameObject.activeInHierarchy && !m.destroyed) Invoke(m, "Update");
 			foreach (Coroutine c in coroutines.ToList())
 				if (!c.done && Ready(c)) Step(c);
@@ -493,24 +494,28 @@ namespace UnityEngine
 			if (go != null) Send(go, method, new object[] { value });
 		}
 
-		static bool Invoke(MonoBehaviour m, string method, params object[] args)
+		// The method of that name and argument count, looked up once a type.
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+
+		static void Invoke(MonoBehaviour m, string method, params object[] args)
 		{
-			for (Type t = m.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			var key = (m.GetType(), method, args.Length);
+			if (!methods.TryGetValue(key, out MethodInfo mi))
 			{
-				MethodInfo mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-				if (mi == null) continue;
-				try
-				{
-					mi.Invoke(m, args);
-				}
-				catch (TargetInvocationException e)
-				{
-					Debug.Log(e.InnerException);
-				}
-				return true;
+				for (Type t = m.GetType(); mi == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				methods[key] = mi;
 			}
-			return false;
+			if (mi == null) return;
+			try
+			{
+				mi.Invoke(m, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.Log(e.InnerException);
+			}
 		}
 
 		// ---- console commands ----
