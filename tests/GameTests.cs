@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -215,8 +214,7 @@ public class GameTests
 	static void OutOfChips()
 	{
 		Game.AsNewGuest();
-		var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["user_id"] = App.userId, ["chips_added"] = "-850000" });
-		new HttpClient().PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER") + "/api/user/update_chips", form).Result.EnsureSuccessStatusCode();
+		Game.Server("api/user/update_chips", "user_id", App.userId, "chips_added", "-850000");
 		Game.AsGuest("call PlayNow.TapPlayNow", "wait 2");
 		Sit(11);
 		Deal("4h 8h Qh 9s 9c", (4, "2c 3d"), (0, "Ah Kh"), (1, "Jh Th"), (2, "7h 6h"), (3, "5h 3h"),

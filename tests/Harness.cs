@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
@@ -52,6 +54,18 @@ public static class Game
 	{
 		Environment.SetEnvironmentVariable("DEVICE_MAC", "02:" + Guid.NewGuid().ToString("N").Substring(0, 10));
 		return AsGuest(commands);
+	}
+
+	// Asks the server stand-in directly, for what no screen shows or no second player can do here:
+	// a POST of the fields given as name, value pairs, or a GET without fields.
+	public static byte[] Server(string path, params string[] fields)
+	{
+		var form = new List<KeyValuePair<string, string>>();
+		for (int i = 0; i < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+		using var http = new HttpClient();
+		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/" + path;
+		var reply = (form.Count > 0 ? http.PostAsync(url, new FormUrlEncodedContent(form)) : http.GetAsync(url)).Result;
+		return reply.EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync().Result;
 	}
 
 	public static string AsGuest(params string[] commands)

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -17,9 +16,7 @@ public class LobbyTests
 
 	static JsonNode ServerUser()
 	{
-		var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "user_id", App.userId } });
-		var reply = new HttpClient().PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER") + "/api/user/get_user_by_id", form).Result;
-		return JsonNode.Parse(reply.Content.ReadAsStringAsync().Result);
+		return JsonNode.Parse(Game.Server("api/user/get_user_by_id", "user_id", App.userId));
 	}
 
 	static string AsSeeded(int user, params string[] commands)

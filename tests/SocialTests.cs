@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -17,15 +16,6 @@ public class SocialTests
 		return Game.AsGuest(commands);
 	}
 
-	static byte[] Send(string path, params string[] fields)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i < fields.Length; i += 2) form.Add(new(fields[i], fields[i + 1]));
-		using var http = new HttpClient();
-		string url = Environment.GetEnvironmentVariable("GAME_SERVER") + "/x/" + path;
-		return (form.Count > 0 ? http.PostAsync(url, new FormUrlEncodedContent(form)) : http.GetAsync(url)).Result.Content.ReadAsByteArrayAsync().Result;
-	}
-
 	// A new guest A who asked a new guest B to be friends (add_friend, as at the table: no second
 	// player can sit there, so it is posted). Leaves B's device set.
 	static (string a, string macA) Request()
@@ -33,7 +23,7 @@ public class SocialTests
 		Game.AsNewGuest();
 		string a = App.userId, macA = Environment.GetEnvironmentVariable("DEVICE_MAC");
 		Game.AsNewGuest();
-		Send("index.php/api/user/add_friend", "user_id", a, "user_friend_id", App.userId);
+		Game.Server("api/user/add_friend", "user_id", a, "user_friend_id", App.userId);
 		return (a, macA);
 	}
 
@@ -222,7 +212,7 @@ public class SocialTests
 		Environment.SetEnvironmentVariable("GALLERY_PICTURE", null);
 		File.Delete(file);
 		Assert.Contains("DetailProfileController/profileImage: (picture 3x2)", screen);
-		byte[] png = Send("image/" + App.userId + ".png");
+		byte[] png = Game.Server("image/" + App.userId + ".png");
 		Assert.Equal(new byte[] { 0, 0, 0, 3, 0, 0, 0, 2 }, png.Skip(16).Take(8));
 	}
 }
