@@ -13,6 +13,7 @@ public class AchievementController : MonoBehaviour
 
     private bool isDetail;
     private AchievementItem[] items;
+    private string achieveId;
 
     IEnumerator ChangeScene(int index)
     {
@@ -43,7 +44,7 @@ public class AchievementController : MonoBehaviour
 
         WWWForm form = new WWWForm();
         form.AddField("user_id", App.userId);
-        form.AddField("achieve_id", "achieve_id");
+        form.AddField("achieve_id", achieveId);
 
         WWW www = new WWW("http://203.0.113.10/golden_poker/index.php/api/user/create_user_achievement", form);
         yield return www;
@@ -83,6 +84,7 @@ public class AchievementController : MonoBehaviour
 
         if (isDetail == true)
         {
+            this.achieveId = achieveId;
             achievementDetail.SetTitle(achieveId);
         }
     }

@@ -25,7 +25,7 @@ public class EventController : MonoBehaviour
 	/**
 		Internal
 	*/
-	private int currentEvent;
+	private string currentEvent;
 	private float loteryTime;
 	private bool isLotery;
 
@@ -48,6 +48,7 @@ public class EventController : MonoBehaviour
 		Debug.Log ("Toggle Event");
 		if (val)
 		{
+			currentEvent = index;
 			audioSource.Play ();
 			contentTitle.text = name;
 			contentDate.text = exp;
@@ -210,7 +211,7 @@ public class EventController : MonoBehaviour
 		Loading.self.Open ();
 		WWWForm form = new WWWForm ();
 		form.AddField ("user_id", App.userId);
-		form.AddField ("event_id", "event_id");
+		form.AddField ("event_id", currentEvent);
 		WWW www = new WWW ("http://203.0.113.10/golden_poker/index.php/api/user/create_user_event", form);
 		yield return www;
 		if (www.error == null) 

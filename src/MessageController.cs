@@ -10,6 +10,7 @@ public class MessageController : MonoBehaviour
 	public Transform systemParent;
 	public MessageDetail messageDetail;
 	public MessageItem messageItem;
+	string messageId;
 
 	IEnumerator ChangeScene(int index) {
 		Loading.self.Open();
@@ -48,6 +49,7 @@ public class MessageController : MonoBehaviour
 	}
 
 	public void ShowMessageDetail(string messageId) {
+		this.messageId = messageId;
 		messageDetail.Show(messageId);
 	}
 
@@ -105,8 +107,8 @@ public class MessageController : MonoBehaviour
 		Loading.self.Open();
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", App.userId);
-		form.AddField("message_id", "message_id");
-		form.AddField("message_status", "message_status");
+		form.AddField("message_id", messageId);
+		form.AddField("message_status", 1);
 		
 		string target = "http://203.0.113.10/golden_poker/index.php/api/user/update_message";
 		WWW www = new WWW(target, form);

@@ -14,13 +14,17 @@ public class MetaTests
 		return Game.AsGuest(commands);
 	}
 
+	const string Claim = "call AchievementController.CreateUserAchievement";
+
 	[Fact]
-	public void AchievementsListOpenARankingByScoreAndGoBack()
+	public void AchievementsListOpenARankingByScoreClaimAndGoBack()
 	{
 		string screen = null;
 		string log = Logged.During(() => screen = As("02:00:00:00:00:01", "call MenuController.Achievement", "wait 1",
-			"call AchievementItem[1].Check", "wait 1", "show", "call AchievementController.CreateUserAchievement", "wait 1",
+			"call AchievementItem[1].Check", "wait 1", "show", Claim, "wait 1",
 			"call AchievementController.Cancel", "call AchievementController.Cancel", "wait 1", "show"));
+		// A new guest has won nothing: the same claim is refused.
+		log += Logged.During(() => Game.AsNewGuest("call MenuController.Achievement", "wait 1", "call AchievementItem[1].Check", "wait 1", Claim, "wait 1"));
 		Assert.Contains("Achievement List Item(Clone)/title: Asset Ranking", screen);
 		Assert.Contains("Achievement List Item(Clone)/image: Textures/Achievement/asset ranking", screen);
 		Assert.Contains("Achievement List Item(Clone)#2/image: Textures/Achievement/winner ranking", screen);
@@ -29,7 +33,8 @@ public class MetaTests
 		Assert.Contains("parent/AchievementFriendItem(Clone)/name: VIP Tester", screen);
 		Assert.Contains("parent/AchievementFriendItem(Clone)#1/name: Friend Tester", screen);
 		Assert.Contains("\"REWARD_CHIPS\":200000", log);
-		Assert.Contains("no achievement achieve_id", log);
+		Assert.Contains("\"return\":true,\"ACHIEVE_ID\":\"C0002\"", log);
+		Assert.Contains("achievement C0002 not reached", log);
 		Assert.Contains("scene 1", screen);
 	}
 

@@ -35,15 +35,16 @@ public class SocialTests
 		string screen = null;
 		string log = Logged.During(() => screen = Game.AsNewGuest("call MenuController.TapEvent", "wait 1",
 			"click EventController/footerParent/EventItem(Clone)#1/toggle", "wait 1", "show",
-			"call EventController.CreateUerEvent", "wait 1", "call EventController.Back", "wait 1", "show"));
+			"call EventController.CreateUerEvent", "wait 1", "call EventController.CreateUerEvent", "wait 1", "call EventController.Back", "wait 1", "show"));
 		Assert.Contains("EventItem(Clone)/text: Weekend Bonus", screen);
 		Assert.Contains("EventItem(Clone)/toggle: [ ]", screen);
 		Assert.Contains("EventItem(Clone)#1/toggle: [x]", screen);
 		Assert.Contains("EventController/contentTitle: Shootout Week", screen);
 		Assert.Contains("EventController/contentDate: 2030-06-30 23:59:59", screen);
 		Assert.Contains("EventController/contentValue: Win a shootout this week", screen);
-		// The code sends the literal "event_id"; the server's answer is logged.
-		Assert.Contains("\"error\":\"no event event_id\"", log);
+		// The shown event is joined once; the second join is refused.
+		Assert.Contains("\"return\":true,\"EVENT_ID\":\"E0002\"", log);
+		Assert.Contains("\"error\":\"already joined event E0002\"", log);
 		Assert.StartsWith("1\n", screen.Split("scene ")[2]);
 	}
 
@@ -69,7 +70,7 @@ public class SocialTests
 		Assert.DoesNotContain("personalParent", shows[2]);
 		Assert.Contains("messageDetail/from: From : SYSTEM", shows[2]);
 		Assert.Contains("Message : \nWelcome to the VIP club.", shows[2]);
-		Assert.Contains("\"error\":\"no message message_id for this user\"", log);
+		Assert.Contains("\"MESSAGE_ID\":\"M0001\",\"MESSAGE_STATUS\":1", log);
 	}
 
 	[Fact]

@@ -749,6 +749,8 @@ namespace ServerStandIn
 			JsonObject a = achievements.FirstOrDefault(x => S(x["ACHIEVE_ID"]) == r["achieve_id"]);
 			if (a == null)
 				return Ok(Fail("no achievement " + r["achieve_id"]));
+			if (L(u[S(a["ACHIEVE_TYPE"])]) < L(a["TARGET"]))
+				return Ok(Fail("achievement " + S(a["ACHIEVE_ID"]) + " not reached"));
 			userAchievements.Add(S(u["USER_ID"]) + "|" + S(a["ACHIEVE_ID"]));
 			return Ok(new JsonObject { ["return"] = true, ["ACHIEVE_ID"] = S(a["ACHIEVE_ID"]), ["ACHIEVE_STATUS"] = 1L });
 		}
