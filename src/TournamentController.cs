@@ -167,6 +167,7 @@ public class TournamentController : MonoBehaviour
     void OnJoinedRoom()
     {
         Loading.self.Close();
+        tryToCreateRoom = false;
         waitingController.Show(roomListController.maxPlayer);
     }
 

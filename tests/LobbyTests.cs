@@ -169,8 +169,11 @@ public class LobbyTests
 		Assert.Contains("Toast/text: You cant join this tournament", s[1]);
 		Assert.Contains("waitingController/loadingText: .\n", s[2]);
 		Assert.Equal("T0001", PhotonNetwork.room.name);
-		Game.Run(5, "click TournamentController/contentParent/RoomList(Clone)/button", "wait 1", "call WaitingController.Cancel", "wait 1");
-		Assert.Null(PhotonNetwork.room);
+		// After Cancel, another tournament in the same visit is the one joined.
+		string log = Logged.During(() => Game.Run(5, "wait 1", "click TournamentController/contentParent/RoomList(Clone)/button", "wait 1",
+			"call WaitingController.Cancel", "wait 1", "click TournamentController/contentParent/RoomList(Clone)#1/button", "wait 1"));
+		Assert.Equal("T0002", PhotonNetwork.room.name);
+		Assert.EndsWith("max player : 6", log.Trim());
 		Assert.StartsWith("scene 1", Game.Run(5, "call TournamentController.Back", "wait 1", "show"));
 	}
 
