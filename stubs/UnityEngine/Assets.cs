@@ -9,7 +9,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { DXT1, RGB24, ARGB32, RGBA32 }
+	public enum TextureFormat { DXT1, RGB24, ARGB32 }
 
 	public class Texture : Object
 	{
@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		// Rows run from the bottom up, as in Unity.
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public Color GetPixel(int x, int y) { return pixels[Math.Clamp(x, 0, width - 1) + Math.Clamp(y, 0, height - 1) * width]; }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[x + y * width] = c; }
 		public void Apply() { }

@@ -1,5 +1,5 @@
 // Stand-in for the rest of what the Unity player and the device give the game code: Debug (to
-// standard error), Application, Time-free helpers, Camera, AudioSource, Animator, CanvasGroup,
+// standard error), Application, SleepTimeout, Camera, AudioSource, Animator, CanvasGroup,
 // Canvas, Screen, Handheld, the immediate-mode GUI and the Android bridge. Sound, the renderer
 // and the device are not rebuilt: these keep values only, and the Android classes cover only the
 // calls the code makes (the Wi-Fi MAC address and the photo gallery).

@@ -79,8 +79,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public void SendMessage(string method, object value) { Player.Send(this, method, new object[] { value }); }
 	}
 
 	public class Component : Object

@@ -591,14 +591,10 @@ namespace UnityEngine
 			Component c = Active().SelectMany(g => g.components).Where(x => x.GetType().Name == typeName && !(x is Behaviour b && !b.enabled)).ElementAtOrDefault(n);
 			if (c == null) throw new ArgumentException("no active " + typeName + "[" + n + "]");
 			string[] args = words.Skip(1).ToArray();
-			MethodInfo mi = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
-				?? c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length > 0 && x.GetParameters().Length < args.Length && x.GetParameters().Last().ParameterType == typeof(string));
+			MethodInfo mi = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
 			if (mi == null) throw new ArgumentException("no public " + typeName + "." + method + " with " + args.Length + " arguments");
-			int count = mi.GetParameters().Length;
-			if (args.Length > count) args = args.Take(count - 1).Append(string.Join(" ", args.Skip(count - 1))).ToArray();
 			object[] values = mi.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-			object result = mi.Invoke(c, values);
-			if (result is IEnumerator routine) ((MonoBehaviour)c).StartCoroutine(routine);
+			mi.Invoke(c, values);
 		}
 
 		static void Click(GameObject go)
