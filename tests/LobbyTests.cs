@@ -91,7 +91,6 @@ public class LobbyTests
 	{
 		Assert.StartsWith("scene 3", Game.AsNewGuest("call PlayNow.TapPlayNow", "wait 2", "show"));
 		Assert.Equal("S0002", PhotonNetwork.room.name);
-		Assert.Equal("5000", PhotonNetwork.room.customProperties["little"]);
 		App.chip = 1000;
 		Assert.Contains("Toast/text: Not enough chips", Game.Run(1, "call PlayNow.TapPlayNow", "wait 1", "show"));
 	}

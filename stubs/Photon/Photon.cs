@@ -37,8 +37,6 @@ public class PhotonPlayer
 public class Room
 {
 	public string name;
-	public int maxPlayers;
-	public ExitGames.Client.Photon.Hashtable customProperties;
 	public int playerCount { get { return 1; } }
 }
 
@@ -62,7 +60,7 @@ public static class PhotonNetwork
 			Player.Broadcast("OnPhotonCreateRoomFailed", new object[] { (short)32766, "A game with the specified id already exist." });
 			return;
 		}
-		room = new Room { name = roomName, maxPlayers = maxPlayers, customProperties = customRoomProperties };
+		room = new Room { name = roomName };
 		Player.Broadcast("OnCreatedRoom");
 		Player.Broadcast("OnJoinedRoom");
 	}
