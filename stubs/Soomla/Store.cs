@@ -21,16 +21,13 @@ namespace Soomla.Store
 
 	public class PurchaseWithMarket : PurchaseType
 	{
-		public string ProductId;
 		public double Price;
-		public PurchaseWithMarket(string productId, double price) { ProductId = productId; Price = price; }
+		public PurchaseWithMarket(string productId, double price) { Price = price; }
 	}
 
 	public class PurchaseWithVirtualItem : PurchaseType
 	{
-		public string TargetItemId;
-		public int Amount;
-		public PurchaseWithVirtualItem(string targetItemId, int amount) { TargetItemId = targetItemId; Amount = amount; }
+		public PurchaseWithVirtualItem(string targetItemId, int amount) { }
 	}
 
 	public abstract class VirtualItem
@@ -52,10 +49,8 @@ namespace Soomla.Store
 
 	public class VirtualCurrencyPack : PurchasableVirtualItem
 	{
-		public int CurrencyAmount;
-		public string CurrencyItemId;
 		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType) { CurrencyAmount = currencyAmount; CurrencyItemId = currencyItemId; }
+			: base(name, description, itemId, purchaseType) { }
 	}
 
 	public abstract class VirtualGood : PurchasableVirtualItem
@@ -76,8 +71,7 @@ namespace Soomla.Store
 	public class VirtualCategory
 	{
 		public string Name;
-		public List<string> GoodItemIds;
-		public VirtualCategory(string name, List<string> goodItemIds) { Name = name; GoodItemIds = goodItemIds; }
+		public VirtualCategory(string name, List<string> goodItemIds) { Name = name; }
 	}
 
 	public static class SoomlaStore
