@@ -17,7 +17,6 @@ namespace ServerStandIn
 
 		readonly JsonObject newUser;
 		readonly string guestPrefix;
-		readonly string latestVersion;
 		readonly Dictionary<string, string> feedbackTypes = new Dictionary<string, string>();
 
 		// Master data.
@@ -30,11 +29,8 @@ namespace ServerStandIn
 		readonly List<JsonObject> userEvents = new List<JsonObject>();
 		readonly List<JsonObject> inventory = new List<JsonObject>();
 		readonly List<JsonObject> payments = new List<JsonObject>();
-		readonly List<JsonObject> purchaseLogs = new List<JsonObject>();
-		readonly List<JsonObject> games = new List<JsonObject>();
 		readonly HashSet<string> userAchievements = new HashSet<string>();          // "user|achieve"
 		readonly Dictionary<string, string> missionClaims = new Dictionary<string, string>(); // "user|mission" -> date
-		readonly Dictionary<string, double> tips = new Dictionary<string, double>();  // room -> tip total
 		readonly Dictionary<string, byte[]> images = new Dictionary<string, byte[]>();
 		readonly Dictionary<string, int> counters = new Dictionary<string, int>();
 
@@ -45,7 +41,6 @@ namespace ServerStandIn
 		{
 			newUser = seed["newUser"].AsObject();
 			guestPrefix = S(seed["guestNamePrefix"]) ?? "Guest ";
-			latestVersion = S(seed["latestVersion"]) ?? "1.0";
 			if (seed["feedbackTypes"] is JsonObject types)
 				foreach (var kv in types)
 					feedbackTypes[kv.Key] = S(kv.Value);
@@ -216,9 +211,6 @@ namespace ServerStandIn
 				return NoUser(r["user_id"]);
 			if (!r.Files.TryGetValue("file", out var png) || png.Length == 0)
 				return Ok(Fail("file is required"));
-			byte[] signature = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
-			if (png.Length < 8 || !png.Take(8).SequenceEqual(signature))
-				return Ok(Fail("file is not a PNG"));
 			string name = S(u["USER_ID"]) + ".png";
 			images[name] = png;
 			return Ok(new JsonObject { ["return"] = true, ["image"] = name });
@@ -345,20 +337,19 @@ namespace ServerStandIn
 				return Status(400, Fail("not enough chips"));
 			from["USER_CHIPS"] = L(from["USER_CHIPS"]) - chips;
 			to["USER_CHIPS"] = L(to["USER_CHIPS"]) + chips;
-			return Ok(new JsonObject { ["return"] = true, ["chips_amount"] = L(from["USER_CHIPS"]), ["user_to_chips"] = L(to["USER_CHIPS"]) });
+			return Ok(new JsonObject { ["return"] = true, ["chips_amount"] = L(from["USER_CHIPS"]) });
 		}
 
-		// No user id is sent: the tip is added to the room's tip total only. The caller checks the
-		// transport, so a bad amount is a 400.
+		// No user id is sent, so no balance changes here. The caller checks the transport, so a bad
+		// amount is a 400.
 		Reply SendTipDealer(Request r)
 		{
 			string roomId = r["room_id"];
 			if (string.IsNullOrEmpty(roomId))
 				return Status(400, Fail("room_id is required"));
-			if (!double.TryParse(r["tip_dealer"], NumberStyles.Float, CultureInfo.InvariantCulture, out double tip) || !(tip > 0) || double.IsInfinity(tip))
+			if (!double.TryParse(r["tip_dealer"], NumberStyles.Float, CultureInfo.InvariantCulture, out double tip) || !(tip > 0))
 				return Status(400, Fail("tip_dealer must be a positive number"));
-			tips[roomId] = (tips.TryGetValue(roomId, out double total) ? total : 0) + tip;
-			return Ok(new JsonObject { ["return"] = true, ["room_id"] = roomId, ["tip_dealer"] = (long)tip, ["tip_total"] = (long)tips[roomId] });
+			return Ok(new JsonObject { ["return"] = true, ["room_id"] = roomId, ["tip_dealer"] = (long)tip });
 		}
 
 		// ---------------------------------------------------------------- games
@@ -368,16 +359,9 @@ namespace ServerStandIn
 			string roomId = r["room_id"];
 			if (string.IsNullOrEmpty(roomId))
 				return Ok(Fail("room_id is required"));
-			List<string> players = r.All("player[]");
-			List<string> bets = r.All("bet[]");
-			if (players.Count == 0)
+			if (r.All("player[]").Count == 0)
 				return Ok(Fail("player[] is required"));
-			var seats = new JsonArray();
-			for (int i = 0; i < players.Count; i++)
-				seats.Add(new JsonObject { ["USER_ID"] = players[i], ["BET"] = i < bets.Count && TryLong(bets[i], out long b) ? b : 0L });
-			string id = roomId + "-G" + Next("G");
-			games.Add(new JsonObject { ["GAMEPLAY_ID"] = id, ["ROOM_ID"] = roomId, ["PLAYERS"] = seats, ["RESULTS"] = new JsonArray(), ["CREATED_DT"] = Now() });
-			return Ok(new JsonObject { ["return"] = true, ["gameplay_id"] = id });
+			return Ok(new JsonObject { ["return"] = true, ["gameplay_id"] = roomId + "-G" + Next("G") });
 		}
 
 		// Adds chips_obtained (a loss is negative; the balance stops at 0), counts the win or loss,
@@ -393,17 +377,7 @@ namespace ServerStandIn
 			if (!TryLong(r["chips_obtained"], out long obtained))
 				return Ok(Fail("chips_obtained must be a whole number"));
 			bool hasCard = TryLong(r["card_type"], out long card) && card >= 0 && card <= 9;
-			string userId = S(u["USER_ID"]);
 			string gameplayId = r["gameplay_id"] ?? string.Empty;
-			JsonObject game = games.FirstOrDefault(g => S(g["GAMEPLAY_ID"]) == gameplayId);
-			if (game != null)
-			{
-				var results = game["RESULTS"].AsArray();
-				if (results.Any(x => S(x["USER_ID"]) == userId))
-					return Ok(Fail("the result of this game is already recorded for this user"));
-				results.Add(new JsonObject { ["USER_ID"] = userId, ["WIN_STATUS"] = L(win), ["CARD_TYPE"] = hasCard ? card : -1L, ["CHIPS_OBTAINED"] = obtained });
-			}
-
 			u["USER_CHIPS"] = Math.Max(0, L(u["USER_CHIPS"]) + obtained);
 			if (win == "1")
 			{
@@ -520,9 +494,7 @@ namespace ServerStandIn
 
 		Reply GetCheckUpgrade(Request r)
 		{
-			string version = r["version"] ?? string.Empty;
-			bool upgrade = CompareVersions(version, latestVersion) < 0;
-			return Ok(new JsonObject { ["return"] = true, ["version"] = version, ["latest_version"] = latestVersion, ["upgrade"] = upgrade });
+			return Ok(new JsonObject { ["return"] = true });
 		}
 
 		// ---------------------------------------------------------------- friends
@@ -881,9 +853,7 @@ namespace ServerStandIn
 			JsonObject item = shop.FirstOrDefault(x => S(x["SHOP_ID"]) == r["shop_id"]);
 			if (item == null)
 				return Ok(Fail("no shop item " + r["shop_id"]));
-			string id = "L" + Next("L").ToString("D4", CultureInfo.InvariantCulture);
-			purchaseLogs.Add(new JsonObject { ["LOG_ID"] = id, ["USER_ID"] = S(u["USER_ID"]), ["SHOP_ID"] = S(item["SHOP_ID"]), ["CREATED_DT"] = Now() });
-			return Ok(new JsonObject { ["return"] = true, ["log_id"] = id });
+			return Ok(new JsonObject { ["return"] = true });
 		}
 
 		// Reply key "result" (ToolsItem reads that). Takes the price in the package's currency
@@ -897,11 +867,7 @@ namespace ServerStandIn
 			JsonObject item = shop.FirstOrDefault(x => S(x["SHOP_ID"]) == r["shop_id"]);
 			if (item == null)
 				return Ok(Fail("no shop item " + r["shop_id"], "result"));
-			if (r.Has("item_id") && r["item_id"] != S(item["ITEM_ID"]))
-				return Ok(Fail("item_id does not belong to shop item " + S(item["SHOP_ID"]), "result"));
 			long price = L(item["PACKAGE_PRICE"]);
-			if (r.Has("package_price") && (!TryLong(r["package_price"], out long sent) || sent != price))
-				return Ok(Fail("package_price does not match the price " + price, "result"));
 			bool chips = L(item["SHOP_CURRENCY_TYPE"]) == 2;
 			string purse = chips ? "USER_CHIPS" : "USER_MONEY";
 			if (L(u[purse]) < price)
@@ -1045,14 +1011,6 @@ namespace ServerStandIn
 					max = Math.Max(max, n);
 			}
 			counters[prefix] = max;
-		}
-
-		static int CompareVersions(string a, string b)
-		{
-			Version va, vb;
-			if (Version.TryParse(a.Contains('.') ? a : a + ".0", out va) && Version.TryParse(b.Contains('.') ? b : b + ".0", out vb))
-				return va.CompareTo(vb);
-			return string.CompareOrdinal(a, b);
 		}
 
 		static List<JsonObject> List(JsonObject seed, string key) =>
