@@ -652,7 +652,11 @@ public class ListCard
 				if(currentType==listCard[toCompareClone[j]].type && (totalSameType<5 || max[0]-max[4]!=4))
 				{
 					// With six or seven cards of the suit, the five kept slide down to the highest run.
-					if(totalSameType==5) { System.Array.Copy(max,1,max,0,4); totalSameType=4; }
+					if(totalSameType==5)
+					{
+						System.Array.Copy(max,1,max,0,4);
+						totalSameType=4;
+					}
 					max[totalSameType]=toCompareClone[j];
 					totalSameType++;
 				}
@@ -733,7 +737,11 @@ public class ListCard
 				if(currentType==listCard[toCompareClone2[j]].type && (totalSameType<5 || max[0]-max[4]!=4))
 				{
 					// With six or seven cards of the suit, the five kept slide down to the highest run.
-					if(totalSameType==5) { System.Array.Copy(max,1,max,0,4); totalSameType=4; }
+					if(totalSameType==5)
+					{
+						System.Array.Copy(max,1,max,0,4);
+						totalSameType=4;
+					}
 					max[totalSameType]=toCompareClone2[j];
 					totalSameType++;
 				}
