@@ -34,9 +34,22 @@ public class Program
 		return slider;
 	}
 
+	// The news and chip-calculation toggles are on in the scene file, as their settings start.
+	static void TogglesOn(SettingController c)
+	{
+		c.news = Child<UnityEngine.UI.Toggle>(c, "news", new Vector3(0, 0, 0));
+		c.news.isOn = true;
+		c.chipCalculation = Child<UnityEngine.UI.Toggle>(c, "chipCalculation", new Vector3(0, 0, 0));
+		c.chipCalculation.isOn = true;
+	}
+
 	static Root[] Scene(params Root[] roots)
 	{
-		return new[] { Root<Loading>(), Root<Toast>(), Root<Brightness>() }.Concat(roots).ToArray();
+		// The toast's text is inside the panel it hides.
+		return new[] { Root<Loading>(), Root<Toast>(c => {
+			c.gameObject = Child<Transform>(c, "gameObject", new Vector3(0, 0, 0)).gameObject;
+			c.text = Child<UnityEngine.UI.Text>(c.gameObject.transform, "text", new Vector3(0, 0, 0));
+		}), Root<Brightness>() }.Concat(roots).ToArray();
 	}
 
 	public static readonly Root[][] scenes = {
@@ -65,7 +78,10 @@ public class Program
 			Root<RaiseSlider>(c => c.slider = Slider(c, "slider", c.OnRaiseChanged)), Root<NormalAction>(), Root<AutomaticAction>(),
 			Root<SendTipDealer>(c => c.slider = Slider(c, "slider", c.ValueChange)), Root<Handshake>(), Root<ChatDetail>(),
 			Root<BadConnection>(), Root<GiftAnimationController>(c => c.list = new GiftAnimation[1]),
-			Root<SettingController>(c => c.gameObject = ((Component)c).gameObject),
+			Root<SettingController>(c => {
+				c.gameObject = ((Component)c).gameObject;
+				TogglesOn(c);
+			}),
 			Root<GameController>(c => {
 				c.players = Enumerable.Range(0, SEATS).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
 				c.glowBg = new PlayerGlowBackground[SEATS];
@@ -80,7 +96,7 @@ public class Program
 				c.randomAIGender = Enumerable.Range(0, 100).Select(i => i % 2).ToArray();
 			}, typeof(PhotonView))),
 		// 4 Setting
-		Scene(Root<SettingController>()),
+		Scene(Root<SettingController>(TogglesOn)),
 		// 5 Tournament
 		Scene(Root<KickedOut>(), Root<TournamentController>()),
 		// 6 HowToPlay
@@ -94,7 +110,13 @@ public class Program
 		// 10 Message
 		Scene(Root<MessageController>()),
 		// 11 Interact
-		Scene(Root<FriendDetail>(), Root<InteractController>()),
+		Scene(Root<FriendDetail>(), Root<InteractController>(c => {
+			// Each list is inside the panel its tab shows.
+			c.newsPanel = Child<Transform>(c, "newsPanel", new Vector3(0, 0, 0)).gameObject;
+			c.newsParent = Child<Transform>(c.newsPanel.transform, "newsParent", new Vector3(0, 0, 0));
+			c.friendsPanel = Child<Transform>(c, "friendsPanel", new Vector3(0, 0, 0)).gameObject;
+			c.friendsParent = Child<Transform>(c.friendsPanel.transform, "friendsParent", new Vector3(0, 0, 0));
+		})),
 		// 12 Support
 		Scene(Root<SupportController>(), Root<FeedbackController>()),
 		// 13 DetailProfile

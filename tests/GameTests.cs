@@ -187,7 +187,7 @@ public class GameTests
 		string screen = Table("call InitialChipSetting.Submit", "call GameController.SendTip", "set SendTipDealer/slider 20000",
 			"call SendTipDealer.SendTip", "wait 0.5", "show");
 		Assert.Contains("GameController/players[4]/coin: $80.000", screen);
-		Assert.Contains("Toast/text: Thank's for our tip", screen);
+		Assert.Contains("Toast/gameObject/text: Thank's for our tip", screen);
 	}
 
 	[Fact]

@@ -40,11 +40,13 @@ public class LobbyTests
 	{
 		App.bonusData = new BonusData();
 		App.SaveBonus();
-		string[] s = Shows(Game.AsNewGuest("call MenuController.GetChip", "show", "call DailyBonusItem[0].TakeBonus", "wait 1", "show", "call DailyBonusItem[0].TakeBonus", "show"));
+		string[] s = Shows(Game.AsNewGuest("call MenuController.GetChip", "show", "call DailyBonusItem[0].TakeBonus", "wait 1", "show", "call DailyBonusItem[0].TakeBonus", "show", "wait 4", "show"));
 		Assert.Contains("items[0]/image: Textures/Daily bonus/day 1\n", s[0]);
-		Assert.Contains("Toast/text: Success take bonus day 1", s[1]);
+		Assert.Contains("Toast/gameObject/text: Success take bonus day 1", s[1]);
 		Assert.Contains("MenuController/chip: 1.010.000", s[1]);
-		Assert.Contains("Toast/text: Bonus is already taken", s[2]);
+		Assert.Contains("Toast/gameObject/text: Bonus is already taken", s[2]);
+		// The toast hides its text with itself.
+		Assert.DoesNotContain("Toast", s[3]);
 		Assert.True(File.Exists(Application.persistentDataPath + "/bonusData1.dat"));
 		Assert.Equal(1010000, (long)ServerUser()["USER_CHIPS"]);
 	}
@@ -70,11 +72,11 @@ public class LobbyTests
 		App.SaveRoulete();
 		// With this seed the wheel stops with the 1M reward under the indicator.
 		UnityEngine.Random.InitState(3);
-		string[] s = Shows(Game.AsNewGuest("call Lotery.ToggleMiniGame", "call Lotery.LotteryHandle", "wait 12", "show", "call Lotery.ToggleMiniGame", "show"));
-		Assert.Contains("Toast/text: You get aditional 1M chips", s[0]);
+		string[] s = Shows(Game.AsNewGuest("call Lotery.ToggleMiniGame", "call Lotery.LotteryHandle", "wait 5", "show", "call Lotery.ToggleMiniGame", "show"));
+		Assert.Contains("Toast/gameObject/text: You get aditional 1M chips", s[0]);
 		Assert.Equal(2000000, App.chip);
 		Assert.True(File.Exists(Application.persistentDataPath + "/roulete.dat"));
-		Assert.Contains("Toast/text: You already do roulete today", s[1]);
+		Assert.Contains("Toast/gameObject/text: You already do roulete today", s[1]);
 	}
 
 	[Fact]
@@ -92,7 +94,7 @@ public class LobbyTests
 		Assert.StartsWith("scene 3", Game.AsNewGuest("call PlayNow.TapPlayNow", "wait 2", "show"));
 		Assert.Equal("S0002", PhotonNetwork.room.name);
 		App.chip = 1000;
-		Assert.Contains("Toast/text: Not enough chips", Game.Run(1, "call PlayNow.TapPlayNow", "wait 1", "show"));
+		Assert.Contains("Toast/gameObject/text: Not enough chips", Game.Run(1, "call PlayNow.TapPlayNow", "wait 1", "show"));
 	}
 
 	[Fact]
@@ -101,7 +103,7 @@ public class LobbyTests
 		string[] s = Shows(Game.AsNewGuest("call MenuController.TapTable", "wait 1", "show", "click RoomController/contentParent/RoomList(Clone)#5/button", "show",
 			"click RoomController/contentParent/RoomList(Clone)/button", "wait 1", "show"));
 		Assert.Equal(new[] { "Beginner 1", "Basic 1", "Advance 1", "Expert 1" }, RoomNames(s[0]));
-		Assert.Contains("Toast/text: You dont have sufficient chip to join this room", s[1]);
+		Assert.Contains("Toast/gameObject/text: You dont have sufficient chip to join this room", s[1]);
 		Assert.StartsWith("scene 3", s[2]);
 		Assert.Equal("H0001", PhotonNetwork.room.name);
 	}
@@ -153,7 +155,7 @@ public class LobbyTests
 			"set " + Panel + "min 3000", "call CreateRoom.Create", "show"));
 		string[] toasts = { "Please fill in the blank field", "LITTLE BET cannot be zero", "BIG BET must be bigger than LITTLE BET", "MIN CASH must be bigger than BIG BET", "Please specify invite list" };
 		for (int i = 0; i < toasts.Length; i++)
-			Assert.Contains("Toast/text: " + toasts[i] + "\n", s[i]);
+			Assert.Contains("Toast/gameObject/text: " + toasts[i] + "\n", s[i]);
 	}
 
 	[Fact]
@@ -165,7 +167,7 @@ public class LobbyTests
 		string[] s = Shows(Game.Run(5, "wait 1", "show",
 			"click TournamentController/contentParent/RoomList(Clone)#2/button", "wait 1", "show", "click TournamentController/contentParent/RoomList(Clone)/button", "wait 1.5", "show"));
 		Assert.Equal(new[] { "Shootout 3", "Shootout 6", "Shootout Closed" }, RoomNames(s[0]));
-		Assert.Contains("Toast/text: You cant join this tournament", s[1]);
+		Assert.Contains("Toast/gameObject/text: You cant join this tournament", s[1]);
 		Assert.Contains("waitingController/loadingText: .\n", s[2]);
 		Assert.Equal("T0001", PhotonNetwork.room.name);
 		// After Cancel, another tournament in the same visit is the one joined.
@@ -199,13 +201,16 @@ public class LobbyTests
 	[Fact]
 	public void SettingsAreKeptForTheNextLogin()
 	{
-		Game.AsNewGuest("call MenuController.Setting", "wait 1", "set SettingController/volume 0.5", "call SettingController.VolumeChange", "set SettingController/brightnessSlider 0.6",
-			"call SettingController.BrightnessChange", "click SettingController/sitAutomatic", "call SettingController.SitAutomaticChange", "call SettingController.GetNewsChange",
-			"click SettingController/chipCalculation", "call SettingController.ChipCalculation", "call SettingController.CheckUpgrade", "wait 1");
+		string first = Game.AsNewGuest("call MenuController.Setting", "wait 1", "show", "set SettingController/volume 0.5", "call SettingController.VolumeChange",
+			"set SettingController/brightnessSlider 0.6", "call SettingController.BrightnessChange", "click SettingController/sitAutomatic", "call SettingController.SitAutomaticChange",
+			"click SettingController/news", "call SettingController.GetNewsChange", "click SettingController/chipCalculation", "call SettingController.ChipCalculation",
+			"call SettingController.CheckUpgrade", "wait 1");
 		Assert.True(Player.Find("SettingController/upgradeController").GetComponent<UpgradeController>().animator.GetBool("isshow"));
-		Assert.False(SettingController.isNews);
-		Assert.True(SettingController.isChipCalculation);
-		SettingController.isNews = true;
+		// Both open on, as the settings start, so the first click turns each off.
+		Assert.Contains("SettingController/news: [x]", first);
+		Assert.Contains("SettingController/chipCalculation: [x]", first);
+		Assert.False(SettingController.isNews || SettingController.isChipCalculation);
+		SettingController.isNews = SettingController.isChipCalculation = true;
 		string[] s = Shows(Game.AsGuest("call MenuController.Setting", "wait 1", "show", "click SettingController/muteSound", "call SettingController.MuteSoundChange", "call SettingController.Back", "wait 1", "show"));
 		Assert.Contains("volume: 0.5\n", s[0]);
 		Assert.Contains("sitAutomatic: [x]", s[0]);

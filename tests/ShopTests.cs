@@ -26,7 +26,7 @@ public class ShopTests
 	{
 		string screen = Game.AsNewGuest("call MenuController.Shop", "wait 1", "call ShopChipItem[6].Buy", "wait 0.5", "show",
 			"call ShopController.Back", "wait 1", "call MenuController.Profile", "wait 1", "show");
-		Assert.Contains("Toast/text: Payment for Coin 16 was not completed", screen);
+		Assert.Contains("Toast/gameObject/text: Payment for Coin 16 was not completed", screen);
 		Assert.Contains("DetailProfileController/chip: 1.000.000", screen);
 	}
 
@@ -48,7 +48,7 @@ public class ShopTests
 		string screen = Game.AsNewGuest("call MenuController.TapTool", "wait 1", Tool + "/button", "wait 1", "show",
 			"call ToolController.Back", "wait 1", "call ShopController.Back", "wait 1", "call MenuController.Profile", "wait 1",
 			"call DetailProfileController.TapTools", "wait 1", "show");
-		Assert.Contains("Toast/text: success buy tool", screen);
+		Assert.Contains("Toast/gameObject/text: success buy tool", screen);
 		Assert.Contains("ToolController/coin: 40", screen);
 		Assert.Contains("DetailProfileController/chip: 1.500.000", screen);
 		Assert.Contains("toolsPanel/Tools User Item(Clone)/text: Chip Bag", screen);

@@ -106,13 +106,15 @@ public class SocialTests
 	public void RequestAcceptedBecomesFriendAndGiftMovesChips()
 	{
 		var (a, macA) = Request();
-		string screen = Game.AsGuest("call MenuController.TapInteract", "wait 2", "show");
-		Assert.Contains("newsParent/NewsItem(Clone)/name: New tables", screen);
-		Assert.Contains("newsParent/NewsItem(Clone)#1/desc: VIP members can create", screen);
-		Assert.Contains("friendsParent/Friend Item(Clone)/username: Guest " + int.Parse(a.Substring(1)), screen);
+		string[] tabs = Game.AsGuest("call MenuController.TapInteract", "wait 2", "call InteractController.TapNews", "show", "call InteractController.TapFriends", "show").Split("scene 11");
+		Assert.Contains("newsPanel/newsParent/NewsItem(Clone)/name: New tables", tabs[1]);
+		Assert.Contains("newsParent/NewsItem(Clone)#1/desc: VIP members can create", tabs[1]);
+		Assert.DoesNotContain("friendsParent", tabs[1]);
+		Assert.Contains("friendsPanel/friendsParent/Friend Item(Clone)/username: Guest " + int.Parse(a.Substring(1)), tabs[2]);
+		Assert.DoesNotContain("newsParent", tabs[2]);
 		Assert.True(Row().acceptGameObject.activeSelf);
 
-		screen = Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Accept", "wait 1",
+		string screen = Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Accept", "wait 1",
 			"call FriendItem.Detail", "call InteractController.SendGift", "wait 1", "show");
 		Assert.False(Row().acceptGameObject.activeSelf);
 		Assert.Contains("FriendDetail/online: Offline", screen);
@@ -130,7 +132,7 @@ public class SocialTests
 	public void GiftWithNoFriendSelectedOnlyWarns()
 	{
 		string screen = Game.AsNewGuest("call MenuController.TapInteract", "wait 1", "call InteractController.SendGift", "wait 1", "show");
-		Assert.Contains("Toast/text: Please select friend first", screen);
+		Assert.Contains("Toast/gameObject/text: Please select friend first", screen);
 		Assert.Equal(1000000, App.chip);
 	}
 
@@ -170,7 +172,7 @@ public class SocialTests
 			"set FeedbackController/inputField " + text, "call FeedbackController.CreateFeedback", "wait 1", "show",
 			"call SupportController.Back", "wait 1", "call MenuController.AllFeedback", "wait 1", "show");
 		string[] shows = screen.Split("scene ");
-		Assert.Contains("Toast/text: Please fill in the input", shows[1]);
+		Assert.Contains("Toast/gameObject/text: Please fill in the input", shows[1]);
 		Assert.Contains("SupportController/title: FEEDBACK", shows[1]);
 		Assert.Contains("SupportController/title: SUPPORT", shows[2]);
 		Assert.Contains("\"FEEDBACK_DESC\":\"" + text + "\"", shows[3]);
