@@ -5,28 +5,18 @@ using Xunit;
 [Collection("game")]
 public class LoginTests
 {
+	// A second start with the same MAC address is the same user.
 	[Fact]
 	public void GuestLoginShowsTheUserInTheMenu()
 	{
-		string screen = Game.AsNewGuest("show");
+		string screen = Game.AsNewGuest("show"), second = Game.AsGuest("show");
 		Assert.Contains("scene 1", screen);
-		Assert.Matches("MenuController/username: Guest \\d+", screen);
+		string name = Regex.Match(screen, "MenuController/username: Guest \\d+\n").Value;
+		Assert.NotEmpty(name);
+		Assert.Contains(name, second);
 		Assert.Contains("MenuController/chip: 1.000.000", screen);
 		Assert.Contains("MenuController/level: LEVEL : 1", screen);
 		Assert.Contains("MenuController/winLose: WIN : 0 , LOSE : 0", screen);
-	}
-}
-
-[Collection("game")]
-public class LoginJobTests
-{
-	[Fact]
-	public void SecondStartWithTheSameMacIsTheSameUser()
-	{
-		string first = Game.AsNewGuest("show"), second = Game.AsGuest("show");
-		string name = Regex.Match(first, "username: .*").Value;
-		Assert.Contains("Guest", name);
-		Assert.Contains(name, second);
 	}
 
 	// The server refuses the unknown account; the code then posts create_user and logs in again.
