@@ -121,6 +121,7 @@ namespace ServerStandIn
 				["log_user_purchasing"] = LogUserPurchasing,
 				["purchase_item"] = PurchaseItem,
 				["use_item"] = UseItem,
+				["paid_coins"] = PaidCoins,
 			};
 			masterEndpoints = new Dictionary<string, Func<Request, Reply>>
 			{
@@ -884,6 +885,19 @@ namespace ServerStandIn
 			string id = "L" + Next("L").ToString("D4", CultureInfo.InvariantCulture);
 			purchaseLogs.Add(new JsonObject { ["LOG_ID"] = id, ["USER_ID"] = S(u["USER_ID"]), ["SHOP_ID"] = S(item["SHOP_ID"]), ["CREATED_DT"] = Now() });
 			return Ok(new JsonObject { ["return"] = true, ["log_id"] = id });
+		}
+
+		// Not called by the client: the coins a paid purchase of a coin pack credits. Coins come only
+		// from such a payment, which the store stand-in never completes, so only a test calls this.
+		Reply PaidCoins(Request r)
+		{
+			JsonObject u = FindUser(r["user_id"]);
+			if (u == null)
+				return NoUser(r["user_id"]);
+			if (!TryLong(r["coins"], out long coins) || coins <= 0)
+				return Ok(Fail("coins must be a positive whole number"));
+			u["USER_MONEY"] = L(u["USER_MONEY"]) + coins;
+			return Ok(new JsonObject { ["return"] = true, ["USER_MONEY"] = L(u["USER_MONEY"]) });
 		}
 
 		// Reply key "result" (ToolsItem reads that). Takes the price in the package's currency
