@@ -132,26 +132,52 @@ public class LobbyTests
 
 	const string Panel = "RoomController/createRoom/";
 
-	[Fact]
-	public void VipRoomInvitesAFriendAndOpensTheGameInVipMode()
+	// VIP status comes only from the VIP Card in Tools, bought with coins, and coins only from a paid
+	// purchase, which the store stand-in never completes: the test pays for them itself.
+	static void BuyVipCard()
 	{
-		AsSeeded(1, "call MenuController.TapTable", "wait 1", "call RoomController.Vip", "set " + Panel + "userName Club", "set " + Panel + "little 1000", "set " + Panel + "big 2000",
-			"set " + Panel + "min 3000", "set " + Panel + "max 5000", "call CreateRoom.Invite", "wait 1", "click FriendInvitation/parent/InviteFriendItem(Clone)/toggle",
-			"call FriendInvitation.Done", "call CreateRoom.Create", "wait 2");
-		Assert.Equal(3, Player.sceneIndex);
-		Assert.StartsWith("V", PhotonNetwork.room.name);
-		Assert.Equal(2, typeof(GameController).GetField("PLAYING_MODE", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
-		string messages = AsSeeded(2, "call MenuController.TapMessage", "wait 2", "show");
-		Assert.Matches("MessageItem\\(Clone\\)[^/]*/name: VIP Tester\n.*\n.*message: Invitation to join VIP room", messages);
+		Game.Server("api/user/paid_coins", "user_id", App.userId, "coins", "200");
+		Game.AsGuest("call MenuController.TapTool", "wait 1", "click ToolController/contentParent/ToolsItem(Clone)#2/button", "wait 1");
 	}
 
 	[Fact]
-	public void CreateRoomChecksItsFields()
+	public void VipRoomInvitesAFriendWhoJoinsFromTheMessageInVipMode()
 	{
-		string[] s = Shows(AsSeeded(1, "call MenuController.TapTable", "wait 1", "call RoomController.Vip", "call CreateRoom.Create", "show", "set " + Panel + "userName Club",
+		Game.AsNewGuest();
+		string vip = App.userName;
+		Game.Server("api/user/add_friend", "user_id", App.userId, "user_friend_id", "U0002");
+		Game.Server("api/user/update_status_friend", "user_id", "U0002", "user_friend_id", App.userId, "friend_status", "1");
+		BuyVipCard();
+		Game.AsGuest("call MenuController.TapTable", "wait 2", "call RoomController.Vip", "set " + Panel + "userName Club", "set " + Panel + "little 1000", "set " + Panel + "big 2000",
+			"set " + Panel + "min 3000", "set " + Panel + "max 5000", "call CreateRoom.Invite", "wait 2", "click FriendInvitation/parent/InviteFriendItem(Clone)/toggle",
+			"call FriendInvitation.Done", "call CreateRoom.Create", "wait 3");
+		Assert.Equal(3, Player.sceneIndex);
+		Assert.StartsWith("V", PhotonNetwork.room.name);
+		Assert.Equal(2, typeof(GameController).GetField("PLAYING_MODE", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+		GameController.InitParam("", "", 0, 0, 0, 0);
+		string screen = AsSeeded(2, "call MenuController.TapMessage", "wait 2", "show", "click MessageController/personalParent/MessageItem(Clone)/button", "wait 3", "show");
+		Assert.Contains("personalParent/MessageItem(Clone)/name: " + vip + "\n", screen);
+		Assert.Contains("personalParent/MessageItem(Clone)/message: Invitation to join VIP room", screen);
+		Assert.Contains("scene 3", screen);
+		// VIP mode: the room's own size, and no automatic sit or seated bots.
+		Assert.StartsWith("V", GameController.ROOM_ID);
+		Assert.Equal(2, GameController.MAX_PLAYER);
+		Assert.DoesNotContain("InitialChipSetting/min", screen);
+		Assert.DoesNotContain("players[0]/coin", screen);
+	}
+
+	// A regular user's Room scene hides the create-room panel; once VIP, it shows it.
+	[Fact]
+	public void CreateRoomIsForVipsAndChecksItsFields()
+	{
+		Game.AsNewGuest("call MenuController.TapTable", "wait 1");
+		Assert.False(RoomController.self.createRoomGameObject.activeSelf);
+		BuyVipCard();
+		string[] s = Shows(Game.AsGuest("call MenuController.TapTable", "wait 1", "call RoomController.Vip", "call CreateRoom.Create", "show", "set " + Panel + "userName Club",
 			"set " + Panel + "little 0", "set " + Panel + "big 2000", "set " + Panel + "min 1000", "set " + Panel + "max 5000", "call CreateRoom.Create", "show",
 			"set " + Panel + "little 2000", "call CreateRoom.Create", "show", "set " + Panel + "little 1000", "call CreateRoom.Create", "show",
 			"set " + Panel + "min 3000", "call CreateRoom.Create", "show"));
+		Assert.True(RoomController.self.createRoomGameObject.activeSelf);
 		string[] toasts = { "Please fill in the blank field", "LITTLE BET cannot be zero", "BIG BET must be bigger than LITTLE BET", "MIN CASH must be bigger than BIG BET", "Please specify invite list" };
 		for (int i = 0; i < toasts.Length; i++)
 			Assert.Contains("Toast/text: " + toasts[i] + "\n", s[i]);

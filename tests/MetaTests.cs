@@ -25,8 +25,8 @@ public class MetaTests
 		Assert.Contains("Achievement List Item(Clone)/image: Textures/Achievement/asset ranking", screen);
 		Assert.Contains("Achievement List Item(Clone)#2/image: Textures/Achievement/winner ranking", screen);
 		Assert.Contains("achievementDetail/title: Textures/Achievement/label 3", screen);
-		// Poker King ranks by chips won: the VIP (8M) above the friend (900K).
-		Assert.Contains("parent/AchievementFriendItem(Clone)/name: VIP Tester", screen);
+		// Poker King ranks by chips won: the main tester (8M) above the friend (900K).
+		Assert.Contains("parent/AchievementFriendItem(Clone)/name: Main Tester", screen);
 		Assert.Contains("parent/AchievementFriendItem(Clone)#1/name: Friend Tester", screen);
 		Assert.Contains("\"REWARD_CHIPS\":200000", log);
 		Assert.Contains("no achievement achieve_id", log);

@@ -38,32 +38,43 @@ public class ShopTests
 		Assert.Contains("ToolsItem(Clone)/price: 10", screen);
 		Assert.Contains("ToolsItem(Clone)#2/name: VIP Card", screen);
 		Assert.Contains("ToolsItem(Clone)#2/price: 200", screen);
-		Assert.Contains("ToolController/coin: 50", screen);
+		Assert.Contains("ToolController/coin: 0", screen);
 		Assert.Contains("scene 7", screen);
 	}
 
+	// Coins come only from a paid purchase, which the store stand-in never completes: the test pays
+	// for 16 coins itself, and the guest logs in again to see them.
 	[Fact]
-	public void BuyingAToolPaysCoinsCreditsItsChipsAndKeepsIt()
+	public void BuyingAToolPaysCoinsCreditsItsChipsAndListsItInTheProfile()
 	{
-		string screen = Game.AsNewGuest("call MenuController.TapTool", "wait 1", Tool + "/button", "wait 1", "show",
+		Game.AsNewGuest();
+		Game.Server("api/user/paid_coins", "user_id", App.userId, "coins", "16");
+		string[] shows = Game.AsGuest("call MenuController.TapTool", "wait 1", Tool + "/button", "wait 1", "show",
 			"call ToolController.Back", "wait 1", "call ShopController.Back", "wait 1", "call MenuController.Profile", "wait 1",
-			"call DetailProfileController.TapTools", "wait 1", "show");
-		Assert.Contains("Toast/text: success buy tool", screen);
-		Assert.Contains("ToolController/coin: 40", screen);
-		Assert.Contains("DetailProfileController/chip: 1.500.000", screen);
-		Assert.Contains("toolsPanel/Tools User Item(Clone)/text: Chip Bag", screen);
+			"call DetailProfileController.TapTools", "wait 1", "show", "call DetailProfileController.TapPayment", "wait 1", "show",
+			"call DetailProfileController.TapProfile", "show").Split("scene ");
+		Assert.Contains("Toast/text: success buy tool", shows[1]);
+		Assert.Contains("ToolController/coin: 6", shows[1]);
+		Assert.Contains("DetailProfileController/chip: 1.500.000", shows[2]);
+		Assert.Contains("toolsPanel/Tools User Item(Clone)/text: Chip Bag", shows[2]);
+		Assert.DoesNotContain("paymentPanel", shows[2]);
+		Assert.Contains("paymentPanel/Payment Item(Clone)/name: COIN", shows[3]);
+		Assert.Contains("paymentPanel/Payment Item(Clone)/message: 500K Chips for 10 coins", shows[3]);
+		Assert.DoesNotContain("toolsPanel", shows[3]);
+		Assert.DoesNotContain("Panel", shows[4]);
 	}
 
 	[Fact]
 	public void TooFewCoinsGetsTheServersErrorAndBuysNothing()
 	{
 		string screen = null;
-		string log = Logged.During(() => screen = Game.AsNewGuest("call MenuController.TapTool", "wait 1", Tool + "#2/button", "wait 1", "show",
+		string log = Logged.During(() => screen = Game.AsNewGuest("call MenuController.TapTool", "wait 1", Tool + "/button", "wait 1", "show",
 			"call ToolController.Back", "wait 1", "call ShopController.Back", "wait 1", "call MenuController.Profile", "wait 1",
 			"call DetailProfileController.TapTools", "wait 1", "show"));
 		Assert.Contains("\"not enough coins\"", log);
 		Assert.DoesNotContain("success buy tool", screen);
-		Assert.Contains("ToolController/coin: 50", screen);
+		Assert.Contains("ToolController/coin: 0", screen);
+		Assert.Contains("DetailProfileController/chip: 1.000.000", screen);
 		Assert.DoesNotContain("Tools User Item", screen);
 	}
 }

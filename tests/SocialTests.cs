@@ -8,7 +8,7 @@ using Xunit;
 [Collection("game")]
 public class SocialTests
 {
-	const string VIP = "02:00:00:00:00:01", FRIEND = "02:00:00:00:00:02";
+	const string MAIN = "02:00:00:00:00:01";
 
 	static string As(string mac, params string[] commands)
 	{
@@ -61,44 +61,25 @@ public class SocialTests
 	public void MessagesInTheirTabsOpenTheirDetail()
 	{
 		string screen = null;
-		string log = Logged.During(() => screen = As(VIP, "call MenuController.TapMessage", "wait 2", "show", "call MessageController.TapSystem",
+		string log = Logged.During(() => screen = As(MAIN, "call MenuController.TapMessage", "wait 2", "show", "call MessageController.TapSystem",
 			"click MessageController/systemParent/MessageItem(Clone)/button", "wait 1", "show", "call MessageController.UpdateMessage", "wait 1"));
 		string[] shows = screen.Split("scene 10");
 		Assert.DoesNotContain("systemParent", shows[1]);
 		Assert.Contains("systemParent/MessageItem(Clone)/name: SYSTEM", shows[2]);
 		Assert.DoesNotContain("personalParent", shows[2]);
 		Assert.Contains("messageDetail/from: From : SYSTEM", shows[2]);
-		Assert.Contains("Message : \nWelcome to the VIP club.", shows[2]);
+		Assert.Contains("Message : \nWelcome to the tables.", shows[2]);
 		Assert.Contains("\"error\":\"no message message_id for this user\"", log);
 	}
 
 	[Fact]
 	public void DeletedMessageIsGoneNextVisit()
 	{
-		string screen = As(VIP, "call MenuController.TapMessage", "wait 2", "show", "call MessageItem.DeleteMessage", "wait 1",
+		string screen = As(MAIN, "call MenuController.TapMessage", "wait 2", "show", "call MessageItem.DeleteMessage", "wait 1",
 			"call MessageController.Back", "wait 1", "call MenuController.TapMessage", "wait 2", "show");
 		string[] shows = screen.Split("scene 10");
 		Assert.Contains("personalParent/MessageItem(Clone)/message: Hi! Invite me", shows[1]);
 		Assert.DoesNotContain("Hi! Invite me", shows[2]);
-	}
-
-	[Fact]
-	public void VipInvitationJoinsTheRoomInVipMode()
-	{
-		As(VIP, "call MenuController.TapTable", "wait 2", "call RoomController.Vip", "call CreateRoom.Invite", "wait 2",
-			"click FriendInvitation/parent/InviteFriendItem(Clone)/toggle", "call FriendInvitation.Done",
-			"set RoomController/createRoom/userName Club", "set RoomController/createRoom/little 1000", "set RoomController/createRoom/big 2000",
-			"set RoomController/createRoom/min 50000", "set RoomController/createRoom/max 500000", "call CreateRoom.Create", "wait 3");
-		GameController.InitParam("", "", 0, 0, 0, 0);
-		string screen = As(FRIEND, "call MenuController.TapMessage", "wait 2", "show", "click MessageController/personalParent/MessageItem(Clone)/button", "wait 3", "show");
-		Assert.Contains("personalParent/MessageItem(Clone)/name: VIP Tester", screen);
-		Assert.Contains("personalParent/MessageItem(Clone)/message: Invitation to join VIP room", screen);
-		Assert.Contains("scene 3", screen);
-		// VIP mode: the room's own size, and no automatic sit or seated bots.
-		Assert.StartsWith("V", GameController.ROOM_ID);
-		Assert.Equal(2, GameController.MAX_PLAYER);
-		Assert.DoesNotContain("InitialChipSetting/min", screen);
-		Assert.DoesNotContain("players[0]/coin", screen);
 	}
 
 	[Fact]
@@ -178,28 +159,14 @@ public class SocialTests
 	[Fact]
 	public void ProfileTabShowsTheUsersRecord()
 	{
-		string[] shows = As(VIP, "show", "call MenuController.Profile", "wait 2", "show").Split("scene ");
+		string[] shows = As(MAIN, "show", "call MenuController.Profile", "wait 2", "show").Split("scene ");
 		string menu = shows[1], profile = shows[2];
-		Assert.Contains("DetailProfileController/username: VIP Tester", profile);
+		Assert.Contains("DetailProfileController/username: Main Tester", profile);
 		Assert.Contains("DetailProfileController/id: U0001", profile);
 		Assert.Contains("DetailProfileController/chip: " + menu.Split("MenuController/chip: ")[1].Split("\n")[0] + "\n", profile);
 		var wl = System.Text.RegularExpressions.Regex.Match(menu, "WIN : (\\d+) , LOSE : (\\d+)");
 		Assert.Contains("DetailProfileController/winLose: " + wl.Groups[1] + " win, " + wl.Groups[2] + " lose", profile);
 		Assert.Matches("DetailProfileController/card: [A-Z]", profile);
-	}
-
-	[Fact]
-	public void ToolsAndPaymentTabsListWhatWasBought()
-	{
-		Game.AsNewGuest("call MenuController.TapTool", "wait 2", "click ToolController/contentParent/ToolsItem(Clone)/button", "wait 2");
-		string[] shows = Game.AsGuest("call MenuController.Profile", "wait 1", "call DetailProfileController.TapTools", "wait 1", "show",
-			"call DetailProfileController.TapPayment", "wait 1", "show", "call DetailProfileController.TapProfile", "show").Split("scene ");
-		Assert.Contains("toolsPanel/Tools User Item(Clone)/text: Chip Bag", shows[1]);
-		Assert.DoesNotContain("paymentPanel", shows[1]);
-		Assert.Contains("paymentPanel/Payment Item(Clone)/name: COIN", shows[2]);
-		Assert.Contains("paymentPanel/Payment Item(Clone)/message: 500K Chips for 10 coins", shows[2]);
-		Assert.DoesNotContain("toolsPanel", shows[2]);
-		Assert.DoesNotContain("Panel", shows[3]);
 	}
 
 	[Fact]
