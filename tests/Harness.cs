@@ -5,14 +5,21 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts the server stand-in once for every test, on a free port of this machine.
+// Starts the server stand-in once for every test, on a free port of this machine, with the
+// shipped seed and the tests' own users.
 public class ServerFixture : IDisposable
 {
+	// Coins and VIP status come only from a purchase, which the store stand-in never completes, so
+	// the tests that need them bring these users: one with 16 coins, one VIP with a friend (U0002).
+	public const string COINS = "02:00:00:00:00:10", VIP = "02:00:00:00:00:11";
+
 	readonly Process server;
 
 	public ServerFixture()
@@ -23,6 +30,12 @@ public class ServerFixture : IDisposable
 		listener.Stop();
 		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Server.dll")) { RedirectStandardOutput = true, RedirectStandardError = true };
 		start.Environment["SERVER_PORT"] = port.ToString();
+		var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
+		seed["users"].AsArray().Add(new JsonObject { ["USER_ID"] = "U0010", ["USER_NAME"] = "Coin Tester", ["MAC_ADDRESS"] = COINS, ["USER_MONEY"] = 16 });
+		seed["users"].AsArray().Add(new JsonObject { ["USER_ID"] = "U0011", ["USER_NAME"] = "Club Host", ["MAC_ADDRESS"] = VIP, ["USER_STATUS"] = "VIP" });
+		seed["friends"].AsArray().Add(new JsonObject { ["USER_ID"] = "U0011", ["USER_FRIEND_ID"] = "U0002", ["FRIEND_STATUS"] = 1 });
+		start.Environment["SERVER_DATA"] = Path.GetTempFileName();
+		File.WriteAllText(start.Environment["SERVER_DATA"], seed.ToJsonString());
 		server = Process.Start(start);
 		server.ErrorDataReceived += (s, e) => { };
 		server.BeginErrorReadLine();
@@ -52,7 +65,13 @@ public static class Game
 	// A new device, so a new guest; the script then runs from the Menu.
 	public static string AsNewGuest(params string[] commands)
 	{
-		Environment.SetEnvironmentVariable("DEVICE_MAC", "02:" + Guid.NewGuid().ToString("N").Substring(0, 10));
+		return As("02:" + Guid.NewGuid().ToString("N").Substring(0, 10), commands);
+	}
+
+	// Logs in from the device with this MAC address; the script then runs from the Menu.
+	public static string As(string mac, params string[] commands)
+	{
+		Environment.SetEnvironmentVariable("DEVICE_MAC", mac);
 		return AsGuest(commands);
 	}
 

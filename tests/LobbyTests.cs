@@ -19,16 +19,10 @@ public class LobbyTests
 		return JsonNode.Parse(Game.Server("api/user/get_user_by_id", "user_id", App.userId));
 	}
 
-	static string AsSeeded(int user, params string[] commands)
-	{
-		Environment.SetEnvironmentVariable("DEVICE_MAC", "02:00:00:00:00:0" + user);
-		return Game.AsGuest(commands);
-	}
-
 	[Fact]
 	public void MenuShowsTheUsersScoreAndEveryButtonChangesScene()
 	{
-		Assert.Contains("MenuController/winLose: WIN : 12 , LOSE : 8", AsSeeded(1, "show"));
+		Assert.Contains("MenuController/winLose: WIN : 12 , LOSE : 8", Game.As("02:00:00:00:00:01", "show"));
 		var buttons = new[] { ("TapTable", 2), ("Setting", 4), ("TapTournament", 5), ("TapHowToPlay", 6), ("Shop", 7), ("TapTool", 8), ("TapEvent", 9), ("TapMessage", 10),
 			("TapInteract", 11), ("Help", 12), ("Profile", 13), ("Achievement", 14), ("DailyMission", 15), ("AllUser", 16), ("AllFeedback", 17), ("Logout", 0) };
 		foreach (var (button, scene) in buttons)
@@ -134,25 +128,37 @@ public class LobbyTests
 	const string Panel = "RoomController/createRoom/";
 
 	[Fact]
-	public void VipRoomInvitesAFriendAndOpensTheGameInVipMode()
+	public void VipRoomInvitesAFriendWhoJoinsFromTheMessageInVipMode()
 	{
-		AsSeeded(1, "call MenuController.TapTable", "wait 1", "call RoomController.Vip", "set " + Panel + "userName Club", "set " + Panel + "little 1000", "set " + Panel + "big 2000",
-			"set " + Panel + "min 3000", "set " + Panel + "max 5000", "call CreateRoom.Invite", "wait 1", "click FriendInvitation/parent/InviteFriendItem(Clone)/toggle",
-			"call FriendInvitation.Done", "call CreateRoom.Create", "wait 2");
+		Game.As(ServerFixture.VIP, "call MenuController.TapTable", "wait 2", "call RoomController.Vip", "set " + Panel + "userName Club", "set " + Panel + "little 1000", "set " + Panel + "big 2000",
+			"set " + Panel + "min 3000", "set " + Panel + "max 5000", "call CreateRoom.Invite", "wait 2", "click FriendInvitation/parent/InviteFriendItem(Clone)/toggle",
+			"call FriendInvitation.Done", "call CreateRoom.Create", "wait 3");
 		Assert.Equal(3, Player.sceneIndex);
 		Assert.StartsWith("V", PhotonNetwork.room.name);
 		Assert.Equal(2, typeof(GameController).GetField("PLAYING_MODE", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
-		string messages = AsSeeded(2, "call MenuController.TapMessage", "wait 2", "show");
-		Assert.Matches("MessageItem\\(Clone\\)[^/]*/name: VIP Tester\n.*\n.*message: Invitation to join VIP room", messages);
+		GameController.InitParam("", "", 0, 0, 0, 0);
+		string screen = Game.As("02:00:00:00:00:02", "call MenuController.TapMessage", "wait 2", "show", "click MessageController/personalParent/MessageItem(Clone)/button", "wait 3", "show");
+		Assert.Contains("personalParent/MessageItem(Clone)/name: Club Host\n", screen);
+		Assert.Contains("personalParent/MessageItem(Clone)/message: Invitation to join VIP room", screen);
+		Assert.Contains("scene 3", screen);
+		// VIP mode: the room's own size, and no automatic sit or seated bots.
+		Assert.StartsWith("V", GameController.ROOM_ID);
+		Assert.Equal(2, GameController.MAX_PLAYER);
+		Assert.DoesNotContain("InitialChipSetting/min", screen);
+		Assert.DoesNotContain("players[0]/coin", screen);
 	}
 
+	// A regular user's Room scene hides the create-room panel; a VIP's shows it.
 	[Fact]
-	public void CreateRoomChecksItsFields()
+	public void CreateRoomIsForVipsAndChecksItsFields()
 	{
-		string[] s = Shows(AsSeeded(1, "call MenuController.TapTable", "wait 1", "call RoomController.Vip", "call CreateRoom.Create", "show", "set " + Panel + "userName Club",
+		Game.AsNewGuest("call MenuController.TapTable", "wait 1");
+		Assert.False(RoomController.self.createRoomGameObject.activeSelf);
+		string[] s = Shows(Game.As(ServerFixture.VIP, "call MenuController.TapTable", "wait 1", "call RoomController.Vip", "call CreateRoom.Create", "show", "set " + Panel + "userName Club",
 			"set " + Panel + "little 0", "set " + Panel + "big 2000", "set " + Panel + "min 1000", "set " + Panel + "max 5000", "call CreateRoom.Create", "show",
 			"set " + Panel + "little 2000", "call CreateRoom.Create", "show", "set " + Panel + "little 1000", "call CreateRoom.Create", "show",
 			"set " + Panel + "min 3000", "call CreateRoom.Create", "show"));
+		Assert.True(RoomController.self.createRoomGameObject.activeSelf);
 		string[] toasts = { "Please fill in the blank field", "LITTLE BET cannot be zero", "BIG BET must be bigger than LITTLE BET", "MIN CASH must be bigger than BIG BET", "Please specify invite list" };
 		for (int i = 0; i < toasts.Length; i++)
 			Assert.Contains("Toast/gameObject/text: " + toasts[i] + "\n", s[i]);

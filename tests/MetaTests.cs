@@ -8,19 +8,13 @@ public class MetaTests
 {
 	const string Mission = "click DailyMission/parentTransform/Daily Mission Item(Clone)";
 
-	static string As(string mac, params string[] commands)
-	{
-		Environment.SetEnvironmentVariable("DEVICE_MAC", mac);
-		return Game.AsGuest(commands);
-	}
-
 	const string Claim = "call AchievementController.CreateUserAchievement";
 
 	[Fact]
 	public void AchievementsListOpenARankingByScoreClaimAndGoBack()
 	{
 		string screen = null;
-		string log = Logged.During(() => screen = As("02:00:00:00:00:01", "call MenuController.Achievement", "wait 1",
+		string log = Logged.During(() => screen = Game.As("02:00:00:00:00:01", "call MenuController.Achievement", "wait 1",
 			"call AchievementItem[1].Check", "wait 1", "show", Claim, "wait 1",
 			"call AchievementController.Cancel", "call AchievementController.Cancel", "wait 1", "show"));
 		// A new guest has won nothing: the same claim is refused.
@@ -29,8 +23,8 @@ public class MetaTests
 		Assert.Contains("Achievement List Item(Clone)/image: Textures/Achievement/asset ranking", screen);
 		Assert.Contains("Achievement List Item(Clone)#2/image: Textures/Achievement/winner ranking", screen);
 		Assert.Contains("achievementDetail/title: Textures/Achievement/label 3", screen);
-		// Poker King ranks by chips won: the VIP (8M) above the friend (900K).
-		Assert.Contains("parent/AchievementFriendItem(Clone)/name: VIP Tester", screen);
+		// Poker King ranks by chips won: the main tester (8M) above the friend (900K).
+		Assert.Contains("parent/AchievementFriendItem(Clone)/name: Main Tester", screen);
 		Assert.Contains("parent/AchievementFriendItem(Clone)#1/name: Friend Tester", screen);
 		Assert.Contains("\"REWARD_CHIPS\":200000", log);
 		Assert.Contains("\"return\":true,\"ACHIEVE_ID\":\"C0002\"", log);
@@ -43,7 +37,7 @@ public class MetaTests
 	{
 		string screen = null;
 		// The seeded mission user has played 5 hands today: Warm up (3) is finished, Regular (10) is not.
-		string log = Logged.During(() => screen = As("02:00:00:00:00:03", "call MenuController.DailyMission", "wait 1", "show",
+		string log = Logged.During(() => screen = Game.As("02:00:00:00:00:03", "call MenuController.DailyMission", "wait 1", "show",
 			Mission + "/button", "wait 1", Mission + "/button", "wait 1", "call DailyMission.Cancel", "wait 1",
 			"call MenuController.Profile", "wait 1", "show"));
 		Assert.Contains("Daily Mission Item(Clone)/name: Name : Warm up", screen);
