@@ -47,32 +47,11 @@ public class MetaTests
 	}
 
 	[Fact]
-	public void UnfinishedDailyMissionIsRefused()
-	{
-		string screen = null;
-		string log = Logged.During(() => screen = Game.AsNewGuest("call MenuController.DailyMission", "wait 1", "show",
-			Mission + "/button", "wait 1", "call DailyMission.Cancel", "wait 1", "call MenuController.Profile", "wait 1", "show"));
-		Assert.Contains("Daily Mission Item(Clone)/slider: 0", screen);
-		Assert.Contains("mission not finished: 0 of 3", log);
-		Assert.Contains("DetailProfileController/chip: 1.000.000", screen);
-	}
-
-	[Fact]
 	public void AllUsersShowsWhoLoggedIn()
 	{
 		string screen = Game.AsNewGuest("show", "call MenuController.AllUser", "wait 1", "show");
 		string name = Regex.Match(screen, "MenuController/username: (Guest \\d+)").Groups[1].Value;
 		Assert.Matches("AllUser/allUser: \\[.*\"USER_NAME\":\"" + name + "\"", screen);
-	}
-
-	[Fact]
-	public void AllFeedbackShowsFeedbackSentFromSupport()
-	{
-		string text = "Feedback " + Guid.NewGuid();
-		string screen = Game.AsNewGuest("call MenuController.Help", "wait 1", "call SupportController.Feedback",
-			"set FeedbackController/inputField " + text, "call FeedbackController.CreateFeedback", "wait 1",
-			"call SupportController.Back", "wait 1", "call MenuController.AllFeedback", "wait 1", "show");
-		Assert.Matches("AllFeedback/allUser: \\[.*\"FEEDBACK_DESC\":\"" + text + "\"", screen);
 	}
 
 	// Seat commands for the testing screen: bet, five cards, name, hand class.

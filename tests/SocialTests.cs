@@ -150,7 +150,7 @@ public class SocialTests
 		Assert.Contains("Toast/gameObject/text: Please fill in the input", shows[1]);
 		Assert.Contains("SupportController/title: FEEDBACK", shows[1]);
 		Assert.Contains("SupportController/title: SUPPORT", shows[2]);
-		Assert.Contains("\"FEEDBACK_DESC\":\"" + text + "\"", shows[3]);
+		Assert.Matches("AllFeedback/allUser: \\[.*\"FEEDBACK_DESC\":\"" + text + "\"", shows[3]);
 	}
 
 	[Fact]
