@@ -616,7 +616,7 @@ public class GameController : Photon.MonoBehaviour
         {
             currentBet += (BIG - LITTLE);
             if (currentPosition == calculatedPlayerPosition)
-                App.chip -= (BIG - LITTLE);
+                App.chip -= BIG;
             players[currentPosition].CalculateChip(currentBet);
             players[currentPosition].SetForeheadText("Big Blind");
             if (players[currentPosition].IsDados())
@@ -1661,8 +1661,7 @@ public class GameController : Photon.MonoBehaviour
         glowBg[idx].ActivateGlow();
         if (playerPosition != -1)
         {
-            if (!isWinning)
-                loseRefund = -players[calculatedPlayerPosition].totalBet;
+            loseRefund = -players[calculatedPlayerPosition].totalBet;
         }
         DisableAction();
         foreach (var player in players)
@@ -1875,7 +1874,7 @@ public class GameController : Photon.MonoBehaviour
             if (isWinning)
             {
                 App.chip += listChipInfo[0].value;
-                StartCoroutine(DoUpdateEndGame(listChipInfo[0].value));
+                StartCoroutine(DoUpdateEndGame(loseRefund + listChipInfo[0].value));
             }
             else
             {

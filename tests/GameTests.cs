@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -111,6 +112,34 @@ public class GameTests
 		string menu = Do("call GameController.ExitRoom", "wait 2", "call RoomController.Back", "wait 2", "show");
 		Assert.Contains("MenuController/winLose: WIN : 0 , LOSE : 1", menu);
 		Assert.Contains("MenuController/chip: 990.000", menu);
+	}
+
+	static void CallUntil(Func<bool> done, float limit = 400)
+	{
+		Until(() => { if (MyTurn()) Do("call NormalAction.DoCheck"); return done(); }, limit);
+	}
+
+	// Leaves between hands: the account has paid what the seat paid, and the Menu and the server show it.
+	static void LeaveAgreeing(long start)
+	{
+		long chips = start - 100000 + Me.coinValue;
+		Assert.Equal(chips, App.chip);
+		string menu = Do("call GameController.ExitRoom", "wait 2", "call RoomController.Back", "wait 2", "show");
+		Assert.Contains("MenuController/chip: " + App.GetFormatedNumber(chips) + "\n", menu);
+		Assert.Equal(chips, (long)JsonNode.Parse(Game.Server("api/user/get_user_by_id", "user_id", App.userId))["USER_CHIPS"]);
+	}
+
+	[Fact]
+	public void AsBigBlindThePlayerWinsAndTheAccountPaysAndGetsWhatTheSeatDoes()
+	{
+		Table();
+		long start = App.chip;
+		Sit(7);
+		CallUntil(() => Me.foreheadText.text == "Big Blind", 3000);
+		Deal("Ah Kh Qh 2c 7d", (4, "Jh Th"));
+		long chips = App.chip;
+		CallUntil(() => App.chip > chips);
+		LeaveAgreeing(start);
 	}
 
 	[Fact]
