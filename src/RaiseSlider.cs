@@ -130,6 +130,6 @@ public class RaiseSlider : MonoBehaviour
         {
             GameController.self.currentBet = (long)slider.value + GameController.self.players[GameController.self.calculatedPlayerPosition].currentBet;
         }
-        App.chip -= (long)slider.value;
+        App.chip -= GameController.self.currentBet - GameController.self.players[GameController.self.calculatedPlayerPosition].currentBet;
     }
 }

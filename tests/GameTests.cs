@@ -125,7 +125,7 @@ public class GameTests
 		long chips = start - 100000 + Me.coinValue;
 		Assert.Equal(chips, App.chip);
 		string menu = Do("call GameController.ExitRoom", "wait 2", "call RoomController.Back", "wait 2", "show");
-		Assert.Contains("MenuController/chip: " + App.GetFormatedNumber(chips) + "\n", menu);
+		Assert.Contains("MenuController/chip: " + App.GetFormatedNumber(chips), menu);
 		Assert.Equal(chips, (long)JsonNode.Parse(Game.Server("api/user/get_user_by_id", "user_id", App.userId))["USER_CHIPS"]);
 	}
 
@@ -143,7 +143,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void OnTheirTurnThePlayerCallsChecksRaisesWithTheSliderAndFolds()
+	public void OnTheirTurnThePlayerCallsChecksRaisesWithTheSliderAndAPotButtonAndFolds()
 	{
 		Table();
 		long start = App.chip;
@@ -171,8 +171,13 @@ public class GameTests
 		Assert.Equal(PlayerItem.ACTION_RAISE, Me.action);
 		Assert.Equal(chips - 20000, App.chip);
 		Until(MyTurn);
+		Assert.Equal(20000, Me.currentBet);
+		Do("call NormalAction.DoCall", "call RaiseSlider.ThirdPot", "call NormalAction.DoCall");
+		Until(MyTurn);
 		Do("call NormalAction.DoFold");
 		Assert.False(Me.NotFolding());
+		Until(() => Gc.players[6].foreheadText.text == "Sm. Blind");
+		LeaveAgreeing(start);
 	}
 
 	[Fact]
