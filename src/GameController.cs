@@ -1601,7 +1601,8 @@ public class GameController : Photon.MonoBehaviour
         {
             for (var index = 1; index < winningIndex.Count; index++)
             {
-                if (CompareCard(players[winningIndex[0]].sortedCard, players[winningIndex[index]].sortedCard))
+                if (players[winningIndex[0]].cardResult == players[winningIndex[index]].cardResult &&
+                    CompareCard(players[winningIndex[0]].sortedCard, players[winningIndex[index]].sortedCard))
                 {
                     counter++;
                 }

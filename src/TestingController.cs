@@ -45,7 +45,7 @@ public class TestingController : MonoBehaviour {
     }
 
     /// <summary>
-    /// True only when all entries match in order; cardResult is not compared.
+    /// True only when all entries match in order and the cardResult is the same.
     /// </summary>
     bool CompareCard(TestingPlayer player0, TestingPlayer player1) {
         for(int i=0;i<player0.cards.Length;i++) {
@@ -53,7 +53,7 @@ public class TestingController : MonoBehaviour {
                 return false;
             }
         }
-        return true;
+        return player0.cardResult==player1.cardResult;
     }
 
     /// <summary>

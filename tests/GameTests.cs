@@ -318,30 +318,49 @@ public class GameTests
 		Assert.Equal("Straight Flush", cards.GetResult());
 	}
 
-	[Fact]
-	public void ATiedShowdownSplitsTheMainPotAndTheSidePot()
+	// Plays my turns with the commands given until the winner shows, then waits out the payout. Gives each seat's
+	// stack and total bet, and whether it was still in the hand, as they were when the winner showed.
+	static (long[] stack, long[] bet, bool[] inHand) Showdown(params string[] myTurn)
 	{
-		Table();
-		Sit(21);
-		Deal(RoyalBoard);
-		Until(MyTurn);
-		Do("call NormalAction.DoCall", "call RaiseSlider.AllIn", "call NormalAction.DoCall");
 		long[] stack = null, bet = null;
 		bool[] inHand = null;
 		Until(() =>
 		{
 			if (ShowingWinner()) return true;
+			if (MyTurn()) Do(myTurn);
 			stack = Gc.players.Select(p => p.coinValue).ToArray();
 			bet = Gc.players.Select(p => p.totalBet).ToArray();
 			inHand = Gc.players.Select(p => p.NotFolding() && p.IsActivate()).ToArray();
 			return false;
 		});
 		Player.Wait(2 * inHand.Count(x => x) + 1);
+		return (stack, bet, inHand);
+	}
+
+	[Fact]
+	public void ATiedShowdownSplitsTheMainPotAndTheSidePot()
+	{
+		Table();
+		Sit(21);
+		Deal(RoyalBoard);
+		var (stack, bet, inHand) = Showdown("call NormalAction.DoCall", "call RaiseSlider.AllIn", "call NormalAction.DoCall");
 		long mine = bet[4], main = bet.Select((b, i) => inHand[i] ? Math.Min(b, mine) : b).Sum();
 		int tied = inHand.Count(x => x);
 		Assert.True(tied > 1 && bet.Max() > mine);
 		Assert.InRange(Me.coinValue, main / tied, main / tied + main % tied);
 		Assert.Equal(stack.Sum() + bet.Sum(), Gc.players.Sum(p => p.coinValue));
+	}
+
+	// My flush A K 9 8 5 against seat 0's high card of the same ranks, still in the hand at the showdown.
+	[Fact]
+	public void AFlushTakesThePotFromAHighCardOfTheSameRanks()
+	{
+		Table();
+		Sit(7);
+		Deal("Ah 9h 5h 3c 2d", (4, "Kh 8h"), (0, "Kd 8c"));
+		var (stack, bet, inHand) = Showdown("call NormalAction.DoCheck");
+		Assert.True(inHand[0]);
+		Assert.Equal(stack[4] + bet.Sum(), Me.coinValue);
 	}
 
 	[Fact]

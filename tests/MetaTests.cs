@@ -107,6 +107,9 @@ public class MetaTests
 		Assert.Contains("----Citra dapet 200--------Budi dapet 550--------Ana dapet 150----", screen);
 		string cleared = screen.Substring(screen.LastIndexOf("scene 18"));
 		Assert.DoesNotContain("players[", cleared);
+		// A flush beats a high card of the same ranks: no split.
+		screen = Testing(Seat(0, "100", "A K 9 5 3", "Ana", "f"), Seat(1, "100", "A K 9 5 3", "Budi", "h"));
+		Assert.Contains("----Ana dapet 200----", screen);
 	}
 
 	[Fact]
