@@ -114,6 +114,7 @@ public class GameTests
 		Assert.Contains("MenuController/chip: 990.000", menu);
 	}
 
+	// Checks or calls on each of my turns until done.
 	static void CallUntil(Func<bool> done, float limit = 400)
 	{
 		Until(() => { if (MyTurn()) Do("call NormalAction.DoCheck"); return done(); }, limit);
@@ -171,7 +172,7 @@ public class GameTests
 		Assert.Equal(PlayerItem.ACTION_RAISE, Me.action);
 		Assert.Equal(chips - 20000, App.chip);
 		Until(MyTurn);
-		Assert.Equal(20000, Me.currentBet);
+		Assert.Equal(20000, Me.currentBet); // already in this round, so the pot button's raise costs the seat 20.000 less
 		Do("call NormalAction.DoCall", "call RaiseSlider.ThirdPot", "call NormalAction.DoCall");
 		Until(MyTurn);
 		Do("call NormalAction.DoFold");
