@@ -616,7 +616,7 @@ public class GameController : Photon.MonoBehaviour
         {
             currentBet += (BIG - LITTLE);
             if (currentPosition == calculatedPlayerPosition)
-                App.chip -= (BIG - LITTLE);
+                App.chip -= BIG;
             players[currentPosition].CalculateChip(currentBet);
             players[currentPosition].SetForeheadText("Big Blind");
             if (players[currentPosition].IsDados())
@@ -1601,7 +1601,8 @@ public class GameController : Photon.MonoBehaviour
         {
             for (var index = 1; index < winningIndex.Count; index++)
             {
-                if (CompareCard(players[winningIndex[0]].sortedCard, players[winningIndex[index]].sortedCard))
+                if (players[winningIndex[0]].cardResult == players[winningIndex[index]].cardResult &&
+                    CompareCard(players[winningIndex[0]].sortedCard, players[winningIndex[index]].sortedCard))
                 {
                     counter++;
                 }
@@ -1661,8 +1662,7 @@ public class GameController : Photon.MonoBehaviour
         glowBg[idx].ActivateGlow();
         if (playerPosition != -1)
         {
-            if (!isWinning)
-                loseRefund = -players[calculatedPlayerPosition].totalBet;
+            loseRefund = -players[calculatedPlayerPosition].totalBet;
         }
         DisableAction();
         foreach (var player in players)
@@ -1875,7 +1875,7 @@ public class GameController : Photon.MonoBehaviour
             if (isWinning)
             {
                 App.chip += listChipInfo[0].value;
-                StartCoroutine(DoUpdateEndGame(listChipInfo[0].value));
+                StartCoroutine(DoUpdateEndGame(loseRefund + listChipInfo[0].value));
             }
             else
             {

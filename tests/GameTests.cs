@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -113,8 +114,37 @@ public class GameTests
 		Assert.Contains("MenuController/chip: 990.000", menu);
 	}
 
+	// Checks or calls on each of my turns until done.
+	static void CallUntil(Func<bool> done, float limit = 400)
+	{
+		Until(() => { if (MyTurn()) Do("call NormalAction.DoCheck"); return done(); }, limit);
+	}
+
+	// Leaves between hands: the account has paid what the seat paid, and the Menu and the server show it.
+	static void LeaveAgreeing(long start)
+	{
+		long chips = start - 100000 + Me.coinValue;
+		Assert.Equal(chips, App.chip);
+		string menu = Do("call GameController.ExitRoom", "wait 2", "call RoomController.Back", "wait 2", "show");
+		Assert.Contains("MenuController/chip: " + App.GetFormatedNumber(chips), menu);
+		Assert.Equal(chips, (long)JsonNode.Parse(Game.Server("api/user/get_user_by_id", "user_id", App.userId))["USER_CHIPS"]);
+	}
+
 	[Fact]
-	public void OnTheirTurnThePlayerCallsChecksRaisesWithTheSliderAndFolds()
+	public void AsBigBlindThePlayerWinsAndTheAccountPaysAndGetsWhatTheSeatDoes()
+	{
+		Table();
+		long start = App.chip;
+		Sit(7);
+		CallUntil(() => Me.foreheadText.text == "Big Blind", 3000);
+		Deal("Ah Kh Qh 2c 7d", (4, "Jh Th"));
+		long chips = App.chip;
+		CallUntil(() => App.chip > chips);
+		LeaveAgreeing(start);
+	}
+
+	[Fact]
+	public void OnTheirTurnThePlayerCallsChecksRaisesWithTheSliderAndAPotButtonAndFolds()
 	{
 		Table();
 		long start = App.chip;
@@ -142,8 +172,13 @@ public class GameTests
 		Assert.Equal(PlayerItem.ACTION_RAISE, Me.action);
 		Assert.Equal(chips - 20000, App.chip);
 		Until(MyTurn);
+		Assert.Equal(20000, Me.currentBet); // already in this round, so the pot button's raise costs the seat 20.000 less
+		Do("call NormalAction.DoCall", "call RaiseSlider.ThirdPot", "call NormalAction.DoCall");
+		Until(MyTurn);
 		Do("call NormalAction.DoFold");
 		Assert.False(Me.NotFolding());
+		Until(() => Gc.players[6].foreheadText.text == "Sm. Blind");
+		LeaveAgreeing(start);
 	}
 
 	[Fact]
@@ -284,30 +319,49 @@ public class GameTests
 		Assert.Equal("Straight Flush", cards.GetResult());
 	}
 
-	[Fact]
-	public void ATiedShowdownSplitsTheMainPotAndTheSidePot()
+	// Plays my turns with the commands given until the winner shows, then waits out the payout. Gives each seat's
+	// stack and total bet, and whether it was still in the hand, as they were when the winner showed.
+	static (long[] stack, long[] bet, bool[] inHand) Showdown(params string[] myTurn)
 	{
-		Table();
-		Sit(21);
-		Deal(RoyalBoard);
-		Until(MyTurn);
-		Do("call NormalAction.DoCall", "call RaiseSlider.AllIn", "call NormalAction.DoCall");
 		long[] stack = null, bet = null;
 		bool[] inHand = null;
 		Until(() =>
 		{
 			if (ShowingWinner()) return true;
+			if (MyTurn()) Do(myTurn);
 			stack = Gc.players.Select(p => p.coinValue).ToArray();
 			bet = Gc.players.Select(p => p.totalBet).ToArray();
 			inHand = Gc.players.Select(p => p.NotFolding() && p.IsActivate()).ToArray();
 			return false;
 		});
 		Player.Wait(2 * inHand.Count(x => x) + 1);
+		return (stack, bet, inHand);
+	}
+
+	[Fact]
+	public void ATiedShowdownSplitsTheMainPotAndTheSidePot()
+	{
+		Table();
+		Sit(21);
+		Deal(RoyalBoard);
+		var (stack, bet, inHand) = Showdown("call NormalAction.DoCall", "call RaiseSlider.AllIn", "call NormalAction.DoCall");
 		long mine = bet[4], main = bet.Select((b, i) => inHand[i] ? Math.Min(b, mine) : b).Sum();
 		int tied = inHand.Count(x => x);
 		Assert.True(tied > 1 && bet.Max() > mine);
 		Assert.InRange(Me.coinValue, main / tied, main / tied + main % tied);
 		Assert.Equal(stack.Sum() + bet.Sum(), Gc.players.Sum(p => p.coinValue));
+	}
+
+	// My flush A K 9 8 5 against seat 0's high card of the same ranks, still in the hand at the showdown.
+	[Fact]
+	public void AFlushTakesThePotFromAHighCardOfTheSameRanks()
+	{
+		Table();
+		Sit(7);
+		Deal("Ah 9h 5h 3c 2d", (4, "Kh 8h"), (0, "Kd 8c"));
+		var (stack, bet, inHand) = Showdown("call NormalAction.DoCheck");
+		Assert.True(inHand[0]);
+		Assert.Equal(stack[4] + bet.Sum(), Me.coinValue);
 	}
 
 	[Fact]
