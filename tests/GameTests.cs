@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -127,7 +126,7 @@ public class GameTests
 		Assert.Equal(chips, App.chip);
 		string menu = Do("call GameController.ExitRoom", "wait 2", "call RoomController.Back", "wait 2", "show");
 		Assert.Contains("MenuController/chip: " + App.GetFormatedNumber(chips), menu);
-		Assert.Equal(chips, (long)JsonNode.Parse(Game.Server("api/user/get_user_by_id", "user_id", App.userId))["USER_CHIPS"]);
+		Assert.Equal(chips, (long)Game.ServerUser()["USER_CHIPS"]);
 	}
 
 	[Fact]

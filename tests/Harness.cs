@@ -87,6 +87,12 @@ public static class Game
 		return reply.EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync().Result;
 	}
 
+	// The logged-in user as the server stand-in keeps it.
+	public static JsonNode ServerUser()
+	{
+		return JsonNode.Parse(Server("api/user/get_user_by_id", "user_id", App.userId));
+	}
+
 	public static string AsGuest(params string[] commands)
 	{
 		string[] login = { "call LoginController.LoginGuest", "wait 2" };

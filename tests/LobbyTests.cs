@@ -14,11 +14,6 @@ public class LobbyTests
 
 	static string[] RoomNames(string show) => Regex.Matches(show, "RoomList\\(Clone\\)[^/]*/id: (.*)").Select(m => m.Groups[1].Value).ToArray();
 
-	static JsonNode ServerUser()
-	{
-		return JsonNode.Parse(Game.Server("api/user/get_user_by_id", "user_id", App.userId));
-	}
-
 	[Fact]
 	public void MenuShowsTheUsersScoreAndEveryButtonChangesScene()
 	{
@@ -42,7 +37,7 @@ public class LobbyTests
 		// The toast hides its text with itself.
 		Assert.DoesNotContain("Toast", s[3]);
 		Assert.True(File.Exists(Application.persistentDataPath + "/bonusData1.dat"));
-		Assert.Equal(1010000, (long)ServerUser()["USER_CHIPS"]);
+		Assert.Equal(1010000, (long)Game.ServerUser()["USER_CHIPS"]);
 	}
 
 	// Days since the saved claim, less one, pick the tile, and showing again does not open a
@@ -75,7 +70,7 @@ public class LobbyTests
 	public void LanguageAndBonusAreSentToTheServer()
 	{
 		Game.AsNewGuest("call MenuController.SetUserLanguage", "call MenuController.SendBonus", "wait 1");
-		JsonNode user = ServerUser();
+		JsonNode user = Game.ServerUser();
 		Assert.Equal("0", (string)user["LANGUAGE_SETTING"]);
 		Assert.Equal(1000000, (long)user["BONUS_CHIPS"]);
 	}
