@@ -34,15 +34,6 @@ public class Program
 		return slider;
 	}
 
-	// The news and chip-calculation toggles are on in the scene file, as their settings start.
-	static void TogglesOn(SettingController c)
-	{
-		c.news = Child<UnityEngine.UI.Toggle>(c, "news", new Vector3(0, 0, 0));
-		c.news.isOn = true;
-		c.chipCalculation = Child<UnityEngine.UI.Toggle>(c, "chipCalculation", new Vector3(0, 0, 0));
-		c.chipCalculation.isOn = true;
-	}
-
 	static Root[] Scene(params Root[] roots)
 	{
 		// The toast's text is inside the panel it hides.
@@ -78,10 +69,7 @@ public class Program
 			Root<RaiseSlider>(c => c.slider = Slider(c, "slider", c.OnRaiseChanged)), Root<NormalAction>(), Root<AutomaticAction>(),
 			Root<SendTipDealer>(c => c.slider = Slider(c, "slider", c.ValueChange)), Root<Handshake>(), Root<ChatDetail>(),
 			Root<BadConnection>(), Root<GiftAnimationController>(c => c.list = new GiftAnimation[1]),
-			Root<SettingController>(c => {
-				c.gameObject = ((Component)c).gameObject;
-				TogglesOn(c);
-			}),
+			Root<SettingController>(c => c.gameObject = ((Component)c).gameObject),
 			Root<GameController>(c => {
 				c.players = Enumerable.Range(0, SEATS).Select(i => new PlayerItem { cardsTransforms = new RectTransform[2] }).ToArray();
 				c.glowBg = new PlayerGlowBackground[SEATS];
@@ -96,7 +84,7 @@ public class Program
 				c.randomAIGender = Enumerable.Range(0, 100).Select(i => i % 2).ToArray();
 			}, typeof(PhotonView))),
 		// 4 Setting
-		Scene(Root<SettingController>(TogglesOn)),
+		Scene(Root<SettingController>()),
 		// 5 Tournament
 		Scene(Root<KickedOut>(), Root<TournamentController>()),
 		// 6 HowToPlay

@@ -35,7 +35,7 @@ public class RoomController : MonoBehaviour
     private bool isEmptyHide;
     private bool tryToCreateRoom;
 
-    private int levelIndex;
+    private int levelIndex = -1;
 
     public AudioSource audioSource;
 

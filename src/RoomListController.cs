@@ -207,9 +207,7 @@ public class RoomListController : MonoBehaviour {
 		}
 		
 		if(littleInput != 0 && bigInput != 0 && minInput != 0 && maxInput != 0) {
-			if(little == littleInput && big == bigInput && min == minInput && max == maxInput) {
-				gameObject.SetActive(true);
-			}else {
+			if(little != littleInput || big != bigInput || min != minInput || max != maxInput) {
 				gameObject.SetActive(false);
 			}
 		}

@@ -37,6 +37,8 @@ public class SettingController : MonoBehaviour {
 		brightnessSlider.value = Brightness.brightnessValue;
 		sitAutomatic.isOn = isSitAutomatic;
 		muteSound.isOn = isSoundMute;
+		news.isOn = isNews;
+		chipCalculation.isOn = isChipCalculation;
 		
 		SetActive(false);
 	}

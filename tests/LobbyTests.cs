@@ -105,8 +105,10 @@ public class LobbyTests
 		Assert.Equal(new[] { "Beginner 2", "Basic 2", "Expert 2" }, RoomNames(s[1]));
 		Assert.Empty(RoomNames(s[2]));
 		Assert.Equal(5, RoomNames(s[3]).Length);
-		// A level shows its rooms of both speeds.
-		Assert.Equal(new[] { "Advance 1", "Advance 2" }, RoomNames(s[4]));
+		// A level keeps the speed chosen.
+		Assert.Equal(new[] { "Advance 2" }, RoomNames(s[4]));
+		string beginner = Game.Run(2, "wait 1", "call RoomController.ToggleInnerLevel 0", "show");
+		Assert.Equal(new[] { "Beginner 1" }, RoomNames(beginner));
 	}
 
 	[Fact]
@@ -209,8 +211,10 @@ public class LobbyTests
 		Assert.Contains("SettingController/news: [x]", first);
 		Assert.Contains("SettingController/chipCalculation: [x]", first);
 		Assert.False(SettingController.isNews || SettingController.isChipCalculation);
-		SettingController.isNews = SettingController.isChipCalculation = true;
 		string[] s = Shows(Game.AsGuest("call MenuController.Setting", "wait 1", "show", "click SettingController/muteSound", "call SettingController.MuteSoundChange", "call SettingController.Back", "wait 1", "show"));
+		SettingController.isNews = SettingController.isChipCalculation = true;
+		Assert.Contains("SettingController/news: [ ]", s[0]);
+		Assert.Contains("SettingController/chipCalculation: [ ]", s[0]);
 		Assert.Contains("volume: 0.5\n", s[0]);
 		Assert.Contains("sitAutomatic: [x]", s[0]);
 		Assert.StartsWith("scene 1", s[1]);
