@@ -8,6 +8,7 @@ public class Toast : MonoBehaviour {
     public Animator animator;
     public GameObject gameObject;
     public Text text;
+    private Coroutine showRoutine;
 
     void Awake() {
         self = this;
@@ -23,6 +24,7 @@ public class Toast : MonoBehaviour {
         if(!gameObject.activeSelf) {
             gameObject.SetActive(true);
         }
+        if(showRoutine != null) StopCoroutine(showRoutine);
         animator.SetBool("isshow", true);
     }
 
@@ -31,7 +33,8 @@ public class Toast : MonoBehaviour {
         if(!gameObject.activeSelf) {
             gameObject.SetActive(true);
         }
-        StartCoroutine(DoShow());
+        if(showRoutine != null) StopCoroutine(showRoutine);
+        showRoutine = StartCoroutine(DoShow());
     }
 
     /// <summary>

@@ -9,6 +9,7 @@ public class WaitingController : MonoBehaviour
     public Animator animator;
     public Text loadingText;
     private int maxCount;
+    private Coroutine loading;
 
     private IEnumerator ChangeScene(int index) {
         Loading.self.Open();
@@ -27,12 +28,12 @@ public class WaitingController : MonoBehaviour
             gameObject.SetActive(true);
         }
         animator.SetBool("isshow", true);
-        StartCoroutine(DoLoading());
+        loading = StartCoroutine(DoLoading());
     }
 
     public void Hide() {
         animator.SetBool("isshow", false);
-        StopCoroutine(DoLoading());
+        if (loading != null) StopCoroutine(loading);
     }
 
     public void Cancel() {
@@ -61,6 +62,7 @@ public class WaitingController : MonoBehaviour
             yield return new WaitForSeconds(1f);
         }
 
+        loading = null;
         Hide();
         if (!PhotonNetwork.isMasterClient) {
             yield return new WaitForSeconds(2f);

@@ -29,13 +29,14 @@ public class LobbyTests
 	{
 		App.bonusData = new BonusData();
 		App.SaveBonus();
-		string[] s = Shows(Game.AsNewGuest("call MenuController.GetChip", "show", "call DailyBonusItem[0].TakeBonus", "wait 1", "show", "call DailyBonusItem[0].TakeBonus", "show", "wait 4", "show"));
+		string[] s = Shows(Game.AsNewGuest("call MenuController.GetChip", "show", "call DailyBonusItem[0].TakeBonus", "wait 1", "show", "call DailyBonusItem[0].TakeBonus", "show", "wait 2.5", "show", "wait 1.5", "show"));
 		Assert.Contains("items[0]/image: Textures/Daily bonus/day 1\n", s[0]);
 		Assert.Contains("Toast/gameObject/text: Success take bonus day 1", s[1]);
 		Assert.Contains("MenuController/chip: 1.010.000", s[1]);
 		Assert.Contains("Toast/gameObject/text: Bonus is already taken", s[2]);
-		// The toast hides its text with itself.
-		Assert.DoesNotContain("Toast", s[3]);
+		// A later toast keeps its own three seconds, then hides its text with itself.
+		Assert.Contains("Toast/gameObject/text: Bonus is already taken", s[3]);
+		Assert.DoesNotContain("Toast", s[4]);
 		Assert.True(File.Exists(Application.persistentDataPath + "/bonusData1.dat"));
 		Assert.Equal(1010000, (long)Game.ServerUser()["USER_CHIPS"]);
 	}
@@ -176,6 +177,7 @@ public class LobbyTests
 			"call WaitingController.Cancel", "wait 1", "click TournamentController/contentParent/RoomList(Clone)#1/button", "wait 1"));
 		Assert.Equal("T0002", PhotonNetwork.room.name);
 		Assert.EndsWith("max player : 6", log.Trim());
+		Assert.DoesNotContain("NullReferenceException", log);
 		Assert.StartsWith("scene 1", Game.Run(5, "call TournamentController.Back", "wait 1", "show"));
 	}
 
