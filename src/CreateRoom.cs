@@ -43,7 +43,7 @@ public class CreateRoom : MonoBehaviour
 
 	public void OpenPanel (bool isVip)
 	{
-		StopCoroutine (CancelRoomAnimator ());
+		StopCoroutine ("CancelRoomAnimator");
 
 		if (!createRoomPanel.activeSelf)
 			createRoomPanel.SetActive (true);
@@ -57,7 +57,7 @@ public class CreateRoom : MonoBehaviour
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
 		createRoomAnimator.SetBool ("isshow", false);
-		StartCoroutine (CancelRoomAnimator ());
+		StartCoroutine ("CancelRoomAnimator");
 	}
 
 	private IEnumerator CancelRoomAnimator ()
@@ -75,12 +75,11 @@ public class CreateRoom : MonoBehaviour
 	public void Create ()
 	{
 		if (!string.IsNullOrEmpty (userName.text) && !string.IsNullOrEmpty (little.text) && !string.IsNullOrEmpty (big.text) && !string.IsNullOrEmpty (min.text) && !string.IsNullOrEmpty (max.text)) {
-			int littleBetValue = int.Parse (little.text);
-			int bigBetValue = int.Parse (big.text);
-			int minValue = int.Parse (min.text);
-			int maxValue = int.Parse (max.text);
+			int littleBetValue, bigBetValue, minValue, maxValue;
 
-			if (littleBetValue == 0) {
+			if (!int.TryParse (little.text, out littleBetValue) || !int.TryParse (big.text, out bigBetValue) || !int.TryParse (min.text, out minValue) || !int.TryParse (max.text, out maxValue)) {
+				Toast.self.Show ("Please fill in a valid number");
+			} else if (littleBetValue == 0) {
 				Toast.self.Show ("LITTLE BET cannot be zero");
 			} else if (bigBetValue == 0) {
 				Toast.self.Show ("BIG BET cannot be zero");

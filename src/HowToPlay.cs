@@ -172,7 +172,7 @@ public class HowToPlay : MonoBehaviour
 	{
 		if (isPopupCard)
 		{
-			StopCoroutine(DoPopCard());
+			StopCoroutine("DoPopCard");
 			
 			isPopupCard = false;
 			
@@ -186,9 +186,9 @@ public class HowToPlay : MonoBehaviour
 	{
 		audioSource.Play();
 		
-		StopCoroutine(DoPopCard());
+		StopCoroutine("DoPopCard");
 		
-		StartCoroutine(DoPopCard());
+		StartCoroutine("DoPopCard");
 	}
 	
 	/// <summary>

@@ -119,7 +119,7 @@ public class MenuController : MonoBehaviour
 				WWW www = new WWW ("http://203.0.113.10/golden_poker/index.php/api/user/logout", form);
 				yield return www;
 				
-				StartCoroutine (ChangeScene (0));
+				yield return StartCoroutine (ChangeScene (0));
 				Loading.self.Close ();
 		}
 

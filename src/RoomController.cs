@@ -440,6 +440,7 @@ public class RoomController : MonoBehaviour
             Loading.self.Close();
             Debug.Log(www.error);
         }
+        www.Dispose();
     }
 
     IEnumerator DoGetRoom()

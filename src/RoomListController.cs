@@ -128,8 +128,8 @@ public class RoomListController : MonoBehaviour {
 			Loading.self.Open();
 			
 			if(isTournament) {
-				StopCoroutine(DoCheckRoom());
-				StartCoroutine(DoCheckRoom());
+				StopCoroutine("DoCheckRoom");
+				StartCoroutine("DoCheckRoom");
 			}else {
 				try {
 					GameController.InitParam(roomId,roomName, little, big, min, max);
@@ -232,7 +232,7 @@ public class RoomListController : MonoBehaviour {
 				}
 				break;
 			case 3 :
-				if(maxPlayer == 9 && currentPlayer == maxPlayer && currentPlayer == 0) {
+				if(maxPlayer == 9 || currentPlayer == maxPlayer || currentPlayer == 0) {
 					gameObject.SetActive(false);
 				}
 				break;

@@ -53,8 +53,8 @@ public class SettingController : MonoBehaviour {
 	
 	public void MuteSoundChange() {
 		if(App.userId != null) {
-			StopCoroutine(SetMuteSound());
-			StartCoroutine(SetMuteSound());
+			StopCoroutine("SetMuteSound");
+			StartCoroutine("SetMuteSound");
 		}else {
 			isSoundMute = muteSound.isOn;
 		}
@@ -88,8 +88,8 @@ public class SettingController : MonoBehaviour {
 	
 	public void SitAutomaticChange() {
 		if(App.userId != null) {
-			StopCoroutine(SetSitAutomatic());
-			StartCoroutine(SetSitAutomatic());
+			StopCoroutine("SetSitAutomatic");
+			StartCoroutine("SetSitAutomatic");
 		}else {
 			isSitAutomatic = sitAutomatic.isOn;
 		}
@@ -127,7 +127,9 @@ public class SettingController : MonoBehaviour {
 		}
 		App.volume = volume.value;
 		audioSource.volume = App.volume;
-		StartCoroutine(SetVolume());
+		if(App.userId != null) {
+			StartCoroutine(SetVolume());
+		}
 	}
 	
 	IEnumerator SetVolume() {
@@ -155,8 +157,8 @@ public class SettingController : MonoBehaviour {
 	}
 	
 	public void CheckUpgrade() {
-		StopCoroutine(DoCheckUpgrade());
-		StartCoroutine(DoCheckUpgrade());
+		StopCoroutine("DoCheckUpgrade");
+		StartCoroutine("DoCheckUpgrade");
 	}
 	
 	IEnumerator DoCheckUpgrade() {

@@ -9,12 +9,13 @@ public class ToolsUserItem : MonoBehaviour
     public Text text;
 
     private string imageUrl;
+    private Coroutine imageRoutine;
 
     public void SetData(string id, string textInput) {
         text.text = textInput;
         imageUrl = App.baseUrl +"/image/"+id +"small.png";
 
-        StartCoroutine(DoGetImage(imageUrl));
+        imageRoutine = StartCoroutine(DoGetImage(imageUrl));
     }
 
     private IEnumerator DoGetImage(string url) {
@@ -27,6 +28,6 @@ public class ToolsUserItem : MonoBehaviour
     }
 
     public void StopGetImage() {
-        StopCoroutine(DoGetImage(imageUrl));
+        if (imageRoutine != null) StopCoroutine(imageRoutine);
     }
 }

@@ -63,11 +63,11 @@ public class TournamentController : MonoBehaviour
         audioSource.Play();
         popUpSetting = !popUpSetting;
 
-        StopCoroutine(AnimateSettingPopup());
+        StopCoroutine("AnimateSettingPopup");
         if (popUpSetting) {
             settingPopup.SetActive(true);
         }
-        StartCoroutine(AnimateSettingPopup());
+        StartCoroutine("AnimateSettingPopup");
     }
 
     public void SetRoomListController(RoomListController controller) {
@@ -81,11 +81,11 @@ public class TournamentController : MonoBehaviour
         audioSource.Play();
         popUpQuestion = !popUpQuestion;
 
-        StopCoroutine(AnimateQuestionPopup());
+        StopCoroutine("AnimateQuestionPopup");
         if (popUpQuestion) {
             questionPopup.SetActive(true);
         }
-        StartCoroutine(AnimateQuestionPopup());
+        StartCoroutine("AnimateQuestionPopup");
     }
 
     private IEnumerator AnimateSettingPopup() {
