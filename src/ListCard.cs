@@ -98,15 +98,15 @@ public class ListCard
 	}
 
 	/// <summary>
-	/// Swaps every position with a random one from 0 to 51 (Random.Range excludes the upper bound
-	/// for ints). Each card stays in the deck exactly once.
+	/// Swaps every position with a random one from itself to 51 (Random.Range excludes the upper
+	/// bound for ints), so every order is equally likely. Each card stays in the deck exactly once.
 	/// </summary>
 	public void ShuffleCard()
 	{
 		int temp,rand;
 		for(int i=0;i<52;i++)
 		{
-			rand=Random.Range(0,52);
+			rand=Random.Range(i,52);
 			temp=suffledIndex[i];
 			suffledIndex[i]=suffledIndex[rand];
 			suffledIndex[rand]=temp;
@@ -488,7 +488,7 @@ public class ListCard
 		int acePosition=0;
 		// Sorts by card id in descending order, so the cards of one suit stay together from ace
 		// down to two. The inner loop starts at j=i, a harmless comparison of a card with itself.
-		for(int i=0;i<toCompareClone.Length-1;i++)
+		for(int i=0;i<toCompareClone.Length;i++)
 		{
 			for(int j=i;j<toCompareClone.Length;j++)
 			{
@@ -507,7 +507,7 @@ public class ListCard
 				{
 					tenPosition=i;
 				}
-				if(toCompareClone[i]%13==8)// ten
+				if(toCompareClone[i]%13==8 && i-tenPosition==4)// the ten four cards below the ace, so of its suit
 				{
 					acePosition=i;
 					break;
@@ -564,7 +564,7 @@ public class ListCard
 		int counter=0;
 		int tenPosition=0;
 		int acePosition=0;
-		for(int i=0;i<toCompareClone2.Length-1;i++)
+		for(int i=0;i<toCompareClone2.Length;i++)
 		{
 			for(int j=i;j<toCompareClone2.Length;j++)
 			{
@@ -581,7 +581,7 @@ public class ListCard
 				{
 					tenPosition=i;
 				}
-				if(toCompareClone2[i]%13==8)// ten
+				if(toCompareClone2[i]%13==8 && i-tenPosition==4)// the ten four cards below the ace, so of its suit
 				{
 					acePosition=i;
 					break;
@@ -614,8 +614,8 @@ public class ListCard
 	}
 
 	/// <summary>
-	/// Collects five cards of the flush suit for a straight flush, in descending card-id order. The
-	/// first suit to reach five cards wins.
+	/// Collects five cards of the flush suit for a straight flush, in descending card-id order (an
+	/// ace-low one has its ace last). The first suit to reach five cards wins.
 	/// </summary>
 	int[] CheckStraightFlush()
 	{
@@ -673,6 +673,12 @@ public class ListCard
 			}
 			if(totalSameType>=5)
 			{
+				// No run of five left: the ace-low one, five to two with the ace last.
+				if(max[0]-max[4]!=4)
+				{
+					System.Array.Copy(max,1,max,0,4);
+					max[4]+=12;
+				}
 				break;
 			}
 		}
@@ -756,6 +762,12 @@ public class ListCard
 			}
 			if(totalSameType>=5)
 			{
+				// No run of five left: the ace-low one, five to two with the ace last.
+				if(max[0]-max[4]!=4)
+				{
+					System.Array.Copy(max,1,max,0,4);
+					max[4]+=12;
+				}
 				break;
 			}
 		}
@@ -2289,7 +2301,8 @@ public class ListCard
 
 	/// <summary>
 	/// Gets the flush suit's ids sorted ascending. Within one suit, ids differ exactly as ranks do,
-	/// so five cards with a span of 4 are consecutive.
+	/// so five cards with a span of 4 are consecutive. The ace-low run is the suit's two to five
+	/// (sorted first) with its ace (sorted last).
 	/// </summary>
 	bool IsStraightFlush(int[] toCompareInput)
 	{
@@ -2316,7 +2329,7 @@ public class ListCard
 				}
 			}
 		}
-		return false;
+		return toCompareInput[toCompareInput.Length-1]%13==12 && toCompareInput[0]%13==0 && toCompareInput[3]-toCompareInput[0]==3;
 	}
 
 	/// <summary>

@@ -305,6 +305,10 @@ public class GameTests
 		Assert.Equal("Straight Flush", Judge("9h 8h 7h 6h 5h 2c Kd"));
 		Assert.Equal("Straight Flush", Judge("2h 3h 4h 5h 6h Kh 9c"));
 		Assert.Equal(new[] { 4, 3, 2, 1, 0 }, cards.sortedResult.Select(p => cards.suffledIndex[p] % 13));
+		Assert.Equal("Straight Flush", Judge("Ah 2h 3h 4h 5h 9h Kd"));
+		Assert.Equal(new[] { 3, 2, 1, 0, 12 }, cards.sortedResult.Select(p => cards.suffledIndex[p] % 13));
+		Assert.Equal("Royal Flush", Judge("Ac Kc Qc Jc Tc Ts 2d"));
+		Assert.Equal(new[] { 12, 11, 10, 9, 8 }, cards.sortedResult.Select(p => cards.suffledIndex[p]));
 		Assert.Equal("4 Of A Kind", Judge("9c 9d 9h 9s 2c 5d Kh"));
 		Assert.Equal("Full House", Judge("9c 9d 9h Ks Kc 2d 4h"));
 		Assert.Equal("Flush", Judge("2h 7h 9h Jh Kh 3c 4d"));
