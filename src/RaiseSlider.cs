@@ -116,15 +116,15 @@ public class RaiseSlider : MonoBehaviour
     {
         if ((long)slider.value == totalBet)
         {
-            GameController.self.currentBet = totalBet;
+            GameController.self.currentBet = totalBet + GameController.self.players[GameController.self.calculatedPlayerPosition].currentBet;
         }
         else if ((long)slider.value == (long)(totalBet*0.5f))
         {
-            GameController.self.currentBet = (long)(totalBet * 0.5f);
+            GameController.self.currentBet = (long)(totalBet * 0.5f) + GameController.self.players[GameController.self.calculatedPlayerPosition].currentBet;
         }
         else if ((long)slider.value == (long)(totalBet * 0.333f))
         {
-            GameController.self.currentBet = (long)(totalBet * 0.333f);
+            GameController.self.currentBet = (long)(totalBet * 0.333f) + GameController.self.players[GameController.self.calculatedPlayerPosition].currentBet;
         }
         else if(GameController.self.currentBet < (long)slider.value+GameController.self.players[GameController.self.calculatedPlayerPosition].currentBet)
         {

@@ -171,8 +171,11 @@ public class GameTests
 		Assert.Equal(PlayerItem.ACTION_RAISE, Me.action);
 		Assert.Equal(chips - 20000, App.chip);
 		Until(MyTurn);
-		Assert.Equal(20000, Me.currentBet); // already in this round, so the pot button's raise costs the seat 20.000 less
-		Do("call NormalAction.DoCall", "call RaiseSlider.ThirdPot", "call NormalAction.DoCall");
+		Assert.Equal(20000, Me.currentBet); // already in this round: the pot button's raise comes on top of it
+		Do("call NormalAction.DoCall", "call RaiseSlider.ThirdPot");
+		long third = (long)RaiseSlider.self.slider.value;
+		Do("call NormalAction.DoCall");
+		Assert.Equal(20000 + third, Me.currentBet);
 		Until(MyTurn);
 		Do("call NormalAction.DoFold");
 		Assert.False(Me.NotFolding());
