@@ -165,7 +165,7 @@ public class GameController : Photon.MonoBehaviour
         Debug.Log("SET MY BET");
         if (isStanding)
             isStanding = false;
-        if (status != STATUS_CARD_SPLIT || status != STATUS_PLAYING)
+        if (status != STATUS_CARD_SPLIT && status != STATUS_PLAYING)
         {
             players[calculatedPlayerPosition].SetSitting(true, App.userId, App.userName, value, App.profileImage);
             RaiseSlider.self.SetMaxValue(value);
@@ -2875,7 +2875,7 @@ public class GameController : Photon.MonoBehaviour
                     {
                         if (pos == currentPosition)
                         {
-                            DoFold(pos);
+                            DoFold(playerPos);
                         }
                     }
                     players[pos].SetAI();
@@ -2911,6 +2911,7 @@ public class GameController : Photon.MonoBehaviour
             {
                 if (calculated != -1)
                     whoisconnectedPos[i] = calculated;
+                break;
             }
         }
         whoisCounter++;
@@ -3043,19 +3044,19 @@ public class GameController : Photon.MonoBehaviour
         {
             if (currentRotation >= 1)
             {
-                tableCards[0].SetSavedTexture(listCard.GetCardTexture(card0));
+                tableCards[0].SetSavedTexture(listCard.GetCardTexture(0));
                 tableCards[0].Open();
-                tableCards[1].SetSavedTexture(listCard.GetCardTexture(card1));
+                tableCards[1].SetSavedTexture(listCard.GetCardTexture(1));
                 tableCards[1].Open();
-                tableCards[2].SetSavedTexture(listCard.GetCardTexture(card2));
+                tableCards[2].SetSavedTexture(listCard.GetCardTexture(2));
                 tableCards[2].Open();
                 if (currentRotation >= 2)
                 {
-                    tableCards[3].SetSavedTexture(listCard.GetCardTexture(card3));
+                    tableCards[3].SetSavedTexture(listCard.GetCardTexture(3));
                     tableCards[3].Open();
                     if (currentRotation == MAX_ROTATION)
                     {
-                        tableCards[4].SetSavedTexture(listCard.GetCardTexture(card4));
+                        tableCards[4].SetSavedTexture(listCard.GetCardTexture(4));
                         tableCards[4].Open();
                     }
                 }

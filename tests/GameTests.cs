@@ -243,7 +243,9 @@ public class GameTests
 		Assert.Equal("", Me.coin.text);
 		Do("call GameController.UserTap 4");
 		Assert.True(InitialChipSetting.self.IsActive());
-		Do("call InitialChipSetting.Submit", "call GameController.ChangeRoom", "wait 1");
+		Do("call InitialChipSetting.Submit");
+		Assert.False(Me.IsActivate()); // sat down again mid-hand: plays from the next hand
+		Do("call GameController.ChangeRoom", "wait 1");
 		Assert.Equal(2, Player.sceneIndex);
 	}
 
@@ -323,6 +325,30 @@ public class GameTests
 		Judge("2h 3h 4h 5h 6h Kh 9c");
 		cards.CalculateCurrentCard(new[] { 5, 6, 0, 1, 2, 3 });
 		Assert.Equal("Straight Flush", cards.GetResult());
+	}
+
+	[Fact]
+	public void AJoiningPlayerSeesTheBoardTheMasterSyncs()
+	{
+		Table();
+		Deal(RoyalBoard);
+		Gc.photonView.RPC("SyncTableCard", PhotonTargets.All, Enumerable.Range(0, 23).Select(p => (object)Gc.listCard.suffledIndex[p]).Append(3).ToArray());
+		Assert.Equal(new[] { "Hearts/12", "Hearts/11", "Hearts/10", "Hearts/9", "Hearts/8" }, Gc.tableCards.Select(t => t.texture2D.name.Substring(14)));
+	}
+
+	[Fact]
+	public void AClientWhoLeavesOnTheirTurnFoldsOnlyTheirSeat()
+	{
+		Table();
+		Sit(7);
+		Until(() => Gc.players[7].IsPlaying());
+		bool[] inHand = Gc.players.Select(p => p.NotFolding()).ToArray();
+		var other = new PhotonPlayer(2);
+		other.SetScore(Gc.players[7].index);
+		Player.Broadcast("OnPhotonPlayerDisconnected", other);
+		Player.Wait(0.1f);
+		Assert.False(Gc.players[7].NotFolding());
+		Assert.Equal(inHand.Where((x, i) => i != 7), Gc.players.Where((p, i) => i != 7).Select(p => p.NotFolding()));
 	}
 
 	// Plays my turns with the commands given until the winner shows, then waits out the payout. Gives each seat's
