@@ -639,8 +639,8 @@ public class GameController : Photon.MonoBehaviour
             players[currentPosition].Playing();
             CheckActionAvailability();
         }
-        StopCoroutine(DoThinking());
-        StartCoroutine(DoThinking());
+        StopCoroutine("DoThinking");
+        StartCoroutine("DoThinking");
         if (playerPosition != -1)
         {
             if (players[calculatedPlayerPosition].NotFolding())
@@ -1253,8 +1253,8 @@ public class GameController : Photon.MonoBehaviour
 
     void PrepareRotation()
     {
-        StopCoroutine(DoPrepareRotation());
-        StartCoroutine(DoPrepareRotation());
+        StopCoroutine("DoPrepareRotation");
+        StartCoroutine("DoPrepareRotation");
     }
 
     IEnumerator DoPrepareRotation()
@@ -1423,7 +1423,7 @@ public class GameController : Photon.MonoBehaviour
         float timeDeduct = 0f;
         if (info != null)
         {
-            timeDeduct = float.Parse(info);
+            timeDeduct = float.Parse(info, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (!isOnlyOnePlayerLeft)
         {
@@ -1956,7 +1956,7 @@ public class GameController : Photon.MonoBehaviour
             if (players[i].IsExist())
                 players[i].SetActivate(true);
             players[i].ResetBackground();
-            if (i != playerPosition)
+            if (i != calculatedPlayerPosition)
             {
                 players[i].HideCard();
             }
@@ -2418,6 +2418,7 @@ public class GameController : Photon.MonoBehaviour
 
     private IEnumerator DoStartGame()
     {
+        gameplay_id = string.Empty;
         WWWForm form = new WWWForm();
 
         form.AddField("room_id", ROOM_ID);
@@ -3002,7 +3003,7 @@ public class GameController : Photon.MonoBehaviour
         listCard.suffledIndex[4] = card4;
         if (currentRotation > 0)
         {
-            for (int i = 0; i < currentRotation + 1; i++)
+            for (int i = 0; i < currentRotation + 2; i++)
             {
                 tableCards[i].Open();
             }
@@ -3092,8 +3093,8 @@ public class GameController : Photon.MonoBehaviour
                 }
                 players[calculatedPlayerPosition].SetCardUnexist();
                 isTokenMove = true;
-                StopCoroutine(DoThinking());
-                StartCoroutine(DoThinking());
+                StopCoroutine("DoThinking");
+                StartCoroutine("DoThinking");
                 break;
             case STATUS_CARD_SPLIT:
                 isTokenMove = true;
@@ -3222,7 +3223,7 @@ public class GameController : Photon.MonoBehaviour
                 info = StartCardController.self.GetInfo();
                 break;
             case STATUS_SHOW_WINNER:
-                info = endGameTimeSpent + string.Empty;
+                info = endGameTimeSpent.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 break;
         }
         photonView.RPC("SyncInit", player, currentBet + string.Empty, sendCurrentPosition, sendRaiseIndex,
