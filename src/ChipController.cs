@@ -38,7 +38,7 @@ public class ChipController : MonoBehaviour
 
 		yield return null;
 
-		while (fracJourney != 1f) {
+		while (fracJourney < 1f) {
 			float distCovered = (Time.time - tokenStartTime) * tokenJourneyLength * 2;
 			fracJourney = distCovered / tokenJourneyLength;
 

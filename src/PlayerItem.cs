@@ -73,6 +73,7 @@ using System;
     public GameObject chatGameObject;
     public Text chatText;
     public CanvasGroup chatCanvasGroup;
+    Coroutine closeChat;
     int raiseCounter;
     public Text foreheadText;
     public bool isResetCurrentBet;
@@ -115,12 +116,12 @@ using System;
 
         if (!chatGameObject.activeSelf)
             chatGameObject.SetActive(true);
-        else
-            GameController.self.StopCoroutine(CloseChat());
+        else if (closeChat != null)
+            GameController.self.StopCoroutine(closeChat);
 
         chatCanvasGroup.alpha = 1f;
 
-        GameController.self.StartCoroutine(CloseChat());
+        closeChat = GameController.self.StartCoroutine(CloseChat());
     }
 
     /// <summary>
@@ -382,8 +383,8 @@ using System;
 
     /// <summary>
     /// Distance cancels out of fracJourney, so it equals elapsed seconds. Every chip takes about
-    /// one second, however far it travels. Values above 0.99 snap to 1 so the exact comparison can
-    /// end the loop.
+    /// one second, however far it travels. Values above 0.99 snap to 1. The loop also ends for a
+    /// chip destroyed during the flight.
     /// </summary>
     IEnumerator DoResetCurrentBet(Transform transform)
     {
@@ -395,7 +396,7 @@ using System;
         float fracJourney = 0;
 
         yield return null;
-        while (fracJourney != 1)
+        while (fracJourney < 1 && transform != null)
         {
             float distCovered = (Time.time - tokenStartTime) * tokenJourneyLength;
             fracJourney = distCovered / tokenJourneyLength;
@@ -764,12 +765,12 @@ using System;
 
         Texture2D tex = App.GetTexture2D("Textures/Bot/bot" + gender + imageIndex);
 
-        profilePicture.texture = App.MakeScalledTexture(tex, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
-        tex = null;
         if (defaultImageTexture != null)
         {
             profilePicture.texture = defaultImageTexture;
         }
+        profilePicture.texture = App.MakeScalledTexture(tex, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+        tex = null;
 
         yield return null;
     }
@@ -936,7 +937,7 @@ using System;
 
         if (currentTime > MAX_PLAY_TIME)
         {
-            if (GameController.self.playerPosition != 0 && GameController.self.playerPosition == index)
+            if (GameController.self.playerPosition != -1 && GameController.self.playerPosition == index)
             {
                 GameController.self.DoFold();
             }

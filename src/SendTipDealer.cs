@@ -102,9 +102,10 @@ public class SendTipDealer : MonoBehaviour {
 
 		if(transform != null) {
 			transform.SetParent(GameController.self.dealerChipPanel);
-			while(!transform.position.Equals(destination)) {
+			float fracJourney = 0f;
+			while(fracJourney < 1f) {
 				float distCovered = (Time.time - tokenStartTime) * 200;
-				float fracJourney = distCovered/tokenJourneyLength;
+				fracJourney = distCovered/tokenJourneyLength;
 				
 				try {
 					transform.position = Vector3.Lerp(tokenStartPosition, destination, fracJourney);

@@ -9,6 +9,7 @@ public class TableCard : MonoBehaviour {
 	public Texture2D texture2D, backCard;
 
 	private bool isOpen;
+	private Coroutine finalTexture;
 
 	// Use this for initialization
 	void Awake () {
@@ -87,8 +88,9 @@ public class TableCard : MonoBehaviour {
 			if (!gameObject.activeSelf) {
 				gameObject.SetActive (true);
 			}
-			StopCoroutine (DoSetFinalTexture (texture));
-			StartCoroutine (DoSetFinalTexture (texture));
+			if (finalTexture != null)
+				StopCoroutine (finalTexture);
+			finalTexture = StartCoroutine (DoSetFinalTexture (texture));
 		}
 	}
 
