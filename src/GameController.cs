@@ -165,7 +165,7 @@ public class GameController : Photon.MonoBehaviour
         Debug.Log("SET MY BET");
         if (isStanding)
             isStanding = false;
-        if (status != STATUS_CARD_SPLIT || status != STATUS_PLAYING)
+        if (status != STATUS_CARD_SPLIT && status != STATUS_PLAYING)
         {
             players[calculatedPlayerPosition].SetSitting(true, App.userId, App.userName, value, App.profileImage);
             RaiseSlider.self.SetMaxValue(value);
@@ -639,8 +639,8 @@ public class GameController : Photon.MonoBehaviour
             players[currentPosition].Playing();
             CheckActionAvailability();
         }
-        StopCoroutine(DoThinking());
-        StartCoroutine(DoThinking());
+        StopCoroutine("DoThinking");
+        StartCoroutine("DoThinking");
         if (playerPosition != -1)
         {
             if (players[calculatedPlayerPosition].NotFolding())
@@ -1253,8 +1253,8 @@ public class GameController : Photon.MonoBehaviour
 
     void PrepareRotation()
     {
-        StopCoroutine(DoPrepareRotation());
-        StartCoroutine(DoPrepareRotation());
+        StopCoroutine("DoPrepareRotation");
+        StartCoroutine("DoPrepareRotation");
     }
 
     IEnumerator DoPrepareRotation()
@@ -1423,7 +1423,7 @@ public class GameController : Photon.MonoBehaviour
         float timeDeduct = 0f;
         if (info != null)
         {
-            timeDeduct = float.Parse(info);
+            timeDeduct = float.Parse(info, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (!isOnlyOnePlayerLeft)
         {
@@ -1956,7 +1956,7 @@ public class GameController : Photon.MonoBehaviour
             if (players[i].IsExist())
                 players[i].SetActivate(true);
             players[i].ResetBackground();
-            if (i != playerPosition)
+            if (i != calculatedPlayerPosition)
             {
                 players[i].HideCard();
             }
@@ -2418,6 +2418,7 @@ public class GameController : Photon.MonoBehaviour
 
     private IEnumerator DoStartGame()
     {
+        gameplay_id = string.Empty;
         WWWForm form = new WWWForm();
 
         form.AddField("room_id", ROOM_ID);
@@ -2875,7 +2876,7 @@ public class GameController : Photon.MonoBehaviour
                     {
                         if (pos == currentPosition)
                         {
-                            DoFold(pos);
+                            DoFold(playerPos);
                         }
                     }
                     players[pos].SetAI();
@@ -2911,6 +2912,7 @@ public class GameController : Photon.MonoBehaviour
             {
                 if (calculated != -1)
                     whoisconnectedPos[i] = calculated;
+                break;
             }
         }
         whoisCounter++;
@@ -3001,7 +3003,7 @@ public class GameController : Photon.MonoBehaviour
         listCard.suffledIndex[4] = card4;
         if (currentRotation > 0)
         {
-            for (int i = 0; i < currentRotation + 1; i++)
+            for (int i = 0; i < currentRotation + 2; i++)
             {
                 tableCards[i].Open();
             }
@@ -3043,19 +3045,19 @@ public class GameController : Photon.MonoBehaviour
         {
             if (currentRotation >= 1)
             {
-                tableCards[0].SetSavedTexture(listCard.GetCardTexture(card0));
+                tableCards[0].SetSavedTexture(listCard.GetCardTexture(0));
                 tableCards[0].Open();
-                tableCards[1].SetSavedTexture(listCard.GetCardTexture(card1));
+                tableCards[1].SetSavedTexture(listCard.GetCardTexture(1));
                 tableCards[1].Open();
-                tableCards[2].SetSavedTexture(listCard.GetCardTexture(card2));
+                tableCards[2].SetSavedTexture(listCard.GetCardTexture(2));
                 tableCards[2].Open();
                 if (currentRotation >= 2)
                 {
-                    tableCards[3].SetSavedTexture(listCard.GetCardTexture(card3));
+                    tableCards[3].SetSavedTexture(listCard.GetCardTexture(3));
                     tableCards[3].Open();
                     if (currentRotation == MAX_ROTATION)
                     {
-                        tableCards[4].SetSavedTexture(listCard.GetCardTexture(card4));
+                        tableCards[4].SetSavedTexture(listCard.GetCardTexture(4));
                         tableCards[4].Open();
                     }
                 }
@@ -3091,8 +3093,8 @@ public class GameController : Photon.MonoBehaviour
                 }
                 players[calculatedPlayerPosition].SetCardUnexist();
                 isTokenMove = true;
-                StopCoroutine(DoThinking());
-                StartCoroutine(DoThinking());
+                StopCoroutine("DoThinking");
+                StartCoroutine("DoThinking");
                 break;
             case STATUS_CARD_SPLIT:
                 isTokenMove = true;
@@ -3221,7 +3223,7 @@ public class GameController : Photon.MonoBehaviour
                 info = StartCardController.self.GetInfo();
                 break;
             case STATUS_SHOW_WINNER:
-                info = endGameTimeSpent + string.Empty;
+                info = endGameTimeSpent.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 break;
         }
         photonView.RPC("SyncInit", player, currentBet + string.Empty, sendCurrentPosition, sendRaiseIndex,

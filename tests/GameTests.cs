@@ -171,8 +171,11 @@ public class GameTests
 		Assert.Equal(PlayerItem.ACTION_RAISE, Me.action);
 		Assert.Equal(chips - 20000, App.chip);
 		Until(MyTurn);
-		Assert.Equal(20000, Me.currentBet); // already in this round, so the pot button's raise costs the seat 20.000 less
-		Do("call NormalAction.DoCall", "call RaiseSlider.ThirdPot", "call NormalAction.DoCall");
+		Assert.Equal(20000, Me.currentBet); // already in this round: the pot button's raise comes on top of it
+		Do("call NormalAction.DoCall", "call RaiseSlider.ThirdPot");
+		long third = (long)RaiseSlider.self.slider.value;
+		Do("call NormalAction.DoCall");
+		Assert.Equal(20000 + third, Me.currentBet);
 		Until(MyTurn);
 		Do("call NormalAction.DoFold");
 		Assert.False(Me.NotFolding());
@@ -240,7 +243,9 @@ public class GameTests
 		Assert.Equal("", Me.coin.text);
 		Do("call GameController.UserTap 4");
 		Assert.True(InitialChipSetting.self.IsActive());
-		Do("call InitialChipSetting.Submit", "call GameController.ChangeRoom", "wait 1");
+		Do("call InitialChipSetting.Submit");
+		Assert.False(Me.IsActivate()); // sat down again mid-hand: plays from the next hand
+		Do("call GameController.ChangeRoom", "wait 1");
 		Assert.Equal(2, Player.sceneIndex);
 	}
 
@@ -305,6 +310,10 @@ public class GameTests
 		Assert.Equal("Straight Flush", Judge("9h 8h 7h 6h 5h 2c Kd"));
 		Assert.Equal("Straight Flush", Judge("2h 3h 4h 5h 6h Kh 9c"));
 		Assert.Equal(new[] { 4, 3, 2, 1, 0 }, cards.sortedResult.Select(p => cards.suffledIndex[p] % 13));
+		Assert.Equal("Straight Flush", Judge("Ah 2h 3h 4h 5h 9h Kd"));
+		Assert.Equal(new[] { 3, 2, 1, 0, 12 }, cards.sortedResult.Select(p => cards.suffledIndex[p] % 13));
+		Assert.Equal("Royal Flush", Judge("Ac Kc Qc Jc Tc Ts 2d"));
+		Assert.Equal(new[] { 12, 11, 10, 9, 8 }, cards.sortedResult.Select(p => cards.suffledIndex[p]));
 		Assert.Equal("4 Of A Kind", Judge("9c 9d 9h 9s 2c 5d Kh"));
 		Assert.Equal("Full House", Judge("9c 9d 9h Ks Kc 2d 4h"));
 		Assert.Equal("Flush", Judge("2h 7h 9h Jh Kh 3c 4d"));
@@ -316,6 +325,30 @@ public class GameTests
 		Judge("2h 3h 4h 5h 6h Kh 9c");
 		cards.CalculateCurrentCard(new[] { 5, 6, 0, 1, 2, 3 });
 		Assert.Equal("Straight Flush", cards.GetResult());
+	}
+
+	[Fact]
+	public void AJoiningPlayerSeesTheBoardTheMasterSyncs()
+	{
+		Table();
+		Deal(RoyalBoard);
+		Gc.photonView.RPC("SyncTableCard", PhotonTargets.All, Enumerable.Range(0, 23).Select(p => (object)Gc.listCard.suffledIndex[p]).Append(3).ToArray());
+		Assert.Equal(new[] { "Hearts/12", "Hearts/11", "Hearts/10", "Hearts/9", "Hearts/8" }, Gc.tableCards.Select(t => t.texture2D.name.Substring(14)));
+	}
+
+	[Fact]
+	public void AClientWhoLeavesOnTheirTurnFoldsOnlyTheirSeat()
+	{
+		Table();
+		Sit(7);
+		Until(() => Gc.players[7].IsPlaying());
+		bool[] inHand = Gc.players.Select(p => p.NotFolding()).ToArray();
+		var other = new PhotonPlayer(2);
+		other.SetScore(Gc.players[7].index);
+		Player.Broadcast("OnPhotonPlayerDisconnected", other);
+		Player.Wait(0.1f);
+		Assert.False(Gc.players[7].NotFolding());
+		Assert.Equal(inHand.Where((x, i) => i != 7), Gc.players.Where((p, i) => i != 7).Select(p => p.NotFolding()));
 	}
 
 	// Plays my turns with the commands given until the winner shows, then waits out the payout. Gives each seat's
