@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK, a sign-in service that is not rebuilt: FB.Init answers at once,
 // FB.Login signs in a local account whose id, name and email come from the settings FB_ID,
-// FB_NAME and FB_EMAIL, and FB.API("/me...") answers that account as JSON.
+// FB_NAME and FB_EMAIL, and FB.API("/me...") answers that account as JSON. An empty FB_EMAIL is
+// an account without an email (or that refused the email permission): /me then leaves it out.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -44,6 +45,7 @@ public static class FB
 			return;
 		}
 		var me = new Dictionary<string, string> { { "id", UserId }, { "name", Setting("FB_NAME", "Facebook Player") }, { "email", Setting("FB_EMAIL", "player@example.com") } };
+		if (me["email"] == "") me.Remove("email");
 		callback(new FBResult(JsonSerializer.Serialize(me), null));
 	}
 }
