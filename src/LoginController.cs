@@ -108,13 +108,14 @@ public class LoginController : MonoBehaviour
 		void APICallback (FBResult result)
 		{
 				if (result.Error != null) {
-						FB.API ("/me?fields=id,email,name", HttpMethod.GET, APICallback);
+						Debug.Log ("Facebook profile failed " + result.Error);
+						Loading.self.Close ();
 						return;
 				}
 
 				var dict = Json.Deserialize (result.Text) as Dictionary<string, object>;
 
-				App.emailAddress = dict ["email"].ToString ();
+				App.emailAddress = dict.ContainsKey ("email") ? dict ["email"].ToString () : String.Empty;
 				App.userName = dict ["name"].ToString ();
 				App.facebookId = FB.UserId;
 				
@@ -279,7 +280,7 @@ public class LoginController : MonoBehaviour
 										StartCoroutine (DoImage ());							
 								}
 								
-						} catch (UnityException e) {
+						} catch (Exception e) {
 							Debug.Log(e.ToString());
 							Loading.self.Close();
 						}
@@ -293,12 +294,14 @@ public class LoginController : MonoBehaviour
 	{
 		string val= string.Empty;
 		AndroidJavaObject wifiMgr=null;
-		using(AndroidJavaObject Context = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"))
+		using(AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using(AndroidJavaObject Context = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 		{
 			wifiMgr = Context.Call<AndroidJavaObject>("getSystemService", "wifi");
 		}
 		
-		AndroidJavaObject connectionInfo = wifiMgr.Call<AndroidJavaObject>("getConnectionInfo");
+		using(wifiMgr)
+		using(AndroidJavaObject connectionInfo = wifiMgr.Call<AndroidJavaObject>("getConnectionInfo"))
 		val =  connectionInfo.Call<string>("getMacAddress");
 		return val;
 	}
@@ -320,7 +323,7 @@ public class LoginController : MonoBehaviour
 				{
 					Loading.self.Open();
 					WWWForm form = new WWWForm ();
-					form.AddField ("mac_address", GetMacAddress());
+					form.AddField ("mac_address", macAddress);
 					
 					WWW www = new  WWW ("http://203.0.113.10/golden_poker/index.php/api/user/login", form);
 					yield return www;
@@ -362,6 +365,7 @@ public class LoginController : MonoBehaviour
 							App.profileImage = defaultProfileImage;
 							
 							StartCoroutine (ChangeScene (1));
+							yield break;
 						}
 					}
 					else
@@ -426,7 +430,7 @@ public class LoginController : MonoBehaviour
 										StartCoroutine (DoImage ());				
 								}
 								
-						} catch (UnityException e) {
+						} catch (Exception e) {
 								Debug.Log ("server error : " + e.ToString());
 								Loading.self.Close ();
 						}
@@ -471,7 +475,7 @@ public class LoginController : MonoBehaviour
 										Loading.self.Close ();
 								}
 								
-						} catch (UnityException e) {
+						} catch (Exception e) {
 								result = e.ToString ();
 								Debug.Log (result);
 								Toast.self.Show ("server error");

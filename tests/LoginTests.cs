@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -28,6 +31,28 @@ public class LoginTests
 		string screen = Game.Run(0, "call LoginController.LoginFacebook", "wait 3", "show");
 		Assert.Contains("scene 1", screen);
 		Assert.Contains("MenuController/username: Face Tester", screen);
+
+		// An account without an email (an empty FB_EMAIL, left out of /me) signs up too.
+		Environment.SetEnvironmentVariable("FB_ID", "8" + DateTime.Now.Ticks);
+		Environment.SetEnvironmentVariable("FB_EMAIL", "");
+		screen = Game.Run(0, "call LoginController.LoginFacebook", "wait 3", "show");
+		Environment.SetEnvironmentVariable("FB_EMAIL", null);
+		Assert.Contains("scene 1", screen);
+
+		// A server that answers a page that is not JSON: the login closes its loading panel.
+		var free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER"), page = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		var http = new HttpListener();
+		http.Prefixes.Add(page + "/");
+		http.Start();
+		System.Threading.Tasks.Task.Run(() => { while (true) http.GetContext().Response.Close(Encoding.UTF8.GetBytes("<html>error</html>"), false); });
+		Environment.SetEnvironmentVariable("GAME_SERVER", page);
+		Game.Run(0, "call LoginController.LoginFacebook", "wait 3");
+		Environment.SetEnvironmentVariable("GAME_SERVER", server);
+		http.Close();
+		Assert.False(Loading.self.IsActive());
 	}
 
 	[Fact]
