@@ -212,8 +212,7 @@ public class App {
 	
 	/// <summary>
 	/// When the file is missing or cannot be read, a fresh object with a zero timer replaces it, so
-	/// dailyMissionData is never left null after this call. If Deserialize throws, the file is not
-	/// closed in this path.
+	/// dailyMissionData is never left null after this call.
 	/// </summary>
 	public static void LoadDailyMission() {
 		
@@ -225,7 +224,7 @@ public class App {
 				// The binder only accepts the single expected type name, so a file holding any
 				// other type throws and the load falls back to defaults.
 				bf.Binder = new SaveDataBinder(typeof(DailyMissionData));
-				FileStream file = File.Open(Application.persistentDataPath + "/dailymission.dat",FileMode.Open);
+				using FileStream file = File.Open(Application.persistentDataPath + "/dailymission.dat",FileMode.Open);
 				System.Environment.SetEnvironmentVariable ("MONO_REFLECTION_SERIALIZER", "yes");
 				App.dailyMissionData = (DailyMissionData) bf.Deserialize(file);
 				file.Close();
@@ -257,7 +256,7 @@ public class App {
 				
 				BinaryFormatter bf = new BinaryFormatter();
 				bf.Binder = new SaveDataBinder(typeof(RouleteData));
-				FileStream file = File.Open(Application.persistentDataPath + "/roulete.dat",FileMode.Open);
+				using FileStream file = File.Open(Application.persistentDataPath + "/roulete.dat",FileMode.Open);
 				System.Environment.SetEnvironmentVariable ("MONO_REFLECTION_SERIALIZER", "yes");
 				App.rouleteData = (RouleteData) bf.Deserialize(file);
 				file.Close();
@@ -289,7 +288,7 @@ public class App {
 
 				BinaryFormatter bf = new BinaryFormatter();
 				bf.Binder = new SaveDataBinder(typeof(BonusData));
-				FileStream file = File.Open(Application.persistentDataPath + "/bonusData1.dat",FileMode.Open);
+				using FileStream file = File.Open(Application.persistentDataPath + "/bonusData1.dat",FileMode.Open);
 				System.Environment.SetEnvironmentVariable ("MONO_REFLECTION_SERIALIZER", "yes");
 				App.bonusData = (BonusData) bf.Deserialize(file);
 				file.Close();
@@ -326,7 +325,7 @@ public class App {
 				
 				BinaryFormatter bf = new BinaryFormatter();
 				bf.Binder = new SaveDataBinder(typeof(UserData));
-				FileStream file = File.Open(Application.persistentDataPath + "/userData.dat",FileMode.Open);
+				using FileStream file = File.Open(Application.persistentDataPath + "/userData.dat",FileMode.Open);
 				System.Environment.SetEnvironmentVariable ("MONO_REFLECTION_SERIALIZER", "yes");
 				App.userData = (UserData) bf.Deserialize(file);
 				file.Close();
@@ -406,9 +405,11 @@ public class App {
 		return dtDateTime.ToString(format);
 	}
 
+	static Texture2D toastBackground;
+
 	/// <summary>
 	/// Draws with immediate-mode GUILayout, so it must be called from OnGUI on every frame the
-	/// toast should stay visible. Each call also creates a new background texture.
+	/// toast should stay visible. The background texture is made once and kept.
 	/// </summary>
 	public static void MakeToast(string message)
 	{
@@ -422,7 +423,8 @@ public class App {
 		refstyle.fontSize = (int)(Screen.height * 0.04f);
 		refstyle.normal.textColor = Color.white;
 		refstyle.alignment = TextAnchor.MiddleCenter;
-		refstyle.normal.background = MakeTexture(0,0,0,150);
+		if (toastBackground == null) toastBackground = MakeTexture(0,0,0,150);
+		refstyle.normal.background = toastBackground;
 		refstyle.wordWrap = true;
 		
 		GUIStyle mainStyle = new GUIStyle ();
@@ -563,11 +565,12 @@ public class App {
 	/// </summary>
 	public static Texture2D MakeCopyWWWTexture(WWW www)
 	{
-		Texture2D result = new Texture2D (www.texture.width, www.texture.height,TextureFormat.DXT1,false);
+		Texture2D texture = www.texture;
+		Texture2D result = new Texture2D (texture.width, texture.height,TextureFormat.DXT1,false);
 		
 		www.LoadImageIntoTexture(result);
 		
-		UnityEngine.Object.DestroyImmediate(www.texture,true);
+		UnityEngine.Object.DestroyImmediate(texture,true);
 		
 		www.Dispose();
 		www = null;
