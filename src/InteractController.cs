@@ -304,6 +304,14 @@ public class InteractController: MonoBehaviour
 
 		yield return www;
 
+		if(www.error != null || !JSONNode.Parse(www.text)["return"].AsBool)
+		{
+			// The sender was not debited (e.g. not enough chips), so nothing is sent.
+			Toast.self.Show(www.error ?? (string)JSONNode.Parse(www.text)["error"]);
+			Loading.self.Close();
+			yield break;
+		}
+
 		App.chip -= chipToSend;
 
 		form = new WWWForm();
@@ -323,6 +331,18 @@ public class InteractController: MonoBehaviour
 			{
 				result = (string)jsonObject["error"];
 			}
+		}
+
+		if(www.error != null || !JSONNode.Parse(www.text)["return"].AsBool)
+		{
+			// The friend was not credited: the sender is told and gets the chips back.
+			Toast.self.Show(www.error ?? (string)JSONNode.Parse(www.text)["error"]);
+			form = new WWWForm();
+			form.AddField("user_id", App.userId);
+			form.AddField("chips_added", chipToSend + "");
+			www = new WWW("http://203.0.113.10/golden_poker/index.php/api/user/update_chips", form);
+			yield return www;
+			if(www.error == null) App.chip += chipToSend;
 		}
 
 		Loading.self.Close();

@@ -101,6 +101,12 @@ public class SocialTests
 		Assert.False(Row().acceptGameObject.activeSelf);
 		Game.As(macA, "wait 0");
 		Assert.Equal(1000000 + sent, App.chip);
+
+		// A gift the sender's chips don't cover moves nothing.
+		Game.Server("api/user/update_chips", "user_id", App.userId, "chips_added", (50 - App.chip) + "");
+		screen = Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Detail", "call InteractController.SendGift", "wait 1", "show");
+		Assert.Equal(50, App.chip);
+		Assert.Contains("Toast/gameObject/text: not enough chips", screen);
 	}
 
 	[Fact]
