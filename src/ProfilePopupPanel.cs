@@ -100,6 +100,10 @@ public class ProfilePopupPanel : MonoBehaviour
         {
             defaultTexture = (Texture2D)profileImage.texture;
         }
+        if (profileImage.texture != defaultTexture)
+        {
+            Destroy(profileImage.texture);
+        }
         profileImage.texture = defaultTexture;
         if (playerInput.isAI)
         {
@@ -248,7 +252,7 @@ public class ProfilePopupPanel : MonoBehaviour
         form.AddField("chips", string.Empty + (int) chipSlider.value);
         WWW www = new WWW("http://203.0.113.10/golden_poker/index.php/api/user/send_chips", form);
         yield return www;
-        if (www.error == null)
+        if (www.error == null && SimpleJSON.JSON.Parse(www.text)["return"].AsBool)
         {
             Debug.Log(www.text);
             try
@@ -266,6 +270,7 @@ public class ProfilePopupPanel : MonoBehaviour
         else
         {
             Debug.Log(www.error);
+            Toast.self.Show(www.error ?? (string)SimpleJSON.JSON.Parse(www.text)["error"]);
         }
 
         Loading.self.Close();

@@ -208,6 +208,11 @@ public class GameTests
 		Assert.Equal(995000, App.chip);
 		Assert.Equal(95000, Me.coinValue);
 		Assert.Equal(205000, Gc.players[0].coinValue);
+		// A transfer the server refuses (the account's chips spent on another device) moves nothing.
+		Game.Server("api/user/update_chips", "user_id", App.userId, "chips_added", "-991000");
+		Do("call GameController.UserTap 0", "set GameController/profilePopupPanel/chipSlider 5000", "call ProfilePopupPanel.SendChip", "wait 0.5");
+		Assert.Equal(95000, Me.coinValue);
+		Assert.Equal(205000, Gc.players[0].coinValue);
 		Assert.Contains("list[0]/rawImage: Textures/Game/beer", Do("call ProfilePopupPanel.SendGift 0", "wait 0.1", "show"));
 		Environment.SetEnvironmentVariable("DEVICE_MAC", otherMac);
 		string screen = Game.AsGuest("show", "call MenuController.TapInteract", "wait 2", "show");

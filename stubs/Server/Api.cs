@@ -320,7 +320,7 @@ namespace ServerStandIn
 			return Ok(new JsonObject { ["return"] = true, ["chips_amount"] = chips + added });
 		}
 
-		// The caller only checks the transport, so a refusal is a 400.
+		// A refusal is a failure body, as update_chips answers.
 		Reply SendChips(Request r)
 		{
 			JsonObject from = FindUser(r["user_id"]);
@@ -330,11 +330,11 @@ namespace ServerStandIn
 			if (to == null)
 				return NoUser(r["user_to_id"]);
 			if (from == to)
-				return Status(400, Fail("cannot send chips to yourself"));
+				return Ok(Fail("cannot send chips to yourself"));
 			if (!TryLong(r["chips"], out long chips) || chips <= 0)
-				return Status(400, Fail("chips must be a positive whole number"));
+				return Ok(Fail("chips must be a positive whole number"));
 			if (L(from["USER_CHIPS"]) < chips)
-				return Status(400, Fail("not enough chips"));
+				return Ok(Fail("not enough chips"));
 			from["USER_CHIPS"] = L(from["USER_CHIPS"]) - chips;
 			to["USER_CHIPS"] = L(to["USER_CHIPS"]) + chips;
 			return Ok(new JsonObject { ["return"] = true, ["chips_amount"] = L(from["USER_CHIPS"]) });
