@@ -134,6 +134,7 @@ public class Lotery : MonoBehaviour {
 		
 		yield return www;
 		
+		bool isAdded = false;
 		if (www.error == null)
 		{ 
 			string result = www.text;
@@ -144,9 +145,10 @@ public class Lotery : MonoBehaviour {
 			if(jsonObject["return"].AsBool)
 			{
 				App.chip = jsonObject["chips_amount"].AsInt;
+				isAdded = true;
 			}
 			}
-			catch(UnityException e)
+			catch(System.Exception e)
 			{
 			Debug.Log("error parsing chips : " + e.ToString());
 			}
@@ -185,6 +187,13 @@ public class Lotery : MonoBehaviour {
 		case 2:
 			notif = "cang cing cong, cang cing cong";
 			break;
+		}
+		if (!isAdded)
+		{
+			// No chips were added: the spin is given back.
+			App.rouleteData.rouleteTime = 0;
+			App.SaveRoulete();
+			notif = "Chips could not be added, please spin again";
 		}
 		Toast.self.Show(notif);
 	}

@@ -64,6 +64,17 @@ public class LobbyTests
 		Assert.Equal(2000000, App.chip);
 		Assert.True(File.Exists(Application.persistentDataPath + "/roulete.dat"));
 		Assert.Contains("Toast/gameObject/text: You already do roulete today", s[1]);
+
+		// A win whose chips could not be added says so and gives the spin back.
+		App.rouleteData = new RouleteData();
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
+		UnityEngine.Random.InitState(3);
+		s = Shows(Game.Run(1, "call Lotery.ToggleMiniGame", "call Lotery.LotteryHandle", "wait 5", "show", "call Lotery.ToggleMiniGame", "show"));
+		Environment.SetEnvironmentVariable("GAME_SERVER", server);
+		Assert.Contains("Toast/gameObject/text: Chips could not be added, please spin again", s[0]);
+		Assert.DoesNotContain("roulete today", s[1]);
+		Assert.Equal(2000000, App.chip);
 	}
 
 	[Fact]
