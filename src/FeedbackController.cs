@@ -27,7 +27,7 @@ public class FeedbackController : MonoBehaviour
 
 		form.AddField ("feedback_id", "id");
 		form.AddField ("user_id", App.userId);
-		form.AddField ("feedback_type", "0");
+		form.AddField ("feedback_type", Mathf.Max (0, System.Array.FindIndex (type, t => t.isOn)) + "");
 		form.AddField ("feedback_desc", inputField.text);
 
 		WWW www = new WWW ("http://203.0.113.10/golden_poker/index.php/api/user/create_feedback", form);

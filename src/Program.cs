@@ -106,7 +106,13 @@ public class Program
 			c.friendsParent = Child<Transform>(c.friendsPanel.transform, "friendsParent", new Vector3(0, 0, 0));
 		})),
 		// 12 Support
-		Scene(Root<SupportController>(), Root<FeedbackController>()),
+		Scene(Root<SupportController>(), Root<FeedbackController>(c => {
+			// The feedback types, one chosen at a time: 0 suggestion, 1 bug.
+			UnityEngine.UI.ToggleGroup group = Child<UnityEngine.UI.ToggleGroup>(c, "typeGroup", new Vector3(0, 0, 0));
+			c.type = Enumerable.Range(0, 2).Select(i => Child<UnityEngine.UI.Toggle>(group, "type[" + i + "]", new Vector3(i * 100, 0, 0))).ToArray();
+			foreach (UnityEngine.UI.Toggle t in c.type) t.group = group;
+			c.type[0].isOn = true;
+		})),
 		// 13 DetailProfile
 		Scene(Root<DetailProfileController>()),
 		// 14 Achievement

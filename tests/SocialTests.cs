@@ -157,6 +157,10 @@ public class SocialTests
 		Assert.Contains("SupportController/title: FEEDBACK", shows[1]);
 		Assert.Contains("SupportController/title: SUPPORT", shows[2]);
 		Assert.Matches("AllFeedback/allUser: \\[.*\"FEEDBACK_DESC\":\"" + text + "\"", shows[3]);
+		// The type chosen is sent.
+		Game.AsNewGuest("call MenuController.Help", "wait 1", "call SupportController.Feedback", "click FeedbackController/typeGroup/type[1]",
+			"set FeedbackController/inputField Bug " + text, "call FeedbackController.CreateFeedback", "wait 1");
+		Assert.Contains("Bug " + text, System.Text.Encoding.UTF8.GetString(Game.Server("api/user/get_all_feedback", "feedback_type", "bug")));
 	}
 
 	[Fact]
