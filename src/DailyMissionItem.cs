@@ -83,8 +83,6 @@ public class DailyMissionItem : MonoBehaviour
 
 			var jsonObject = JSON.Parse (result);
 			if (jsonObject ["return"].AsBool) {
-				App.chip += jsonObject ["chips_obtained"].AsLong;
-
 				form = new WWWForm ();
 				form.AddField ("user_id", App.userId);
 				form.AddField ("chips_added", jsonObject ["chips_obtained"].AsLong + string.Empty);
@@ -94,6 +92,7 @@ public class DailyMissionItem : MonoBehaviour
 				yield return www;
 
 				if (www.error == null) {
+					App.chip += jsonObject ["chips_obtained"].AsLong;
 					isGetData = true;
 					Debug.Log (jsonObject ["message"]);
 				}

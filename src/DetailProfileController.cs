@@ -216,8 +216,8 @@ public class DetailProfileController : MonoBehaviour
 		paymentPanel.SetActive (true);
 		scrollRect.content = paymentRect;
 
-		StopCoroutine (DoGetPayment ());
-		StartCoroutine (DoGetPayment ());
+		StopCoroutine ("DoGetPayment");
+		StartCoroutine ("DoGetPayment");
 	}
 
 	public void TapProfile ()
@@ -259,8 +259,8 @@ public class DetailProfileController : MonoBehaviour
 		toolsPanel.SetActive (true);
 		scrollRect.content = toolsRect;
 
-		StopCoroutine (DoGetTools ());
-		StartCoroutine (DoGetTools ());
+		StopCoroutine ("DoGetTools");
+		StartCoroutine ("DoGetTools");
 	}
 
 	private IEnumerator DoGetPayment ()

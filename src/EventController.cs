@@ -109,7 +109,7 @@ public class EventController : MonoBehaviour
 
 		if (isLotery) 
 		{
-			StopCoroutine (HideLotery ());
+			StopCoroutine ("HideLotery");
 
 			if (!loteryPanel.activeSelf) 
 			{
@@ -120,7 +120,7 @@ public class EventController : MonoBehaviour
 		else
 		{
 			loteryAnimator.SetBool ("isshow", false);
-			StartCoroutine (HideLotery ());
+			StartCoroutine ("HideLotery");
 		}
 	}
 

@@ -111,13 +111,13 @@ public class FriendInvitation : MonoBehaviour
 		}
 
 		ClearFriend ();
-		StartCoroutine (GetFriendData ());
+		StartCoroutine ("GetFriendData");
 		animator.SetBool ("isshow", true);
 	}
 
 	private IEnumerator Hide ()
 	{
-		StopCoroutine (GetFriendData ());
+		StopCoroutine ("GetFriendData");
 		animator.SetBool ("isshow", false);
 		yield return new WaitForSeconds (1);
 		gameObject.SetActive (false);

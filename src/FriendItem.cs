@@ -100,7 +100,7 @@ public class FriendItem : MonoBehaviour
 					Debug.Log (jsonObject ["error"]);
 				}
 			}
-			catch (UnityException e)
+			catch (System.Exception e)
 			{
 				Debug.Log (e.ToString ());
 			}

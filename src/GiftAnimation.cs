@@ -76,9 +76,10 @@ public class GiftAnimation : MonoBehaviour
 		float tokenJourneyLength = Vector3.Distance(from, to);
 		// Moves at 200 units per second, e.g. a 400-unit trip takes 2 seconds. Lerp clamps the
 		// fraction at 1, so the position settles on to.
-		while (!transform.position.Equals(to)) {
+		float fracJourney = 0f;
+		while (fracJourney < 1f) {
 			float distCovered = (Time.time - tokenStartTime) * 200f;
-			float fracJourney = distCovered / tokenJourneyLength;
+			fracJourney = distCovered / tokenJourneyLength;
 
 			try{
 				transform.position = Vector3.Lerp(from, to, fracJourney);

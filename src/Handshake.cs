@@ -31,9 +31,10 @@ public class Handshake : MonoBehaviour
 		float tokenStartTime = Time.time;
 		float tokenJourneyLength = Vector3.Distance(from, dest);
 		// Lerp clamps the fraction at 1, so the position settles on dest.
-		while (!transform.position.Equals(dest)) {
+		float fracJourney = 0f;
+		while (fracJourney < 1f) {
 			float distCovered = (Time.time - tokenStartTime) * 200f;
-			float fracJourney = distCovered / tokenJourneyLength;
+			fracJourney = distCovered / tokenJourneyLength;
 
 			try
 			{

@@ -22,8 +22,8 @@ public class MessageDetail : MonoBehaviour
 		}
 		if (messageId == null || !messageId.Equals(messageIdInput)) {
 			messageId = messageIdInput;
-			StopCoroutine(GetDetail());
-			StartCoroutine(GetDetail());
+			StopCoroutine("GetDetail");
+			StartCoroutine("GetDetail");
 		}
 		animator.SetBool("isshow", true);
 	}

@@ -118,6 +118,8 @@ public class MessageItem : MonoBehaviour
 		}
 		Loading.self.Close();
 
-		Destroy(gameObject);
+		if (www.error == null) {
+			Destroy(gameObject);
+		}
 	}
 }
