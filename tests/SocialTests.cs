@@ -101,6 +101,12 @@ public class SocialTests
 		Assert.False(Row().acceptGameObject.activeSelf);
 		Game.As(macA, "wait 0");
 		Assert.Equal(1000000 + sent, App.chip);
+
+		// A gift the sender's chips don't cover moves nothing.
+		Game.Server("api/user/update_chips", "user_id", App.userId, "chips_added", (50 - App.chip) + "");
+		screen = Game.AsGuest("call MenuController.TapInteract", "wait 2", "call FriendItem.Detail", "call InteractController.SendGift", "wait 1", "show");
+		Assert.Equal(50, App.chip);
+		Assert.Contains("Toast/gameObject/text: not enough chips", screen);
 	}
 
 	[Fact]
@@ -151,6 +157,10 @@ public class SocialTests
 		Assert.Contains("SupportController/title: FEEDBACK", shows[1]);
 		Assert.Contains("SupportController/title: SUPPORT", shows[2]);
 		Assert.Matches("AllFeedback/allUser: \\[.*\"FEEDBACK_DESC\":\"" + text + "\"", shows[3]);
+		// The type chosen is sent.
+		Game.AsNewGuest("call MenuController.Help", "wait 1", "call SupportController.Feedback", "click FeedbackController/typeGroup/type[1]",
+			"set FeedbackController/inputField Bug " + text, "call FeedbackController.CreateFeedback", "wait 1");
+		Assert.Contains("Bug " + text, System.Text.Encoding.UTF8.GetString(Game.Server("api/user/get_all_feedback", "feedback_type", "bug")));
 	}
 
 	[Fact]
