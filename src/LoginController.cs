@@ -40,13 +40,13 @@ public class LoginController : MonoBehaviour
 				audioSource.Play ();
 				SettingController.fromGame = false;
 				SettingController.ROOM_ID = null;
-				StartCoroutine (ChangeScene (4));
+				StartCoroutine (ChangeScene (App.SCENE_SETTING));
 		}
 		
 		public void Support ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (12));
+				StartCoroutine (ChangeScene (App.SCENE_SUPPORT));
 		}
 
 		void Awake ()
@@ -69,7 +69,7 @@ public class LoginController : MonoBehaviour
 		{
 				try {
 					Debug.Log("SetInit");
-						enabled = (true);
+						enabled = true;
 
 						Loading.self.Close ();
 				} catch (UnityException d) {
@@ -80,9 +80,9 @@ public class LoginController : MonoBehaviour
 		void OnHideUnity (bool isGameShown)
 		{
 				if (!isGameShown) {
-						Time.timeScale = (0f);
+						Time.timeScale = 0f;
 				} else {
-						Time.timeScale = (1f);
+						Time.timeScale = 1f;
 				}
 		}
 
@@ -184,7 +184,7 @@ public class LoginController : MonoBehaviour
 					}
 				}
 
-				StartCoroutine (ChangeScene (1));		
+				StartCoroutine (ChangeScene (App.SCENE_MENU));		
 		}
 		
 		IEnumerator DoProfile()
@@ -199,7 +199,7 @@ public class LoginController : MonoBehaviour
 			{
 				string result = www.text;
 			}
-			StartCoroutine (ChangeScene (1));
+			StartCoroutine (ChangeScene (App.SCENE_MENU));
 		}
 		
 		IEnumerator DoProfileFacebook()
@@ -228,7 +228,7 @@ public class LoginController : MonoBehaviour
 				App.profileImage = www.texture;
 			}
 			
-			StartCoroutine (ChangeScene (1));
+			StartCoroutine (ChangeScene (App.SCENE_MENU));
 		}
 
 		IEnumerator DoMockUpSignIn ()
@@ -364,7 +364,7 @@ public class LoginController : MonoBehaviour
 							
 							App.profileImage = defaultProfileImage;
 							
-							StartCoroutine (ChangeScene (1));
+							StartCoroutine (ChangeScene (App.SCENE_MENU));
 							yield break;
 						}
 					}
