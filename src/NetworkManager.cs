@@ -5,20 +5,16 @@ using System.Collections;
 public class NetworkManager
 {
 	public static void CreateRoom(string roomName, string little, string big, string min, string max, string playerNr) {
-		string[] key = new string[7] {"id", "name", "little", "big", "min", "max", "playerNr"};
-		string s = roomName;
-		bool b1 = true;
-		bool b2 = true;
-		int i = GameController.MAX_PLAYER;
+		string[] keys = new string[7] {"id", "name", "little", "big", "min", "max", "playerNr"};
 
-		ExitGames.Client.Photon.Hashtable h = new ExitGames.Client.Photon.Hashtable();
-		h.Add(key[0], App.userId);
-		h.Add(key[1], roomName);
-		h.Add(key[2], little);
-		h.Add(key[3], big);
-		h.Add(key[4], min);
-		h.Add(key[5], max);
-		h.Add(key[6], playerNr);
-		PhotonNetwork.CreateRoom(s, b1, b2, i, h, key);
+		ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable();
+		properties.Add(keys[0], App.userId);
+		properties.Add(keys[1], roomName);
+		properties.Add(keys[2], little);
+		properties.Add(keys[3], big);
+		properties.Add(keys[4], min);
+		properties.Add(keys[5], max);
+		properties.Add(keys[6], playerNr);
+		PhotonNetwork.CreateRoom(roomName, true, true, GameController.MAX_PLAYER, properties, keys);
 	}
 }
