@@ -25,8 +25,7 @@ public class App {
 		System.Security.Cryptography.SHA1 sha1 = System.Security.Cryptography.SHA1.Create ();
 		byte[] bytes = System.Text.Encoding.ASCII.GetBytes (strToEncrypt);
 		byte[] hash = sha1.ComputeHash (bytes);
-		string hashString = System.BitConverter.ToString(hash).Replace("-","").ToLowerInvariant();
-		return hashString;
+		return System.BitConverter.ToString(hash).Replace("-","").ToLowerInvariant();
     }
 
 	public static void SetVolume(int value)
@@ -413,7 +412,7 @@ public class App {
 	/// </summary>
 	public static void MakeToast(string message)
 	{
-		Rect menuRect = new Rect((float)Screen.width * 0.2f,0,Screen.width * 0.6f,Screen.height);
+		Rect menuRect = new Rect(Screen.width * 0.2f,0,Screen.width * 0.6f,Screen.height);
 		GUIStyle refstyle = new GUIStyle ();
 		refstyle.fixedWidth = menuRect.width * 0.8f;
 		refstyle.padding.left = (int)(menuRect.width * 0.1f);
@@ -520,43 +519,22 @@ public class App {
     /// </summary>
     public static Texture2D MakeTexture(int r, int g, int b, int a)
     {
-        float high1 = (float)r;
-        float high2 = (float)g;
-        float high3 = (float)b;
-        float high4 = (float)a;
-        high1 /= 255;
-        high2 /= 255;
-        high3 /= 255;
-        high4 /= 255;
-        return MakeTexture(high1, high2, high3, high4);
+        return MakeTexture(r / 255f, g / 255f, b / 255f, a / 255f);
     }
 
     public static Texture2D MakeTexture(int r, int g, int b)
     {
-        float high1 = (float)r;
-        float high2 = (float)g;
-        float high3 = (float)b;
-        high1 /= 255;
-        high2 /= 255;
-        high3 /= 255;
-        return MakeTexture(high1, high2, high3);
+        return MakeTexture(r / 255f, g / 255f, b / 255f);
     }
 
     public static Color MakeColor(int r, int g, int b)
     {
-        float high1 = (float)r;
-        float high2 = (float)g;
-        float high3 = (float)b;
-        return new Color(high1 / 255, high2 / 255, high3 / 255);
+        return new Color(r / 255f, g / 255f, b / 255f);
     }
 
     public static Color MakeColor(int r, int g, int b, int a)
     {
-        float high1 = (float)r;
-        float high2 = (float)g;
-        float high3 = (float)b;
-        float high4 = (float)a;
-        return new Color(high1 / 255, high2 / 255, high3 / 255, high4 / 255);
+        return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
     }
 
 	/// <summary>
