@@ -66,11 +66,11 @@ public class App {
 		
 		if(input < 10000000)
 		{
-			string a = input+ string.Empty;
+			string digits = input+ string.Empty;
 			int count = 0;
-			for(int i = a.Length - 1;i >= 0;i--)
+			for(int i = digits.Length - 1;i >= 0;i--)
 			{
-				result = a[i] + result;
+				result = digits[i] + result;
 				count++;
 				if(count == 3)
 				{
