@@ -71,7 +71,7 @@ public class AchievementController : MonoBehaviour
         }
         else 
         {
-            StartCoroutine(ChangeScene(1));
+            StartCoroutine(ChangeScene(App.SCENE_MENU));
         }
     }
 

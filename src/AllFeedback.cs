@@ -23,7 +23,7 @@ public class AllFeedback : MonoBehaviour
     {
         Camera.main.GetComponent<AudioSource>().Play();
 
-        StartCoroutine(ChangeScene(1));
+        StartCoroutine(ChangeScene(App.SCENE_MENU));
     }
 
     IEnumerator DoGetData()

@@ -23,7 +23,7 @@ public class DailyMission : MonoBehaviour
 	public void Cancel ()
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
-		StartCoroutine (ChangeScene (1));
+		StartCoroutine (ChangeScene (App.SCENE_MENU));
 	}
 
 	public void GetData ()

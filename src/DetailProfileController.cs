@@ -194,7 +194,7 @@ public class DetailProfileController : MonoBehaviour
 	public void Cancel ()
 	{
 		audioSource.Play ();
-		StartCoroutine (ChangeScene (1));
+		StartCoroutine (ChangeScene (App.SCENE_MENU));
 	}
 		
 	public void TapPayment ()

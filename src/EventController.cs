@@ -81,7 +81,7 @@ public class EventController : MonoBehaviour
 	public void Back ()
 	{
 		audioSource.Play ();
-		StartCoroutine (ChangeScene (1));
+		StartCoroutine (ChangeScene (App.SCENE_MENU));
 	}
 
 	public void LotteryHandle ()

@@ -36,7 +36,7 @@ public class InteractController: MonoBehaviour
 	public void Back()
 	{
 		audioSource.Play();
-        StartCoroutine(ChangeScene(1));
+        StartCoroutine(ChangeScene(App.SCENE_MENU));
 	}
 
 	public void TapFriends()

@@ -45,7 +45,7 @@ public class MessageController : MonoBehaviour
 
 	public void Back() {
 		audioSource.Play();
-		StartCoroutine(ChangeScene(1));
+		StartCoroutine(ChangeScene(App.SCENE_MENU));
 	}
 
 	public void ShowMessageDetail(string messageId) {
@@ -137,7 +137,7 @@ public class MessageController : MonoBehaviour
 	}
 
 	void OnCreatedRoom() {
-		StartCoroutine(ChangeScene(3));
+		StartCoroutine(ChangeScene(App.SCENE_GAME));
 	}
 
 	void OnPhotonCreateRoomFailed(object[] codeAndMsg) {
@@ -145,7 +145,7 @@ public class MessageController : MonoBehaviour
 	}
 
 	void OnJoinedRoom() {
-		StartCoroutine(ChangeScene(3));
+		StartCoroutine(ChangeScene(App.SCENE_GAME));
 	}
 
 	void OnPhotonJoinRoomFailed(object[] codeAndMsg) {

@@ -46,7 +46,7 @@ public class SupportController : MonoBehaviour {
 		// From the main panel, Back leaves the screen and loads scene 1 instead of closing a
 		// panel.
 		if (index == INDEX_MAIN) {
-			StartCoroutine(ChangeScene(1));
+			StartCoroutine(ChangeScene(App.SCENE_MENU));
 			return;
 		}
 
