@@ -61,15 +61,15 @@ public class DetailProfileController : MonoBehaviour
 			string winText = "win";
 			switch (App.language)
 			{
-			case 1: winText = "menang"; break;
-			case 2: winText = "cing"; break;
+			case App.LANGUAGE_BAHASA: winText = "menang"; break;
+			case App.LANGUAGE_CHINESE: winText = "cing"; break;
 			}
 
 			string loseText = "lose";
 			switch (App.language)
 			{
-			case 1: loseText = "kalah"; break;
-			case 2: loseText = "cong"; break;
+			case App.LANGUAGE_BAHASA: loseText = "kalah"; break;
+			case App.LANGUAGE_CHINESE: loseText = "cong"; break;
 			}
 
 			int win = 0, lose = 0;

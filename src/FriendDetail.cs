@@ -37,18 +37,18 @@ public class FriendDetail : MonoBehaviour
 		{
 			switch (App.language)
 			{
-			case 0: status = "Online"; break;
-			case 1: status = "Aktif"; break;
-			case 2: status = "Cing"; break;
+			case App.LANGUAGE_ENGLISH: status = "Online"; break;
+			case App.LANGUAGE_BAHASA: status = "Aktif"; break;
+			case App.LANGUAGE_CHINESE: status = "Cing"; break;
 			}
 		}
 		else 
 		{
 			switch (App.language)
 			{
-			case 0: status = "Offline"; break;
-			case 1: status = "Tidak Aktif"; break;
-			case 2: status = "Cong"; break;
+			case App.LANGUAGE_ENGLISH: status = "Offline"; break;
+			case App.LANGUAGE_BAHASA: status = "Tidak Aktif"; break;
+			case App.LANGUAGE_CHINESE: status = "Cong"; break;
 			}
 		}
 		online.text = status;

@@ -279,10 +279,10 @@ public class InteractController: MonoBehaviour
 
 			switch(App.language)
 			{
-			case 1:
+			case App.LANGUAGE_BAHASA:
 				message = "Pilih teman terlebih dahulu";
 				break;
-			case 2:
+			case App.LANGUAGE_CHINESE:
 				message = "Cang cing cong ceng";
 				break;
 			}

@@ -108,13 +108,13 @@ public class Lotery : MonoBehaviour {
 			string notif = string.Empty;
 			switch(App.language)
 			{
-			case 1:
+			case App.LANGUAGE_BAHASA:
 				notif = "Kamu kurang beruntung, coba lagi besok";
 				break;
-			case 0:
+			case App.LANGUAGE_ENGLISH:
 				notif = "You are not lucky, try again tomorow";
 				break;
-			case 2:
+			case App.LANGUAGE_CHINESE:
 				notif = "cang cing cong, cang cing cong";
 				break;
 			}
@@ -178,13 +178,13 @@ public class Lotery : MonoBehaviour {
 		
 		switch(App.language)
 		{
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			notif = "Kamu dapat " + reward + " chip tambahan";
 			break;
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			notif = "You get aditional " + reward + " chips";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			notif = "cang cing cong, cang cing cong";
 			break;
 		}
@@ -220,13 +220,13 @@ public class Lotery : MonoBehaviour {
 				string notif = string.Empty;
 				switch(App.language)
 				{
-				case 1:
+				case App.LANGUAGE_BAHASA:
 					notif = "Kamu sudah mengambil jatah roulete hari ini";
 					break;
-				case 0:
+				case App.LANGUAGE_ENGLISH:
 					notif = "You already do roulete today";
 					break;
-				case 2:
+				case App.LANGUAGE_CHINESE:
 					notif = "cang cing cong ceng";
 					break;
 				}

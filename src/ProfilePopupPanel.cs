@@ -76,13 +76,13 @@ public class ProfilePopupPanel : MonoBehaviour
         player = playerInput;
         switch (App.language)
         {
-            case 1:
+            case App.LANGUAGE_BAHASA:
                 id.text = "ID : " + player.id;
                 break;
-            case 0:
+            case App.LANGUAGE_ENGLISH:
                 id.text = "ID : " + player.id;
                 break;
-            case 2:
+            case App.LANGUAGE_CHINESE:
                 id.text = "账号 : " + player.id;
                 break;
         }
@@ -121,15 +121,15 @@ public class ProfilePopupPanel : MonoBehaviour
         animator.SetBool("isshow", true);
         switch (App.language)
         {
-            case 1:
+            case App.LANGUAGE_BAHASA:
                 city.text = "KOTA : xxx";
                 asset.text = "ASET : " + playerInput.coinValue;
                 break;
-            case 0:
+            case App.LANGUAGE_ENGLISH:
                 city.text = "CITY : xxx";
                 asset.text = "ASSET : " + playerInput.coinValue;
                 break;
-            case 2:
+            case App.LANGUAGE_CHINESE:
                 city.text = "城市 : xxx";
                 asset.text = "财富 : " + playerInput.coinValue;
                 break;
@@ -213,13 +213,13 @@ public class ProfilePopupPanel : MonoBehaviour
             SimpleJSON.JSONNode jsonObject = SimpleJSON.JSON.Parse(result);
             switch (App.language)
             {
-                case 1:
+                case App.LANGUAGE_BAHASA:
                     city.text = "KOTA : " + (string)jsonObject["USER_ADDRESS"];
                     break;
-                case 0:
+                case App.LANGUAGE_ENGLISH:
                     city.text = "CITY : " + (string)jsonObject["USER_ADDRESS"];
                     break;
-                case 2:
+                case App.LANGUAGE_CHINESE:
                     city.text = "城市 : " + (string)jsonObject["USER_ADDRESS"];
                     break;
             }

@@ -78,13 +78,13 @@ public class SupportController : MonoBehaviour {
 		// App.language 0, 1 or 2 picks the title. Any other value leaves the previous title in
 		// place.
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "SUPPORT";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "BANTUAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CING CONG";
 			break;	
 		}
@@ -92,13 +92,13 @@ public class SupportController : MonoBehaviour {
 
 	public void PaymentTutorial () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "PAYMENT TUTORIAL";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "ARAHAN PEMBAYARAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
@@ -110,13 +110,13 @@ public class SupportController : MonoBehaviour {
 
 	public void PrivacyAgreement () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "PRIVACY AGREEMENT";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "PERJANJIAN KERAHASIAAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
@@ -135,13 +135,13 @@ public class SupportController : MonoBehaviour {
 
 	public void FirstPage () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "FIRST PAGE";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "HALAMAN UTAMA";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
@@ -152,13 +152,13 @@ public class SupportController : MonoBehaviour {
 
 	public void GameSupport () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "GAME SUPPORT";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "BANTUAN PERMAINAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
@@ -169,13 +169,13 @@ public class SupportController : MonoBehaviour {
 
 	public void Feedback () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "FEEDBACK";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "UMPAN BALIK";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
