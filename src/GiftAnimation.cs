@@ -27,34 +27,34 @@ public class GiftAnimation : MonoBehaviour
 		string fileName = string.Empty;
 
 		switch (index) {
-		case 0:
+		case ProfilePopupPanel.GIFT_BEER:
 			fileName = "beer";
 			break;
-		case 1:
+		case ProfilePopupPanel.GIFT_BURGER:
 			fileName = "burger";
 			break;
-		case 2:
+		case ProfilePopupPanel.GIFT_GRANAT:
 			fileName = "granat";
 			break;
-		case 3:
+		case ProfilePopupPanel.GIFT_HAND:
 			fileName = "hand";
 			break;
-		case 4:
+		case ProfilePopupPanel.GIFT_LOLLIPOP:
 			fileName = "lollipop";
 			break;
-		case 5:
+		case ProfilePopupPanel.GIFT_BOAT:
 			fileName = "boat";
 			break;
-		case 6:
+		case ProfilePopupPanel.GIFT_CAKE:
 			fileName = "cake";
 			break;
-		case 7:
+		case ProfilePopupPanel.GIFT_CANDY:
 			fileName = "candy";
 			break;
-		case 8:
+		case ProfilePopupPanel.GIFT_CAR:
 			fileName = "car";
 			break;
-		case 9:
+		case ProfilePopupPanel.GIFT_COFFEE:
 			fileName = "coffee";
 			break;
 		}
@@ -95,19 +95,19 @@ public class GiftAnimation : MonoBehaviour
 			string[] fileNames = null;
 	
 			switch (index) {
-			case 0:
+			case ProfilePopupPanel.GIFT_BEER:
 				fileNames = new string[4];
 				break;
-			case 1:
+			case ProfilePopupPanel.GIFT_BURGER:
 				fileNames = new string[3];
 				break;
-			case 2:
+			case ProfilePopupPanel.GIFT_GRANAT:
 				fileNames = new string[3];
 				break;
-			case 3:
+			case ProfilePopupPanel.GIFT_HAND:
 				fileNames = new string[3];
 				break;
-			case 4:
+			case ProfilePopupPanel.GIFT_LOLLIPOP:
 				fileNames = new string[3];
 				break;
 			}

@@ -80,7 +80,7 @@ public class MessageItem : MonoBehaviour
 			max = jsonObject["STAKES_MAX"].AsLong;
 			
 			MessageController.self.messageItem = messageItem;
-			GameController.InitParam(roomId, jsonObject["ROOM_NAME"], little, big, min, max, 2, jsonObject["MAX_PLAYER"].AsInt);
+			GameController.InitParam(roomId, jsonObject["ROOM_NAME"], little, big, min, max, GameController.PLAYING_MODE_VIP, jsonObject["MAX_PLAYER"].AsInt);
 			PhotonNetwork.JoinRoom(roomId);
 		} else {
 			Debug.Log(www.error);
