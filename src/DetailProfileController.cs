@@ -31,7 +31,7 @@ public class DetailProfileController : MonoBehaviour
 		chip.text = string.Empty + App.chip;
 		if(App.profileImage != null)
 		{
-			profileImage.texture = App.MakeScalledCopyTexture (App.profileImage, (int)profileImage.texture.width, (int)profileImage.texture.height);
+			profileImage.texture = App.MakeScalledCopyTexture (App.profileImage, profileImage.texture.width, profileImage.texture.height);
 		}
 		id.text = App.userId;
 

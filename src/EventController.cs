@@ -68,7 +68,7 @@ public class EventController : MonoBehaviour
 			if (www.texture != null)
 			{
 				Debug.Log ("image not null");
-				image.texture = App.MakeScalledTexture (www.texture, (int)image.texture.width, (int)image.texture.height);
+				image.texture = App.MakeScalledTexture (www.texture, image.texture.width, image.texture.height);
 			}
 		}
 		else 

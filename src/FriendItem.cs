@@ -90,7 +90,7 @@ public class FriendItem : MonoBehaviour
 			try
 			{	
 				string result = www.text;
-				JSONNode jsonObject = JSON.Parse ( result );;
+				JSONNode jsonObject = JSON.Parse ( result );
 				if (jsonObject ["return"].AsBool) 
 				{
 					acceptGameObject.SetActive (false);
