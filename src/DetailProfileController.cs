@@ -6,9 +6,9 @@ using SimpleJSON;
 public class DetailProfileController : MonoBehaviour
 {
 
-	private const int SCENE_PROFILE = 0;
-	private const int SCENE_TOOLS = 1;
-	private const int SCENE_PAYMENT = 2;
+	private const int TAB_PROFILE = 0;
+	private const int TAB_TOOLS = 1;
+	private const int TAB_PAYMENT = 2;
 
 	/**
 		Initialization
@@ -23,7 +23,7 @@ public class DetailProfileController : MonoBehaviour
 	public RectTransform profileRect,toolsRect,paymentRect;
 
 	public ScrollRect scrollRect;
-	private int currentScene;
+	private int currentTab;
 
 	void Awake ()
 	{
@@ -201,17 +201,17 @@ public class DetailProfileController : MonoBehaviour
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
 
-		switch (currentScene) 
+		switch (currentTab) 
 		{
-		case SCENE_TOOLS:
+		case TAB_TOOLS:
 			toolsPanel.SetActive (false);
 			break;
-		case SCENE_PROFILE:
+		case TAB_PROFILE:
 			profilePanel.SetActive (false);
 			break;
 		}
 
-		this.currentScene = SCENE_PAYMENT;
+		this.currentTab = TAB_PAYMENT;
 
 		paymentPanel.SetActive (true);
 		scrollRect.content = paymentRect;
@@ -224,17 +224,17 @@ public class DetailProfileController : MonoBehaviour
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
 
-		switch (currentScene) 
+		switch (currentTab) 
 		{
-		case SCENE_TOOLS:
+		case TAB_TOOLS:
 			toolsPanel.SetActive (false);
 			break;
-		case SCENE_PAYMENT:
+		case TAB_PAYMENT:
 			paymentPanel.SetActive (false);
 			break;
 		}
 
-		this.currentScene = SCENE_PROFILE;
+		this.currentTab = TAB_PROFILE;
 
 		profilePanel.SetActive (true);
 		scrollRect.content = profileRect;
@@ -244,17 +244,17 @@ public class DetailProfileController : MonoBehaviour
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
 
-		switch (currentScene) 
+		switch (currentTab) 
 		{
-		case SCENE_PROFILE:
+		case TAB_PROFILE:
 			profilePanel.SetActive (false);
 			break;
-		case SCENE_PAYMENT:
+		case TAB_PAYMENT:
 			paymentPanel.SetActive (false);
 			break;
 		}
 
-		this.currentScene = SCENE_TOOLS;
+		this.currentTab = TAB_TOOLS;
 
 		toolsPanel.SetActive (true);
 		scrollRect.content = toolsRect;

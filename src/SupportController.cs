@@ -17,7 +17,7 @@ public class SupportController : MonoBehaviour {
 	private const int INDEX_MAIN = 0;
 	private const int INDEX_FEEDBACK = 1;
 	private const int INDEX_GAME_SUPPORT = 2;
-	private const int INDEX_FRIST_PAGE = 3;
+	private const int INDEX_FIRST_PAGE = 3;
 	private const int INDEX_FAQ = 4;
 	private const int INDEX_PRIVACY_AGREEMENT = 5;
 	private const int INDEX_PAYMENT_TUTORIAL = 6;
@@ -57,7 +57,7 @@ public class SupportController : MonoBehaviour {
 		case INDEX_GAME_SUPPORT:
 			gameSupportAnimator.SetBool ("isin", false);
 			break;
-		case INDEX_FRIST_PAGE:
+		case INDEX_FIRST_PAGE:
 			firstPageAnimator.SetBool ("isin", false);
 			break;
 		case INDEX_FAQ:
@@ -145,7 +145,7 @@ public class SupportController : MonoBehaviour {
 			title.text = "CANG CONG";
 			break;	
 		}
-		index = INDEX_FRIST_PAGE;
+		index = INDEX_FIRST_PAGE;
 		firstPageAnimator.SetBool ("isin", true);
 		mainAnimator.SetBool ("isout", true);
 	}
