@@ -43,25 +43,25 @@ public class EventController : MonoBehaviour
 		StartCoroutine (GetEventsData ());
 	}
 
-	public void ToggleEvent (bool val, string index, string name, int status, string desc, string exp)
+	public void ToggleEvent (bool val, string eventId, string name, int status, string desc, string exp)
 	{
 		Debug.Log ("Toggle Event");
 		if (val)
 		{
-			currentEvent = index;
+			currentEvent = eventId;
 			audioSource.Play ();
 			contentTitle.text = name;
 			contentDate.text = exp;
 			contentValue.text = desc;
 
-			StopCoroutine (DoLoadImage (index));
-			StartCoroutine (DoLoadImage (index));
+			StopCoroutine (DoLoadImage (eventId));
+			StartCoroutine (DoLoadImage (eventId));
 		}
 	}
 
-	private IEnumerator DoLoadImage (string imageUrl)
+	private IEnumerator DoLoadImage (string eventId)
 	{
-		WWW www = new WWW ("http://203.0.113.10/golden_poker/image/" + imageUrl + ".png");
+		WWW www = new WWW ("http://203.0.113.10/golden_poker/image/" + eventId + ".png");
 		yield return www;
 		if (www.error == null) 
 		{
@@ -73,7 +73,7 @@ public class EventController : MonoBehaviour
 		}
 		else 
 		{
-			Debug.Log ("http://203.0.113.10/golden_poker/image/" + imageUrl + ".png");
+			Debug.Log ("http://203.0.113.10/golden_poker/image/" + eventId + ".png");
 			Debug.Log ("image null " + www.error);
 		}
 	}

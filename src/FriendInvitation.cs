@@ -30,17 +30,17 @@ public class FriendInvitation : MonoBehaviour
 
 	public int GetFriendNumber ()
 	{
-		int index = 0;
+		int count = 0;
 
 		foreach (InviteFriendItem item in listInviteFriend)
 		{
 			if (item.IsSelected ())
 			{
-				index++;
+				count++;
 			}
 		}
 
-		return index;
+		return count;
 	}
 
 	public bool IsFriendValid ()
