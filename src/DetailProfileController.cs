@@ -6,9 +6,9 @@ using SimpleJSON;
 public class DetailProfileController : MonoBehaviour
 {
 
-	private const int SCENE_PROFILE = 0;
-	private const int SCENE_TOOLS = 1;
-	private const int SCENE_PAYMENT = 2;
+	private const int TAB_PROFILE = 0;
+	private const int TAB_TOOLS = 1;
+	private const int TAB_PAYMENT = 2;
 
 	/**
 		Initialization
@@ -23,7 +23,7 @@ public class DetailProfileController : MonoBehaviour
 	public RectTransform profileRect,toolsRect,paymentRect;
 
 	public ScrollRect scrollRect;
-	private int currentScene;
+	private int currentTab;
 
 	void Awake ()
 	{
@@ -31,7 +31,7 @@ public class DetailProfileController : MonoBehaviour
 		chip.text = string.Empty + App.chip;
 		if(App.profileImage != null)
 		{
-			profileImage.texture = App.MakeScalledCopyTexture (App.profileImage, (int)profileImage.texture.width, (int)profileImage.texture.height);
+			profileImage.texture = App.MakeScalledCopyTexture (App.profileImage, profileImage.texture.width, profileImage.texture.height);
 		}
 		id.text = App.userId;
 
@@ -61,15 +61,15 @@ public class DetailProfileController : MonoBehaviour
 			string winText = "win";
 			switch (App.language)
 			{
-			case 1: winText = "menang"; break;
-			case 2: winText = "cing"; break;
+			case App.LANGUAGE_BAHASA: winText = "menang"; break;
+			case App.LANGUAGE_CHINESE: winText = "cing"; break;
 			}
 
 			string loseText = "lose";
 			switch (App.language)
 			{
-			case 1: loseText = "kalah"; break;
-			case 2: loseText = "cong"; break;
+			case App.LANGUAGE_BAHASA: loseText = "kalah"; break;
+			case App.LANGUAGE_CHINESE: loseText = "cong"; break;
 			}
 
 			int win = 0, lose = 0;
@@ -194,24 +194,24 @@ public class DetailProfileController : MonoBehaviour
 	public void Cancel ()
 	{
 		audioSource.Play ();
-		StartCoroutine (ChangeScene (1));
+		StartCoroutine (ChangeScene (App.SCENE_MENU));
 	}
 		
 	public void TapPayment ()
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
 
-		switch (currentScene) 
+		switch (currentTab) 
 		{
-		case SCENE_TOOLS:
+		case TAB_TOOLS:
 			toolsPanel.SetActive (false);
 			break;
-		case SCENE_PROFILE:
+		case TAB_PROFILE:
 			profilePanel.SetActive (false);
 			break;
 		}
 
-		this.currentScene = SCENE_PAYMENT;
+		this.currentTab = TAB_PAYMENT;
 
 		paymentPanel.SetActive (true);
 		scrollRect.content = paymentRect;
@@ -224,17 +224,17 @@ public class DetailProfileController : MonoBehaviour
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
 
-		switch (currentScene) 
+		switch (currentTab) 
 		{
-		case SCENE_TOOLS:
+		case TAB_TOOLS:
 			toolsPanel.SetActive (false);
 			break;
-		case SCENE_PAYMENT:
+		case TAB_PAYMENT:
 			paymentPanel.SetActive (false);
 			break;
 		}
 
-		this.currentScene = SCENE_PROFILE;
+		this.currentTab = TAB_PROFILE;
 
 		profilePanel.SetActive (true);
 		scrollRect.content = profileRect;
@@ -244,17 +244,17 @@ public class DetailProfileController : MonoBehaviour
 	{
 		Camera.main.GetComponent<AudioSource> ().Play ();
 
-		switch (currentScene) 
+		switch (currentTab) 
 		{
-		case SCENE_PROFILE:
+		case TAB_PROFILE:
 			profilePanel.SetActive (false);
 			break;
-		case SCENE_PAYMENT:
+		case TAB_PAYMENT:
 			paymentPanel.SetActive (false);
 			break;
 		}
 
-		this.currentScene = SCENE_TOOLS;
+		this.currentTab = TAB_TOOLS;
 
 		toolsPanel.SetActive (true);
 		scrollRect.content = toolsRect;

@@ -43,37 +43,37 @@ public class EventController : MonoBehaviour
 		StartCoroutine (GetEventsData ());
 	}
 
-	public void ToggleEvent (bool val, string index, string name, int status, string desc, string exp)
+	public void ToggleEvent (bool val, string eventId, string name, int status, string desc, string exp)
 	{
 		Debug.Log ("Toggle Event");
 		if (val)
 		{
-			currentEvent = index;
+			currentEvent = eventId;
 			audioSource.Play ();
 			contentTitle.text = name;
 			contentDate.text = exp;
 			contentValue.text = desc;
 
-			StopCoroutine (DoLoadImage (index));
-			StartCoroutine (DoLoadImage (index));
+			StopCoroutine (DoLoadImage (eventId));
+			StartCoroutine (DoLoadImage (eventId));
 		}
 	}
 
-	private IEnumerator DoLoadImage (string imageUrl)
+	private IEnumerator DoLoadImage (string eventId)
 	{
-		WWW www = new WWW ("http://203.0.113.10/golden_poker/image/" + imageUrl + ".png");
+		WWW www = new WWW ("http://203.0.113.10/golden_poker/image/" + eventId + ".png");
 		yield return www;
 		if (www.error == null) 
 		{
 			if (www.texture != null)
 			{
 				Debug.Log ("image not null");
-				image.texture = App.MakeScalledTexture (www.texture, (int)image.texture.width, (int)image.texture.height);
+				image.texture = App.MakeScalledTexture (www.texture, image.texture.width, image.texture.height);
 			}
 		}
 		else 
 		{
-			Debug.Log ("http://203.0.113.10/golden_poker/image/" + imageUrl + ".png");
+			Debug.Log ("http://203.0.113.10/golden_poker/image/" + eventId + ".png");
 			Debug.Log ("image null " + www.error);
 		}
 	}
@@ -81,7 +81,7 @@ public class EventController : MonoBehaviour
 	public void Back ()
 	{
 		audioSource.Play ();
-		StartCoroutine (ChangeScene (1));
+		StartCoroutine (ChangeScene (App.SCENE_MENU));
 	}
 
 	public void LotteryHandle ()

@@ -17,7 +17,7 @@ public class SupportController : MonoBehaviour {
 	private const int INDEX_MAIN = 0;
 	private const int INDEX_FEEDBACK = 1;
 	private const int INDEX_GAME_SUPPORT = 2;
-	private const int INDEX_FRIST_PAGE = 3;
+	private const int INDEX_FIRST_PAGE = 3;
 	private const int INDEX_FAQ = 4;
 	private const int INDEX_PRIVACY_AGREEMENT = 5;
 	private const int INDEX_PAYMENT_TUTORIAL = 6;
@@ -46,7 +46,7 @@ public class SupportController : MonoBehaviour {
 		// From the main panel, Back leaves the screen and loads scene 1 instead of closing a
 		// panel.
 		if (index == INDEX_MAIN) {
-			StartCoroutine(ChangeScene(1));
+			StartCoroutine(ChangeScene(App.SCENE_MENU));
 			return;
 		}
 
@@ -57,7 +57,7 @@ public class SupportController : MonoBehaviour {
 		case INDEX_GAME_SUPPORT:
 			gameSupportAnimator.SetBool ("isin", false);
 			break;
-		case INDEX_FRIST_PAGE:
+		case INDEX_FIRST_PAGE:
 			firstPageAnimator.SetBool ("isin", false);
 			break;
 		case INDEX_FAQ:
@@ -78,13 +78,13 @@ public class SupportController : MonoBehaviour {
 		// App.language 0, 1 or 2 picks the title. Any other value leaves the previous title in
 		// place.
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "SUPPORT";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "BANTUAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CING CONG";
 			break;	
 		}
@@ -92,13 +92,13 @@ public class SupportController : MonoBehaviour {
 
 	public void PaymentTutorial () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "PAYMENT TUTORIAL";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "ARAHAN PEMBAYARAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
@@ -110,13 +110,13 @@ public class SupportController : MonoBehaviour {
 
 	public void PrivacyAgreement () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "PRIVACY AGREEMENT";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "PERJANJIAN KERAHASIAAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
@@ -135,30 +135,30 @@ public class SupportController : MonoBehaviour {
 
 	public void FirstPage () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "FIRST PAGE";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "HALAMAN UTAMA";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
-		index = INDEX_FRIST_PAGE;
+		index = INDEX_FIRST_PAGE;
 		firstPageAnimator.SetBool ("isin", true);
 		mainAnimator.SetBool ("isout", true);
 	}
 
 	public void GameSupport () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "GAME SUPPORT";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "BANTUAN PERMAINAN";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
@@ -169,13 +169,13 @@ public class SupportController : MonoBehaviour {
 
 	public void Feedback () {
 		switch (App.language) {
-		case 0:
+		case App.LANGUAGE_ENGLISH:
 			title.text = "FEEDBACK";
 			break;
-		case 1:
+		case App.LANGUAGE_BAHASA:
 			title.text = "UMPAN BALIK";
 			break;
-		case 2:
+		case App.LANGUAGE_CHINESE:
 			title.text = "CANG CONG";
 			break;	
 		}
