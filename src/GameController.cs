@@ -404,20 +404,6 @@ public class GameController : Photon.MonoBehaviour
     private void SyncStand(int pos)
     {
         int calculatedPos = GetThePos(pos);
-        string posString = string.Empty;
-        switch (App.language)
-        {
-            case LANGUAGE_ENGLISH:
-                posString = "player ";
-                break;
-            case LANGUAGE_INDONESIA:
-                posString = "pemain ";
-                break;
-            case LANGUAGE_CHINA:
-                posString = "玩家 ";
-                break;
-        }
-        posString += calculatedPos;
 
         players[calculatedPos].ActivateAI(randomAIName[players[calculatedPos].randomIndex],
             MIN + (long)(Random.Range(0f, 1f) * (MAX - MIN)));
@@ -2965,20 +2951,6 @@ public class GameController : Photon.MonoBehaviour
         {
             if (!players[aiPosition[i]].isAI)
             {
-                string posString = string.Empty;
-                switch (App.language)
-                {
-                    case LANGUAGE_ENGLISH:
-                        posString = "player ";
-                        break;
-                    case LANGUAGE_INDONESIA:
-                        posString = "pemain ";
-                        break;
-                    case LANGUAGE_CHINA:
-                        posString = "玩家 ";
-                        break;
-                }
-                posString += aiPosition[i];
                 players[aiPosition[i]].ActivateAI(randomAIName[players[aiPosition[i]].randomIndex],
                     MIN + (long)(Random.Range(0f, 1f) * (MAX - MIN)), 0);
             }
@@ -3392,20 +3364,6 @@ public class GameController : Photon.MonoBehaviour
 
                 for (int i = 0; i < aiPosition.Length; i++)
                 {
-                    string posString = string.Empty;
-                    switch (App.language)
-                    {
-                        case LANGUAGE_ENGLISH:
-                            posString = "player ";
-                            break;
-                        case LANGUAGE_INDONESIA:
-                            posString = "pemain ";
-                            break;
-                        case LANGUAGE_CHINA:
-                            posString = "玩家 ";
-                            break;
-                    }
-                    posString += aiPosition[i];
                     players[aiPosition[i]].ActivateAI(randomAIName[players[aiPosition[i]].randomIndex],
                         MIN + (long)(Random.Range(0f, 1f) * (MAX - MIN)));
                 }
@@ -3506,20 +3464,6 @@ public class GameController : Photon.MonoBehaviour
                     {
                         if (counter != calculatedPlayerPosition)
                         {
-                            string posString = string.Empty;
-                            switch (App.language)
-                            {
-                                case LANGUAGE_ENGLISH:
-                                    posString = "player ";
-                                    break;
-                                case LANGUAGE_INDONESIA:
-                                    posString = "pemain ";
-                                    break;
-                                case LANGUAGE_CHINA:
-                                    posString = "玩家 ";
-                                    break;
-                            }
-                            posString += counter;
                             players[counter]
                                 .ActivateAI(randomAIName[players[counter].randomIndex]);
                         }
