@@ -36,10 +36,6 @@ public class GameController : Photon.MonoBehaviour
     private const int ACTION_ALL_IN = 4;
     private const int ACTION_RAISE = 5;
 
-    private const int LANGUAGE_ENGLISH = 0;
-    private const int LANGUAGE_INDONESIA = 1;
-    private const int LANGUAGE_CHINA = 2;
-
     public static GameController self;
     public static int MAX_PLAYER = 9;
     public static bool isIndicatorFast;
@@ -877,13 +873,13 @@ public class GameController : Photon.MonoBehaviour
                             {
                                 switch (App.language)
                                 {
-                                    case LANGUAGE_INDONESIA:
+                                    case App.LANGUAGE_BAHASA:
                                         checkText.text = "Panggil";
                                         break;
-                                    case LANGUAGE_CHINA:
+                                    case App.LANGUAGE_CHINESE:
                                         checkText.text = "跟注";
                                         break;
-                                    case LANGUAGE_ENGLISH:
+                                    case App.LANGUAGE_ENGLISH:
                                         checkText.text = "Call";
                                         break;
                                 }
@@ -892,13 +888,13 @@ public class GameController : Photon.MonoBehaviour
                             {
                                 switch (App.language)
                                 {
-                                    case LANGUAGE_INDONESIA:
+                                    case App.LANGUAGE_BAHASA:
                                         checkText.text = "Periksa";
                                         break;
-                                    case LANGUAGE_CHINA:
+                                    case App.LANGUAGE_CHINESE:
                                         checkText.text = "过牌";
                                         break;
-                                    case LANGUAGE_ENGLISH:
+                                    case App.LANGUAGE_ENGLISH:
                                         checkText.text = "Check";
                                         break;
                                 }
