@@ -261,7 +261,7 @@ public class GameController : Photon.MonoBehaviour
                         InitialChipSetting.self.Show(MIN, MAX);
                     playerPosition = index;
                     PhotonNetwork.player.SetScore(playerPosition);
-                    additionalIndex = 4 - index;
+                    additionalIndex = MIDDLE_INDEX - index;
                     Debug.Log("tap player position : " + index);
                     for (int i = 0; i < players.Length; i++)
                     {
@@ -1023,10 +1023,10 @@ public class GameController : Photon.MonoBehaviour
         switch (PLAYING_MODE)
         {
             case PLAYING_MODE_TOURNAMENT:
-                StartCoroutine(ChangeScene(5));
+                StartCoroutine(ChangeScene(App.SCENE_TOURNAMENT));
                 break;
             default:
-                StartCoroutine(ChangeScene(2));
+                StartCoroutine(ChangeScene(App.SCENE_ROOM));
                 break;
         }
     }
@@ -1316,7 +1316,7 @@ public class GameController : Photon.MonoBehaviour
                 }
                 if (counter == players.Length - 1)
                 {
-                    currentRotation = 3;
+                    currentRotation = MAX_ROTATION;
                     PrepareRotation();
                 }
                 else
@@ -1350,7 +1350,7 @@ public class GameController : Photon.MonoBehaviour
                         {
                             if (players[calculatedPlayerPosition].NotFolding())
                             {
-                                if (currentRotation > 0 && currentRotation <= 3)
+                                if (currentRotation > 0 && currentRotation <= MAX_ROTATION)
                                 {
                                     var toCompare = new int[currentRotation + 4];
                                     var temp = 0;
@@ -1519,7 +1519,7 @@ public class GameController : Photon.MonoBehaviour
             {
                 if (players[calculatedPlayerPosition].NotFolding())
                 {
-                    if (currentRotation > 0 && currentRotation <= 3)
+                    if (currentRotation > 0 && currentRotation <= MAX_ROTATION)
                     {
                         int[] toCompare = new int[currentRotation + 4];
                         var temp = 0;
@@ -1949,7 +1949,7 @@ public class GameController : Photon.MonoBehaviour
                 TOURNAMENT_COUNTER++;
                 if (TOURNAMENT_COUNTER == MAX_TOURNAMENT_COUNTER)
                 {
-                    StartCoroutine(ChangeScene(5));
+                    StartCoroutine(ChangeScene(App.SCENE_TOURNAMENT));
                 }
                 break;
         }
@@ -1996,7 +1996,7 @@ public class GameController : Photon.MonoBehaviour
                 }
                 if (notFoldingCount == 1)
                 {
-                    currentRotation = 3;
+                    currentRotation = MAX_ROTATION;
                     PrepareRotation();
                 }
                 else
@@ -2449,7 +2449,7 @@ public class GameController : Photon.MonoBehaviour
     {
         photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, ACTION_FOLD);
         PhotonNetwork.LeaveRoom();
-        StartCoroutine(ChangeScene(2));
+        StartCoroutine(ChangeScene(App.SCENE_ROOM));
     }
 
     public void Fold()

@@ -28,19 +28,19 @@ public class GoToShop : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides the prompt and loads build index 2. GoShop loads build index 7 instead.
+	/// Hides the prompt and loads the Room scene. GoShop loads the Shop scene instead.
 	/// </summary>
 	public void Cancel() {
 		Camera.main.GetComponent<AudioSource>().Play();
 		animator.SetBool("isshow", false);
 
-		StartCoroutine(ChangeScene(2));
+		StartCoroutine(ChangeScene(App.SCENE_ROOM));
 	}
 
 	// Go to Shop
 	public void GoShop() {
 		Camera.main.GetComponent<AudioSource>().Play();
 
-		StartCoroutine(ChangeScene(7));
+		StartCoroutine(ChangeScene(App.SCENE_SHOP));
 	}
 }
