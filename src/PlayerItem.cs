@@ -575,7 +575,7 @@ using System;
     {
         if (currentBet > 0)
         {
-            GameController.self.PlaySound(0);
+            GameController.self.PlaySound(GameController.SOUND_CHIP_BET);
 
             for (int i = 0; i < value; i++)
             {
@@ -988,7 +988,7 @@ using System;
             else if (currentTime > 7.5f && currentTime < 8f)
             {
                 if (!GameController.self.effectSound.isPlaying)
-                    GameController.self.PlaySoundEffect(1);
+                    GameController.self.PlaySoundEffect(GameController.SOUND_TIMER);
             }
         }
 
@@ -1001,7 +1001,7 @@ using System;
     public void FinishPlay()
     {
         status = STATUS_DONE;
-        action = 0;
+        action = ACTION_FOLD;
         HideCard();
         SetStatusText();
     }

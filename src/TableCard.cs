@@ -25,7 +25,7 @@ public class TableCard : MonoBehaviour {
 	}
 
 	public void Open () {
-		GameController.self.PlaySound (2);
+		GameController.self.PlaySound (GameController.SOUND_CARD_FOLD);
 
 		// Opening a card that is already active only plays the sound. The flip runs only from
 		// hidden.
