@@ -769,7 +769,7 @@ using System;
         {
             profilePicture.texture = defaultImageTexture;
         }
-        profilePicture.texture = App.MakeScalledTexture(tex, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+        profilePicture.texture = App.MakeScalledTexture(tex, profilePicture.texture.width, profilePicture.texture.height);
         tex = null;
 
         yield return null;
@@ -814,32 +814,32 @@ using System;
 
         switch (ListCard.self.cardResult)
         {
-            case 0:
-            case 1:
-            case 2:
-            case 3:
-            case 4:
+            case ListCard.RESULT_ROYALFLUSH:
+            case ListCard.RESULT_STRAIGHTFLUSH:
+            case ListCard.RESULT_4OFAKIND:
+            case ListCard.RESULT_FULLHOUSE:
+            case ListCard.RESULT_FLUSH:
                 {
                     tempMax = 1;
                     break;
                 }
-            case 5:
-            case 6:
+            case ListCard.RESULT_STRAIGHT:
+            case ListCard.RESULT_3OFAKIND:
                 {
                     tempMax = 0.95f;
                     break;
                 }
-            case 7:
+            case ListCard.RESULT_DUALPAIRS:
                 {
                     tempMax = 0.75f;
                     break;
                 }
-            case 8:
+            case ListCard.RESULT_PAIRS:
                 {
                     tempMax = 0.65f;
                     break;
                 }
-            case 9:
+            case ListCard.RESULT_HIGHCARD:
                 {
                     tempMax = 0.45f;
                     break;
@@ -1236,7 +1236,7 @@ using System;
         imageTexture = new Texture2D(2, 2);
         imageTexture.LoadImage(bytes);
 
-        profilePicture.texture = App.MakeScalledTexture(imageTexture, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+        profilePicture.texture = App.MakeScalledTexture(imageTexture, profilePicture.texture.width, profilePicture.texture.height);
     }
 
     /// <summary>
@@ -1252,7 +1252,7 @@ using System;
                    tempTexture = (Texture2D)profilePicture.texture;
                }
     
-               profilePicture.texture = App.MakeScalledTexture(texture, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+               profilePicture.texture = App.MakeScalledTexture(texture, profilePicture.texture.width, profilePicture.texture.height);
            }
     }
 
@@ -1281,7 +1281,7 @@ using System;
             imageTexture = new Texture2D(texture.width, texture.height, TextureFormat.RGB24, false, true);
             imageTexture.SetPixels(texture.GetPixels());
             imageTexture.Apply();
-            profilePicture.texture = App.MakeScalledTexture(imageTexture, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+            profilePicture.texture = App.MakeScalledTexture(imageTexture, profilePicture.texture.width, profilePicture.texture.height);
         }
     }
 
@@ -1750,7 +1750,7 @@ using System;
 
         switch (action)
         {
-            case (int)PlayerItem.ACTION_RAISE:
+            case ACTION_RAISE:
                 {
                     switch (App.language)
                     {
@@ -1769,7 +1769,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_ALL_IN:
+            case ACTION_ALL_IN:
                 {
                     switch (App.language)
                     {
@@ -1788,7 +1788,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_CALL:
+            case ACTION_CALL:
                 {
                     switch (App.language)
                     {
@@ -1807,7 +1807,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_CHECK:
+            case ACTION_CHECK:
                 {
                     switch (App.language)
                     {
@@ -1826,7 +1826,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_FOLD:
+            case ACTION_FOLD:
                 {
                     switch (App.language)
                     {
@@ -1845,7 +1845,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_NULL:
+            case ACTION_NULL:
                 {
                     switch (App.language)
                     {
