@@ -626,15 +626,15 @@ using System;
     }
 
     /// <summary>
-    /// Here the action value is passed to SetActivate(int), which stores it in status.
+    /// The status is passed to SetActivate(int), which stores it.
     /// </summary>
-    public void SetSitting(int action, string idInput, string nameInput, long coinInput)
+    public void SetSitting(int statusInput, string idInput, string nameInput, long coinInput)
     {
         if (!IsExist())
             SetExist(true);
 
         isAI = false;
-        SetActivate(action);
+        SetActivate(statusInput);
 
         id = idInput;
         SetName(nameInput);
@@ -1340,19 +1340,19 @@ using System;
     }
 
     /// <summary>
-    /// The player's own seat that arrives already folded is not marked as playing. Every other seat
-    /// is. The action value is stored as status.
+    /// The player's own seat is not marked as playing when the status equals ACTION_FOLD. Every
+    /// other seat is. The value is stored as status.
     /// </summary>
-    public void SetActivate(int action)
+    public void SetActivate(int statusInput)
     {
-        if (action != PlayerItem.ACTION_FOLD || this.index != GameController.self.playerPosition)
+        if (statusInput != PlayerItem.ACTION_FOLD || this.index != GameController.self.playerPosition)
         {
             isPlaying = true;
         }
         profilePicture.gameObject.SetActive(true);
         sitGameObject.SetActive(false);
 
-        status = action;
+        status = statusInput;
     }
 
     public void AddChip(long val)
