@@ -421,7 +421,7 @@ public class ListCard
 			{
 				if(sameValueCounter>1)
 				{
-					// this is for checking max karma
+					// keeps the size of the largest group so far
 					if(maxOfAKindResult<sameValueCounter)
 					{
 						maxOfAKindResult=sameValueCounter;
@@ -499,24 +499,23 @@ public class ListCard
 					toCompareClone[j]=temp;
 				}
 			}
-			// tenPosition receives the ace's index and acePosition the ten's index, the reverse of
-			// their names. The range from the ace down to the ten is copied into max below.
-			if(acePosition==0)
+			// The range from the ace down to the ten is copied into max below.
+			if(tenPosition==0)
 			{
 				if(toCompareClone[i]%13==12)// ace
 				{
-					tenPosition=i;
-				}
-				if(toCompareClone[i]%13==8 && i-tenPosition==4)// the ten four cards below the ace, so of its suit
-				{
 					acePosition=i;
+				}
+				if(toCompareClone[i]%13==8 && i-acePosition==4)// the ten four cards below the ace, so of its suit
+				{
+					tenPosition=i;
 					break;
 				}
 			}
 		}
 
 		counter=0;
-		for(int i=tenPosition;i<=acePosition;i++)
+		for(int i=acePosition;i<=tenPosition;i++)
 		{
 			max[counter]=toCompareClone[i];//add the highest card to the max result
 			counter++;
@@ -575,22 +574,22 @@ public class ListCard
 					toCompareClone2[j]=temp;
 				}
 			}
-			if(acePosition==0)
+			if(tenPosition==0)
 			{
 				if(toCompareClone2[i]%13==12)// ace
 				{
-					tenPosition=i;
-				}
-				if(toCompareClone2[i]%13==8 && i-tenPosition==4)// the ten four cards below the ace, so of its suit
-				{
 					acePosition=i;
+				}
+				if(toCompareClone2[i]%13==8 && i-acePosition==4)// the ten four cards below the ace, so of its suit
+				{
+					tenPosition=i;
 					break;
 				}
 			}
 		}
 
 		counter=0;
-		for(int i=tenPosition;i<=acePosition;i++)
+		for(int i=acePosition;i<=tenPosition;i++)
 		{
 			max[counter]=toCompareClone2[i];//add the highest card to the max result
 			counter++;
