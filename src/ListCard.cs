@@ -2318,7 +2318,6 @@ public class ListCard
 		}
 		else
 		{
-			int loop=toCompareInput.Length-1;
 			// do loop until remaining just 5 check
 			for(int i=0;toCompareInput.Length-i>=5;i++)
 			{
@@ -2423,7 +2422,6 @@ public class ListCard
 	/// </summary>
 	public Texture2D GetCardTexture(int index)
 	{
-		Texture2D texture;
 		int suffledKind=0;
 		// For ids below 13, id / 13 is already 0; both branches give the suit number 0..3.
 		if(suffledIndex[index]<13)
@@ -2454,9 +2452,7 @@ public class ListCard
 		}
 		path=path+"/"+suffledValue;
 
-		texture=Resources.Load<Texture2D>(path);
-		
-		return texture;
+		return Resources.Load<Texture2D>(path);
 	}
 
 	/// <summary>
@@ -2464,7 +2460,6 @@ public class ListCard
 	/// </summary>
 	public Texture2D GetCardGlowTexture(int index)
 	{
-		Texture2D texture;
 		int suffledKind=0;
 		if(suffledIndex[index]<13)
 		{
@@ -2494,9 +2489,7 @@ public class ListCard
 		}
 		path=path+"/"+suffledValue;
 
-		texture=Resources.Load<Texture2D>(path);
-		
-		return texture;
+		return Resources.Load<Texture2D>(path);
 	}
 
 	/// <summary>
