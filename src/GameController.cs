@@ -643,7 +643,7 @@ public class GameController : Photon.MonoBehaviour
     private void StartPlaying(string info)
     {
         List<Vector3> spawnPoint = new List<Vector3>();
-        List<int> players1 = new List<int>();
+        List<int> dealtSeats = new List<int>();
         int counter = 0;
         foreach (var player in players)
         {
@@ -674,13 +674,13 @@ public class GameController : Photon.MonoBehaviour
                         else
                         {
                             spawnPoint.Add(player.GetCard0Position());
-                            players1.Add(counter);
+                            dealtSeats.Add(counter);
                         }
                     }
                     else
                     {
                         spawnPoint.Add(player.GetCard0Position());
-                        players1.Add(counter);
+                        dealtSeats.Add(counter);
                     }
                 }
                 player.HideCardStatus();
@@ -689,12 +689,12 @@ public class GameController : Photon.MonoBehaviour
         }
 
         var placePosition = new Vector3[spawnPoint.Count];
-        var index = new int[players1.Count];
+        var seatIndexes = new int[dealtSeats.Count];
 
         for (int i = 0; i < spawnPoint.Count; i++)
         {
             placePosition[i] = spawnPoint[i];
-            index[i] = players1[i];
+            seatIndexes[i] = dealtSeats[i];
         }
         currentBet = 0;
         raiseIndex = -1;
@@ -777,9 +777,9 @@ public class GameController : Photon.MonoBehaviour
         }
         isTokenMove = true;
         spawnPoint = null;
-        players1 = null;
+        dealtSeats = null;
         status = STATUS_CARD_SPLIT;
-        StartCardController.self.StartCardSplit(dealerChipPanel.position, placePosition, index, info);
+        StartCardController.self.StartCardSplit(dealerChipPanel.position, placePosition, seatIndexes, info);
     }
 
     private void StartPlaying()
@@ -1440,7 +1440,7 @@ public class GameController : Photon.MonoBehaviour
         }
         if (winningIndex.Count > 1)
         {
-            int winningPoint;
+            int swapIndex;
             int max = winningIndex.Count;
             for (int i = 0; i < max - 1; i++)
             {
@@ -1449,9 +1449,9 @@ public class GameController : Photon.MonoBehaviour
                 {
                     if (players[winningIndex[i]].cardResult > players[winningIndex[j]].cardResult)
                     {
-                        winningPoint = winningIndex[i];
+                        swapIndex = winningIndex[i];
                         winningIndex[i] = winningIndex[j];
-                        winningIndex[j] = winningPoint;
+                        winningIndex[j] = swapIndex;
                     }
                     else if (players[winningIndex[i]].cardResult == players[winningIndex[j]].cardResult)
                     {
@@ -1464,9 +1464,9 @@ public class GameController : Photon.MonoBehaviour
                             tempVal = listCard.suffledIndex[players[winningIndex[j]].sortedCard[k]];
                             if (cardVal % 13 < tempVal % 13)
                             {
-                                winningPoint = winningIndex[i];
+                                swapIndex = winningIndex[i];
                                 winningIndex[i] = winningIndex[j];
-                                winningIndex[j] = winningPoint;
+                                winningIndex[j] = swapIndex;
                                 isSame = false;
                                 break;
                             }
@@ -1480,9 +1480,9 @@ public class GameController : Photon.MonoBehaviour
                         {
                             if (players[winningIndex[i]].totalBet > players[winningIndex[j]].totalBet)
                             {
-                                winningPoint = winningIndex[i];
+                                swapIndex = winningIndex[i];
                                 winningIndex[i] = winningIndex[j];
-                                winningIndex[j] = winningPoint;
+                                winningIndex[j] = swapIndex;
                             }
                         }
                     }
@@ -2324,11 +2324,11 @@ public class GameController : Photon.MonoBehaviour
     }
 
     [RPC]
-    private void SyncAI(int id, string name, int pos, long coin, int status, float progressValue)
+    private void SyncAI(int id, string name, int pos, long coin, int actionInput, float progressValue)
     {
         int calculatedPos = GetThePos(pos);
         players[calculatedPos].ActivateAI(name, coin, id);
-        players[calculatedPos].SetAction(status);
+        players[calculatedPos].SetAction(actionInput);
         players[calculatedPos].ResetStatus();
         players[calculatedPos].progress.value = progressValue;
     }
@@ -3250,10 +3250,10 @@ public class GameController : Photon.MonoBehaviour
     }
 
     [RPC]
-    void SyncCheckInBoard(int concount)
+    void SyncCheckInBoard(int notConnectedCount)
     {
         Debug.Log("SYNC CHECK IN BOARD");
-        playerNotConnectedCount += concount;
+        playerNotConnectedCount += notConnectedCount;
         playerCount++;
         switch (PLAYING_MODE)
         {
@@ -3293,16 +3293,16 @@ public class GameController : Photon.MonoBehaviour
             case PLAYING_MODE_VIP:
                 if (PhotonNetwork.room.playerCount <= playerCount)
                 {
-                    int indicate = 0;
+                    int aiCount = 0;
                     foreach (var player in players)
                     {
                         if (player.isAI)
-                            indicate++;
+                            aiCount++;
                     }
-                    if (indicate > 0)
+                    if (aiCount > 0)
                     {
-                        int[] aiPositions = new int[indicate];
-                        indicate = 0;
+                        int[] aiPositions = new int[aiCount];
+                        aiCount = 0;
                         for (int i = 0; i < players.Length; i++)
                         {
                             if (players[i].isAI)
@@ -3310,8 +3310,8 @@ public class GameController : Photon.MonoBehaviour
                                 players[i].SetExist(false);
                                 players[i].SetActivate(false);
 
-                                aiPositions[indicate] = i;
-                                indicate++;
+                                aiPositions[aiCount] = i;
+                                aiCount++;
                             }
                             else
                             {
