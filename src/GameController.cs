@@ -2577,20 +2577,20 @@ public class GameController : Photon.MonoBehaviour
 
     public void DoRaise(int pos, long raiseVal)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         PlaySound(SOUND_CHIP_ALL_IN);
         currentBet += raiseVal;
-        players[pos1].CalculateChip(currentBet);
-        if (players[pos1].IsDados())
+        players[calculatedPos].CalculateChip(currentBet);
+        if (players[calculatedPos].IsDados())
         {
-            players[pos1].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(ACTION_ALL_IN);
         }
         else
         {
-            players[pos1].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(ACTION_RAISE);
         }
         photonView.RPC("SyncRaise", PhotonTargets.Others, pos, currentBet);
-        raiseIndex = pos1;
+        raiseIndex = calculatedPos;
         DoNextPlayer();
     }
 
@@ -2671,30 +2671,30 @@ public class GameController : Photon.MonoBehaviour
 
     public void DoCheck(int pos)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[pos1].coinValue > 0)
+        if (players[calculatedPos].coinValue > 0)
         {
-            if (raiseIndex != -1 && raiseIndex != pos1)
+            if (raiseIndex != -1 && raiseIndex != calculatedPos)
             {
                 PlaySound(SOUND_CHIP_BET);
-                players[pos1].SetAction(ACTION_CALL);
-                players[pos1].CalculateChip(currentBet);
+                players[calculatedPos].SetAction(ACTION_CALL);
+                players[calculatedPos].CalculateChip(currentBet);
                 photonView.RPC("SyncCall", PhotonTargets.Others, pos, currentBet);
             }
             else
             {
                 PlaySound(SOUND_CHIP_CHECK);
-                players[pos1].SetAction(ACTION_CHECK);
-                players[pos1].CalculateChip(currentBet);
+                players[calculatedPos].SetAction(ACTION_CHECK);
+                players[calculatedPos].CalculateChip(currentBet);
                 photonView.RPC("SyncCheck", PhotonTargets.Others, pos, currentBet);
             }
         }
         else
         {
             PlaySound(SOUND_CHIP_CHECK);
-            players[pos1].SetAction(ACTION_CHECK);
-            players[pos1].CalculateChip(currentBet);
+            players[calculatedPos].SetAction(ACTION_CHECK);
+            players[calculatedPos].CalculateChip(currentBet);
             photonView.RPC("SyncCheck", PhotonTargets.Others, pos, currentBet);
         }
         DoNextPlayer();
@@ -2703,28 +2703,28 @@ public class GameController : Photon.MonoBehaviour
     [RPC]
     private void FirstCheck(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[pos1].action != ACTION_ALL_IN)
+        if (players[calculatedPos].action != ACTION_ALL_IN)
         {
             currentBet = bet;
             PlaySound(SOUND_CHIP_CHECK);
-            players[pos1].SetAction(ACTION_CHECK);
-            players[pos1].CalculateChip(bet);
+            players[calculatedPos].SetAction(ACTION_CHECK);
+            players[calculatedPos].CalculateChip(bet);
         }
     }
 
     [RPC]
     private void SyncCheck(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[pos1].action != ACTION_ALL_IN)
+        if (players[calculatedPos].action != ACTION_ALL_IN)
         {
             currentBet = bet;
             PlaySound(SOUND_CHIP_CHECK);
-            players[pos1].SetAction(ACTION_CHECK);
-            players[pos1].CalculateChip(bet);
+            players[calculatedPos].SetAction(ACTION_CHECK);
+            players[calculatedPos].CalculateChip(bet);
         }
         DoNextPlayer();
     }
@@ -2733,58 +2733,58 @@ public class GameController : Photon.MonoBehaviour
     private void SyncCall(int pos, long bet)
     {
         Debug.Log("SYNC CALL " + pos);
-        int pos1 = GetThePos(pos);
-        Debug.Log("SYNC CALC CALL " + pos1);
+        int calculatedPos = GetThePos(pos);
+        Debug.Log("SYNC CALC CALL " + calculatedPos);
         currentBet = bet;
         PlaySound(SOUND_CHIP_BET);
-        players[pos1].SetAction(ACTION_CALL);
-        players[pos1].CalculateChip(bet);
+        players[calculatedPos].SetAction(ACTION_CALL);
+        players[calculatedPos].CalculateChip(bet);
         DoNextPlayer();
     }
 
     [RPC]
     private void SyncAllIn(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         currentBet = bet;
         PlaySound(SOUND_CHIP_ALL_IN);
-        players[pos1].SetAction(ACTION_ALL_IN);
-        players[pos1].CalculateChip(bet);
+        players[calculatedPos].SetAction(ACTION_ALL_IN);
+        players[calculatedPos].CalculateChip(bet);
         DoNextPlayer();
     }
 
     [RPC]
     private void FirstRaise(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         currentBet = bet;
-        players[pos1].CalculateChip(bet);
-        if (players[pos1].IsDados())
+        players[calculatedPos].CalculateChip(bet);
+        if (players[calculatedPos].IsDados())
         {
-            players[pos1].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(ACTION_ALL_IN);
         }
         else
         {
-            players[pos1].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(ACTION_RAISE);
         }
-        raiseIndex = pos1;
+        raiseIndex = calculatedPos;
     }
 
     [RPC]
     private void SyncRaise(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         currentBet = bet;
-        players[pos1].CalculateChip(bet);
-        if (players[pos1].IsDados())
+        players[calculatedPos].CalculateChip(bet);
+        if (players[calculatedPos].IsDados())
         {
-            players[pos1].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(ACTION_ALL_IN);
         }
         else
         {
-            players[pos1].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(ACTION_RAISE);
         }
-        raiseIndex = pos1;
+        raiseIndex = calculatedPos;
         DoNextPlayer();
     }
 
