@@ -1444,7 +1444,6 @@ public class GameController : Photon.MonoBehaviour
             int max = winningIndex.Count;
             for (int i = 0; i < max - 1; i++)
             {
-                int cardBet = players[winningIndex[i]].cardResult;
                 for (int j = i + 1; j < max; j++)
                 {
                     if (players[winningIndex[i]].cardResult > players[winningIndex[j]].cardResult)
@@ -2429,9 +2428,7 @@ public class GameController : Photon.MonoBehaviour
 
             JSONNode jsonObject = JSON.Parse(result);
 
-            var r = jsonObject["return"].AsBool;
-
-            if (r)
+            if (jsonObject["return"].AsBool)
             {
                 gameplay_id = (string)jsonObject["gameplay_id"];
                 Debug.Log("GAME PLAY ID : " + gameplay_id);

@@ -94,7 +94,6 @@ public class SendTipDealer : MonoBehaviour {
 	}
 	
 	IEnumerator DoMoveChip(Transform transform) {
-		Vector3 initialPos = transform.position;
 		Vector3 destination = new Vector3(GameController.self.dealerChipPanel.position.x, GameController.self.dealerChipPanel.position.y, transform.position.z);
 		Vector3 tokenStartPosition = transform.position;
 		float tokenStartTime = Time.time;

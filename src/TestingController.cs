@@ -177,7 +177,7 @@ public class TestingController : MonoBehaviour {
                     // The front player takes its share, the remainder and its own banked shares,
                     // and each other tied player banks its share to claim later. E.g. 301 among 3:
                     // 101 now, 100 banked for each of the other two.
-                    divider = totalBetTemp/(long)sameCount;
+                    divider = totalBetTemp/sameCount;
                     resu += "abis dibagi jadi : " + divider + " , ";
                     for(int j=0;j<sameCount;j++) {
                         if(j==0) {
