@@ -4,9 +4,6 @@ public class BadConnection : MonoBehaviour {
     public static BadConnection self;
     public GameObject gameObject;
 
-    public BadConnection() {
-    }
-
     private void Awake() {
         self = this;
         // The popup starts hidden until something shows it.
