@@ -288,29 +288,29 @@ using System;
         long remaining = value;
 
         // Greedy breakdown from the largest denomination down. With min 10, a value of 3000 gives
-        // one 2560, no 640, two 160 and three 40 (tempList 0,3,2,0,1). Any remainder below the
+        // one 2560, no 640, two 160 and three 40 (chipCounts 0,3,2,0,1). Any remainder below the
         // smallest denomination gets no chip.
-        int[] tempList = new int[5];
-        int finalIndex = (int)(remaining / listCoinPrice[4]);
-        tempList[4] = finalIndex;
+        int[] chipCounts = new int[5];
+        int chipCount = (int)(remaining / listCoinPrice[4]);
+        chipCounts[4] = chipCount;
         remaining = remaining % listCoinPrice[4];
 
-        finalIndex = (int)(remaining / listCoinPrice[3]);
-        tempList[3] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[3]);
+        chipCounts[3] = chipCount;
         remaining = remaining % listCoinPrice[3];
 
-        finalIndex = (int)(remaining / listCoinPrice[2]);
-        tempList[2] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[2]);
+        chipCounts[2] = chipCount;
         remaining = remaining % listCoinPrice[2];
 
-        finalIndex = (int)(remaining / listCoinPrice[1]);
-        tempList[1] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[1]);
+        chipCounts[1] = chipCount;
         remaining = remaining % listCoinPrice[1];
 
-        finalIndex = (int)(remaining / listCoinPrice[0]);
-        tempList[0] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[0]);
+        chipCounts[0] = chipCount;
 
-        RefundBet(tempList);
+        RefundBet(chipCounts);
     }
 
     /// <summary>
@@ -450,28 +450,28 @@ using System;
         ResetChip();
         long remaining = currentBet;
 
-        int[] tempList = new int[5];
-        int finalIndex = (int)(remaining / listCoinPrice[4]);
-        tempList[4] = finalIndex;
+        int[] chipCounts = new int[5];
+        int chipCount = (int)(remaining / listCoinPrice[4]);
+        chipCounts[4] = chipCount;
         remaining = remaining % listCoinPrice[4];
 
-        finalIndex = (int)(remaining / listCoinPrice[3]);
-        tempList[3] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[3]);
+        chipCounts[3] = chipCount;
         remaining = remaining % listCoinPrice[3];
 
-        finalIndex = (int)(remaining / listCoinPrice[2]);
-        tempList[2] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[2]);
+        chipCounts[2] = chipCount;
         remaining = remaining % listCoinPrice[2];
 
-        finalIndex = (int)(remaining / listCoinPrice[1]);
-        tempList[1] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[1]);
+        chipCounts[1] = chipCount;
         remaining = remaining % listCoinPrice[1];
 
-        finalIndex = (int)(remaining / listCoinPrice[0]);
-        tempList[0] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[0]);
+        chipCounts[0] = chipCount;
 
         if (currentBet > 0)
-            ShowChip(tempList);
+            ShowChip(chipCounts);
 
         coin.text = "$" + App.GetFormatedNumber(coinValue);
 
@@ -511,28 +511,28 @@ using System;
             ResetChip();
             long remaining = currentBet;
 
-            int[] tempList = new int[5];
-            int finalIndex = (int)(remaining / listCoinPrice[4]);
-            tempList[4] = finalIndex;
+            int[] chipCounts = new int[5];
+            int chipCount = (int)(remaining / listCoinPrice[4]);
+            chipCounts[4] = chipCount;
             remaining = remaining % listCoinPrice[4];
 
-            finalIndex = (int)(remaining / listCoinPrice[3]);
-            tempList[3] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[3]);
+            chipCounts[3] = chipCount;
             remaining = remaining % listCoinPrice[3];
 
-            finalIndex = (int)(remaining / listCoinPrice[2]);
-            tempList[2] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[2]);
+            chipCounts[2] = chipCount;
             remaining = remaining % listCoinPrice[2];
 
-            finalIndex = (int)(remaining / listCoinPrice[1]);
-            tempList[1] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[1]);
+            chipCounts[1] = chipCount;
             remaining = remaining % listCoinPrice[1];
 
-            finalIndex = (int)(remaining / listCoinPrice[0]);
-            tempList[0] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[0]);
+            chipCounts[0] = chipCount;
 
             if (currentBet > 0)
-                ShowChip(tempList);
+                ShowChip(chipCounts);
 
             coin.text = "$" + App.GetFormatedNumber(coinValue);
 
