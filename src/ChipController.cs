@@ -29,9 +29,9 @@ public class ChipController : MonoBehaviour
 		Vector3 destination = endTransform.position;
 		destination = new Vector3 (destination.x, destination.y, transform.position.z);
 
-		Vector3 tokenStartPosition = transform.position;
-		float tokenStartTime = Time.time;
-		float tokenJourneyLength = Vector3.Distance (tokenStartPosition, destination);
+		Vector3 startPosition = transform.position;
+		float startTime = Time.time;
+		float journeyLength = Vector3.Distance (startPosition, destination);
 		image.color = new Color (image.color.r, image.color.g, image.color.b, 1);
 
 		float fracJourney = 0f;
@@ -39,13 +39,13 @@ public class ChipController : MonoBehaviour
 		yield return null;
 
 		while (fracJourney < 1f) {
-			float distCovered = (Time.time - tokenStartTime) * tokenJourneyLength * 2;
-			fracJourney = distCovered / tokenJourneyLength;
+			float distCovered = (Time.time - startTime) * journeyLength * 2;
+			fracJourney = distCovered / journeyLength;
 
 			if (fracJourney > 0.99f)
 				fracJourney = 1;
 
-			transform.position = Vector3.Lerp (tokenStartPosition, destination, fracJourney);
+			transform.position = Vector3.Lerp (startPosition, destination, fracJourney);
 
 			yield return null;
 		}

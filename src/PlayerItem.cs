@@ -389,23 +389,23 @@ using System;
     IEnumerator DoResetCurrentBet(Transform transform)
     {
         Vector3 destination = GameController.self.dealerChipPanel.position;
-        Vector3 tokenStartPosition = transform.position;
+        Vector3 startPosition = transform.position;
 
-        float tokenStartTime = Time.time;
-        float tokenJourneyLength = Vector3.Distance(tokenStartPosition, destination);
+        float startTime = Time.time;
+        float journeyLength = Vector3.Distance(startPosition, destination);
         float fracJourney = 0;
 
         yield return null;
         while (fracJourney < 1 && transform != null)
         {
-            float distCovered = (Time.time - tokenStartTime) * tokenJourneyLength;
-            fracJourney = distCovered / tokenJourneyLength;
+            float distCovered = (Time.time - startTime) * journeyLength;
+            fracJourney = distCovered / journeyLength;
             if (fracJourney > 0.99f)
             {
                 fracJourney = 1;
             }
 
-            transform.position = Vector3.Lerp(tokenStartPosition, destination, fracJourney);
+            transform.position = Vector3.Lerp(startPosition, destination, fracJourney);
             yield return null;
         }
         yield return null;

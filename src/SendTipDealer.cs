@@ -95,19 +95,19 @@ public class SendTipDealer : MonoBehaviour {
 	
 	IEnumerator DoMoveChip(Transform transform) {
 		Vector3 destination = new Vector3(GameController.self.dealerChipPanel.position.x, GameController.self.dealerChipPanel.position.y, transform.position.z);
-		Vector3 tokenStartPosition = transform.position;
-		float tokenStartTime = Time.time;
-		float tokenJourneyLength = Vector3.Distance(tokenStartPosition, destination);
+		Vector3 startPosition = transform.position;
+		float startTime = Time.time;
+		float journeyLength = Vector3.Distance(startPosition, destination);
 
 		if(transform != null) {
 			transform.SetParent(GameController.self.dealerChipPanel);
 			float fracJourney = 0f;
 			while(fracJourney < 1f) {
-				float distCovered = (Time.time - tokenStartTime) * 200;
-				fracJourney = distCovered/tokenJourneyLength;
+				float distCovered = (Time.time - startTime) * 200;
+				fracJourney = distCovered/journeyLength;
 				
 				try {
-					transform.position = Vector3.Lerp(tokenStartPosition, destination, fracJourney);
+					transform.position = Vector3.Lerp(startPosition, destination, fracJourney);
 				}catch(UnityException exception) {
 					Debug.Log("" + exception);
 				}
