@@ -2340,7 +2340,7 @@ public class ListCard
 
 		for(int i=0;i<toCompareInput.Length;i++)
 		{
-			if(IsRoyalFlush(toCompareInput[i]))
+			if(IsTenOrHigher(toCompareInput[i]))
 			{
 				contains++;
 			}
@@ -2354,7 +2354,7 @@ public class ListCard
 		return false;
 	}
 
-	bool IsRoyalFlush(int index)
+	bool IsTenOrHigher(int index)
 	{
 		int value=index%13;
 		// Rank 8 is a ten and 12 an ace; % 13 never yields 13.
