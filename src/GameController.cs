@@ -30,12 +30,6 @@ public class GameController : Photon.MonoBehaviour
     private const int MAX_ROTATION = 3;
     public const int MAX_TOURNAMENT_COUNTER = 5;
 
-    private const int ACTION_FOLD = 0;
-    private const int ACTION_CHECK = 1;
-    private const int ACTION_CALL = 2;
-    private const int ACTION_ALL_IN = 4;
-    private const int ACTION_RAISE = 5;
-
     public static GameController self;
     public static int MAX_PLAYER = 9;
     public static bool isIndicatorFast;
@@ -556,7 +550,7 @@ public class GameController : Photon.MonoBehaviour
         }
         if (players[currentPosition].IsActivate())
         {
-            players[currentPosition].SetAction(ACTION_CHECK);
+            players[currentPosition].SetAction(PlayerItem.ACTION_CHECK);
             if (currentPosition == calculatedPlayerPosition && players[currentPosition].currentBet < currentBet && players[currentPosition].coinValue < currentBet)
             {
                 DisableAction();
@@ -580,9 +574,9 @@ public class GameController : Photon.MonoBehaviour
             players[currentPosition].CalculateChip(currentBet);
             players[currentPosition].SetForeheadText("Sm. Blind");
             if (players[currentPosition].IsDados())
-                players[currentPosition].SetAction(ACTION_ALL_IN);
+                players[currentPosition].SetAction(PlayerItem.ACTION_ALL_IN);
             else
-                players[currentPosition].SetAction(ACTION_RAISE);
+                players[currentPosition].SetAction(PlayerItem.ACTION_RAISE);
             raiseIndex = currentPosition;
             currentPosition++;
             if (currentPosition == players.Length)
@@ -602,9 +596,9 @@ public class GameController : Photon.MonoBehaviour
             players[currentPosition].CalculateChip(currentBet);
             players[currentPosition].SetForeheadText("Big Blind");
             if (players[currentPosition].IsDados())
-                players[currentPosition].SetAction(ACTION_ALL_IN);
+                players[currentPosition].SetAction(PlayerItem.ACTION_ALL_IN);
             else
-                players[currentPosition].SetAction(ACTION_RAISE);
+                players[currentPosition].SetAction(PlayerItem.ACTION_RAISE);
             raiseIndex = currentPosition;
             currentPosition++;
             if (currentPosition == players.Length)
@@ -2073,11 +2067,11 @@ public class GameController : Photon.MonoBehaviour
     [RPC]
     private void SyncAction(int pos, int actionId)
     {
-        if (actionId == ACTION_FOLD)
+        if (actionId == PlayerItem.ACTION_FOLD)
         {
             AutomaticAction.self.someoneIsFolding = true;
         }
-        else if (actionId == ACTION_CHECK)
+        else if (actionId == PlayerItem.ACTION_CHECK)
         {
             AutomaticAction.self.someoneIsFolding = false;
         }
@@ -2444,7 +2438,7 @@ public class GameController : Photon.MonoBehaviour
 
     public void ChangeRoom()
     {
-        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, ACTION_FOLD);
+        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, PlayerItem.ACTION_FOLD);
         PhotonNetwork.LeaveRoom();
         StartCoroutine(ChangeScene(App.SCENE_ROOM));
     }
@@ -2491,8 +2485,8 @@ public class GameController : Photon.MonoBehaviour
             foldCounter = 0;
         }
         PlaySound(SOUND_CARD_FOLD);
-        players[calculatedPlayerPosition].SetAction(ACTION_FOLD);
-        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, ACTION_FOLD);
+        players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_FOLD);
+        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, PlayerItem.ACTION_FOLD);
         players[calculatedPlayerPosition].ResetStatus();
         DoNextPlayer();
     }
@@ -2502,9 +2496,9 @@ public class GameController : Photon.MonoBehaviour
         int pos = GetThePos(index);
         AutomaticAction.self.someoneIsFolding = true;
         PlaySound(SOUND_CARD_FOLD);
-        players[pos].SetAction(ACTION_FOLD);
+        players[pos].SetAction(PlayerItem.ACTION_FOLD);
         players[pos].HideCard();
-        photonView.RPC("SyncAction", PhotonTargets.Others, index, ACTION_FOLD);
+        photonView.RPC("SyncAction", PhotonTargets.Others, index, PlayerItem.ACTION_FOLD);
         players[pos].ResetStatus();
         DoNextPlayer();
     }
@@ -2557,13 +2551,13 @@ public class GameController : Photon.MonoBehaviour
             players[calculatedPlayerPosition].CalculateChip(currentBet);
             if (players[calculatedPlayerPosition].IsDados())
             {
-                players[calculatedPlayerPosition].SetAction(ACTION_ALL_IN);
+                players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_ALL_IN);
                 PlaySoundEffect(SOUND_ALL_IN);
                 Debug.Log("ALL IN : " + currentBet);
             }
             else
             {
-                players[calculatedPlayerPosition].SetAction(ACTION_RAISE);
+                players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_RAISE);
                 Debug.Log("RAISE : " + currentBet);
             }
             photonView.RPC("SyncRaise", PhotonTargets.Others, playerPosition, currentBet);
@@ -2580,11 +2574,11 @@ public class GameController : Photon.MonoBehaviour
         players[calculatedPos].CalculateChip(currentBet);
         if (players[calculatedPos].IsDados())
         {
-            players[calculatedPos].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
         }
         else
         {
-            players[calculatedPos].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_RAISE);
         }
         photonView.RPC("SyncRaise", PhotonTargets.Others, pos, currentBet);
         raiseIndex = calculatedPos;
@@ -2626,7 +2620,7 @@ public class GameController : Photon.MonoBehaviour
     {
         if (playerPosition != -1)
         {
-            if (players[calculatedPlayerPosition].action != ACTION_ALL_IN)
+            if (players[calculatedPlayerPosition].action != PlayerItem.ACTION_ALL_IN)
             {
                 if (players[calculatedPlayerPosition].currentBet < currentBet)
                 {
@@ -2634,14 +2628,14 @@ public class GameController : Photon.MonoBehaviour
                         players[calculatedPlayerPosition].coinValue)
                     {
                         PlaySound(SOUND_CHIP_ALL_IN);
-                        players[calculatedPlayerPosition].SetAction(ACTION_ALL_IN);
+                        players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_ALL_IN);
                         App.chip -= players[calculatedPlayerPosition].coinValue;
                         photonView.RPC("SyncAllIn", PhotonTargets.Others, playerPosition, currentBet);
                     }
                     else
                     {
                         PlaySound(SOUND_CHIP_BET);
-                        players[calculatedPlayerPosition].SetAction(ACTION_CALL);
+                        players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_CALL);
                         App.chip -= (currentBet - players[calculatedPlayerPosition].currentBet);
                         photonView.RPC("SyncCall", PhotonTargets.Others, playerPosition, currentBet);
                     }
@@ -2650,7 +2644,7 @@ public class GameController : Photon.MonoBehaviour
                 else
                 {
                     PlaySound(SOUND_CHIP_CHECK);
-                    players[calculatedPlayerPosition].SetAction(ACTION_CHECK);
+                    players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_CHECK);
                     photonView.RPC("SyncCheck", PhotonTargets.Others, playerPosition, currentBet);
                 }
             }
@@ -2675,14 +2669,14 @@ public class GameController : Photon.MonoBehaviour
             if (raiseIndex != -1 && raiseIndex != calculatedPos)
             {
                 PlaySound(SOUND_CHIP_BET);
-                players[calculatedPos].SetAction(ACTION_CALL);
+                players[calculatedPos].SetAction(PlayerItem.ACTION_CALL);
                 players[calculatedPos].CalculateChip(currentBet);
                 photonView.RPC("SyncCall", PhotonTargets.Others, pos, currentBet);
             }
             else
             {
                 PlaySound(SOUND_CHIP_CHECK);
-                players[calculatedPos].SetAction(ACTION_CHECK);
+                players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
                 players[calculatedPos].CalculateChip(currentBet);
                 photonView.RPC("SyncCheck", PhotonTargets.Others, pos, currentBet);
             }
@@ -2690,7 +2684,7 @@ public class GameController : Photon.MonoBehaviour
         else
         {
             PlaySound(SOUND_CHIP_CHECK);
-            players[calculatedPos].SetAction(ACTION_CHECK);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
             players[calculatedPos].CalculateChip(currentBet);
             photonView.RPC("SyncCheck", PhotonTargets.Others, pos, currentBet);
         }
@@ -2702,11 +2696,11 @@ public class GameController : Photon.MonoBehaviour
     {
         int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[calculatedPos].action != ACTION_ALL_IN)
+        if (players[calculatedPos].action != PlayerItem.ACTION_ALL_IN)
         {
             currentBet = bet;
             PlaySound(SOUND_CHIP_CHECK);
-            players[calculatedPos].SetAction(ACTION_CHECK);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
             players[calculatedPos].CalculateChip(bet);
         }
     }
@@ -2716,11 +2710,11 @@ public class GameController : Photon.MonoBehaviour
     {
         int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[calculatedPos].action != ACTION_ALL_IN)
+        if (players[calculatedPos].action != PlayerItem.ACTION_ALL_IN)
         {
             currentBet = bet;
             PlaySound(SOUND_CHIP_CHECK);
-            players[calculatedPos].SetAction(ACTION_CHECK);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
             players[calculatedPos].CalculateChip(bet);
         }
         DoNextPlayer();
@@ -2734,7 +2728,7 @@ public class GameController : Photon.MonoBehaviour
         Debug.Log("SYNC CALC CALL " + calculatedPos);
         currentBet = bet;
         PlaySound(SOUND_CHIP_BET);
-        players[calculatedPos].SetAction(ACTION_CALL);
+        players[calculatedPos].SetAction(PlayerItem.ACTION_CALL);
         players[calculatedPos].CalculateChip(bet);
         DoNextPlayer();
     }
@@ -2745,7 +2739,7 @@ public class GameController : Photon.MonoBehaviour
         int calculatedPos = GetThePos(pos);
         currentBet = bet;
         PlaySound(SOUND_CHIP_ALL_IN);
-        players[calculatedPos].SetAction(ACTION_ALL_IN);
+        players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
         players[calculatedPos].CalculateChip(bet);
         DoNextPlayer();
     }
@@ -2758,11 +2752,11 @@ public class GameController : Photon.MonoBehaviour
         players[calculatedPos].CalculateChip(bet);
         if (players[calculatedPos].IsDados())
         {
-            players[calculatedPos].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
         }
         else
         {
-            players[calculatedPos].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_RAISE);
         }
         raiseIndex = calculatedPos;
     }
@@ -2775,11 +2769,11 @@ public class GameController : Photon.MonoBehaviour
         players[calculatedPos].CalculateChip(bet);
         if (players[calculatedPos].IsDados())
         {
-            players[calculatedPos].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
         }
         else
         {
-            players[calculatedPos].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_RAISE);
         }
         raiseIndex = calculatedPos;
         DoNextPlayer();
