@@ -30,16 +30,6 @@ public class GameController : Photon.MonoBehaviour
     private const int MAX_ROTATION = 3;
     public const int MAX_TOURNAMENT_COUNTER = 5;
 
-    private const int ACTION_FOLD = 0;
-    private const int ACTION_CHECK = 1;
-    private const int ACTION_CALL = 2;
-    private const int ACTION_ALL_IN = 4;
-    private const int ACTION_RAISE = 5;
-
-    private const int LANGUAGE_ENGLISH = 0;
-    private const int LANGUAGE_INDONESIA = 1;
-    private const int LANGUAGE_CHINA = 2;
-
     public static GameController self;
     public static int MAX_PLAYER = 9;
     public static bool isIndicatorFast;
@@ -265,7 +255,7 @@ public class GameController : Photon.MonoBehaviour
                         InitialChipSetting.self.Show(MIN, MAX);
                     playerPosition = index;
                     PhotonNetwork.player.SetScore(playerPosition);
-                    additionalIndex = 4 - index;
+                    additionalIndex = MIDDLE_INDEX - index;
                     Debug.Log("tap player position : " + index);
                     for (int i = 0; i < players.Length; i++)
                     {
@@ -404,20 +394,6 @@ public class GameController : Photon.MonoBehaviour
     private void SyncStand(int pos)
     {
         int calculatedPos = GetThePos(pos);
-        string posString = string.Empty;
-        switch (App.language)
-        {
-            case LANGUAGE_ENGLISH:
-                posString = "player ";
-                break;
-            case LANGUAGE_INDONESIA:
-                posString = "pemain ";
-                break;
-            case LANGUAGE_CHINA:
-                posString = "玩家 ";
-                break;
-        }
-        posString += calculatedPos;
 
         players[calculatedPos].ActivateAI(randomAIName[players[calculatedPos].randomIndex],
             MIN + (long)(Random.Range(0f, 1f) * (MAX - MIN)));
@@ -574,7 +550,7 @@ public class GameController : Photon.MonoBehaviour
         }
         if (players[currentPosition].IsActivate())
         {
-            players[currentPosition].SetAction(ACTION_CHECK);
+            players[currentPosition].SetAction(PlayerItem.ACTION_CHECK);
             if (currentPosition == calculatedPlayerPosition && players[currentPosition].currentBet < currentBet && players[currentPosition].coinValue < currentBet)
             {
                 DisableAction();
@@ -598,9 +574,9 @@ public class GameController : Photon.MonoBehaviour
             players[currentPosition].CalculateChip(currentBet);
             players[currentPosition].SetForeheadText("Sm. Blind");
             if (players[currentPosition].IsDados())
-                players[currentPosition].SetAction(ACTION_ALL_IN);
+                players[currentPosition].SetAction(PlayerItem.ACTION_ALL_IN);
             else
-                players[currentPosition].SetAction(ACTION_RAISE);
+                players[currentPosition].SetAction(PlayerItem.ACTION_RAISE);
             raiseIndex = currentPosition;
             currentPosition++;
             if (currentPosition == players.Length)
@@ -620,9 +596,9 @@ public class GameController : Photon.MonoBehaviour
             players[currentPosition].CalculateChip(currentBet);
             players[currentPosition].SetForeheadText("Big Blind");
             if (players[currentPosition].IsDados())
-                players[currentPosition].SetAction(ACTION_ALL_IN);
+                players[currentPosition].SetAction(PlayerItem.ACTION_ALL_IN);
             else
-                players[currentPosition].SetAction(ACTION_RAISE);
+                players[currentPosition].SetAction(PlayerItem.ACTION_RAISE);
             raiseIndex = currentPosition;
             currentPosition++;
             if (currentPosition == players.Length)
@@ -661,7 +637,7 @@ public class GameController : Photon.MonoBehaviour
     private void StartPlaying(string info)
     {
         List<Vector3> spawnPoint = new List<Vector3>();
-        List<int> players1 = new List<int>();
+        List<int> dealtSeats = new List<int>();
         int counter = 0;
         foreach (var player in players)
         {
@@ -692,13 +668,13 @@ public class GameController : Photon.MonoBehaviour
                         else
                         {
                             spawnPoint.Add(player.GetCard0Position());
-                            players1.Add(counter);
+                            dealtSeats.Add(counter);
                         }
                     }
                     else
                     {
                         spawnPoint.Add(player.GetCard0Position());
-                        players1.Add(counter);
+                        dealtSeats.Add(counter);
                     }
                 }
                 player.HideCardStatus();
@@ -707,12 +683,12 @@ public class GameController : Photon.MonoBehaviour
         }
 
         var placePosition = new Vector3[spawnPoint.Count];
-        var index = new int[players1.Count];
+        var seatIndexes = new int[dealtSeats.Count];
 
         for (int i = 0; i < spawnPoint.Count; i++)
         {
             placePosition[i] = spawnPoint[i];
-            index[i] = players1[i];
+            seatIndexes[i] = dealtSeats[i];
         }
         currentBet = 0;
         raiseIndex = -1;
@@ -795,9 +771,9 @@ public class GameController : Photon.MonoBehaviour
         }
         isTokenMove = true;
         spawnPoint = null;
-        players1 = null;
+        dealtSeats = null;
         status = STATUS_CARD_SPLIT;
-        StartCardController.self.StartCardSplit(dealerChipPanel.position, placePosition, index, info);
+        StartCardController.self.StartCardSplit(dealerChipPanel.position, placePosition, seatIndexes, info);
     }
 
     private void StartPlaying()
@@ -891,13 +867,13 @@ public class GameController : Photon.MonoBehaviour
                             {
                                 switch (App.language)
                                 {
-                                    case LANGUAGE_INDONESIA:
+                                    case App.LANGUAGE_BAHASA:
                                         checkText.text = "Panggil";
                                         break;
-                                    case LANGUAGE_CHINA:
+                                    case App.LANGUAGE_CHINESE:
                                         checkText.text = "跟注";
                                         break;
-                                    case LANGUAGE_ENGLISH:
+                                    case App.LANGUAGE_ENGLISH:
                                         checkText.text = "Call";
                                         break;
                                 }
@@ -906,13 +882,13 @@ public class GameController : Photon.MonoBehaviour
                             {
                                 switch (App.language)
                                 {
-                                    case LANGUAGE_INDONESIA:
+                                    case App.LANGUAGE_BAHASA:
                                         checkText.text = "Periksa";
                                         break;
-                                    case LANGUAGE_CHINA:
+                                    case App.LANGUAGE_CHINESE:
                                         checkText.text = "过牌";
                                         break;
-                                    case LANGUAGE_ENGLISH:
+                                    case App.LANGUAGE_ENGLISH:
                                         checkText.text = "Check";
                                         break;
                                 }
@@ -1041,10 +1017,10 @@ public class GameController : Photon.MonoBehaviour
         switch (PLAYING_MODE)
         {
             case PLAYING_MODE_TOURNAMENT:
-                StartCoroutine(ChangeScene(5));
+                StartCoroutine(ChangeScene(App.SCENE_TOURNAMENT));
                 break;
             default:
-                StartCoroutine(ChangeScene(2));
+                StartCoroutine(ChangeScene(App.SCENE_ROOM));
                 break;
         }
     }
@@ -1334,7 +1310,7 @@ public class GameController : Photon.MonoBehaviour
                 }
                 if (counter == players.Length - 1)
                 {
-                    currentRotation = 3;
+                    currentRotation = MAX_ROTATION;
                     PrepareRotation();
                 }
                 else
@@ -1368,7 +1344,7 @@ public class GameController : Photon.MonoBehaviour
                         {
                             if (players[calculatedPlayerPosition].NotFolding())
                             {
-                                if (currentRotation > 0 && currentRotation <= 3)
+                                if (currentRotation > 0 && currentRotation <= MAX_ROTATION)
                                 {
                                     var toCompare = new int[currentRotation + 4];
                                     var temp = 0;
@@ -1458,18 +1434,17 @@ public class GameController : Photon.MonoBehaviour
         }
         if (winningIndex.Count > 1)
         {
-            int winningPoint;
+            int swapIndex;
             int max = winningIndex.Count;
             for (int i = 0; i < max - 1; i++)
             {
-                int cardBet = players[winningIndex[i]].cardResult;
                 for (int j = i + 1; j < max; j++)
                 {
                     if (players[winningIndex[i]].cardResult > players[winningIndex[j]].cardResult)
                     {
-                        winningPoint = winningIndex[i];
+                        swapIndex = winningIndex[i];
                         winningIndex[i] = winningIndex[j];
-                        winningIndex[j] = winningPoint;
+                        winningIndex[j] = swapIndex;
                     }
                     else if (players[winningIndex[i]].cardResult == players[winningIndex[j]].cardResult)
                     {
@@ -1482,9 +1457,9 @@ public class GameController : Photon.MonoBehaviour
                             tempVal = listCard.suffledIndex[players[winningIndex[j]].sortedCard[k]];
                             if (cardVal % 13 < tempVal % 13)
                             {
-                                winningPoint = winningIndex[i];
+                                swapIndex = winningIndex[i];
                                 winningIndex[i] = winningIndex[j];
-                                winningIndex[j] = winningPoint;
+                                winningIndex[j] = swapIndex;
                                 isSame = false;
                                 break;
                             }
@@ -1498,9 +1473,9 @@ public class GameController : Photon.MonoBehaviour
                         {
                             if (players[winningIndex[i]].totalBet > players[winningIndex[j]].totalBet)
                             {
-                                winningPoint = winningIndex[i];
+                                swapIndex = winningIndex[i];
                                 winningIndex[i] = winningIndex[j];
-                                winningIndex[j] = winningPoint;
+                                winningIndex[j] = swapIndex;
                             }
                         }
                     }
@@ -1537,7 +1512,7 @@ public class GameController : Photon.MonoBehaviour
             {
                 if (players[calculatedPlayerPosition].NotFolding())
                 {
-                    if (currentRotation > 0 && currentRotation <= 3)
+                    if (currentRotation > 0 && currentRotation <= MAX_ROTATION)
                     {
                         int[] toCompare = new int[currentRotation + 4];
                         var temp = 0;
@@ -1967,7 +1942,7 @@ public class GameController : Photon.MonoBehaviour
                 TOURNAMENT_COUNTER++;
                 if (TOURNAMENT_COUNTER == MAX_TOURNAMENT_COUNTER)
                 {
-                    StartCoroutine(ChangeScene(5));
+                    StartCoroutine(ChangeScene(App.SCENE_TOURNAMENT));
                 }
                 break;
         }
@@ -2014,7 +1989,7 @@ public class GameController : Photon.MonoBehaviour
                 }
                 if (notFoldingCount == 1)
                 {
-                    currentRotation = 3;
+                    currentRotation = MAX_ROTATION;
                     PrepareRotation();
                 }
                 else
@@ -2092,11 +2067,11 @@ public class GameController : Photon.MonoBehaviour
     [RPC]
     private void SyncAction(int pos, int actionId)
     {
-        if (actionId == ACTION_FOLD)
+        if (actionId == PlayerItem.ACTION_FOLD)
         {
             AutomaticAction.self.someoneIsFolding = true;
         }
-        else if (actionId == ACTION_CHECK)
+        else if (actionId == PlayerItem.ACTION_CHECK)
         {
             AutomaticAction.self.someoneIsFolding = false;
         }
@@ -2342,11 +2317,11 @@ public class GameController : Photon.MonoBehaviour
     }
 
     [RPC]
-    private void SyncAI(int id, string name, int pos, long coin, int status, float progressValue)
+    private void SyncAI(int id, string name, int pos, long coin, int actionInput, float progressValue)
     {
         int calculatedPos = GetThePos(pos);
         players[calculatedPos].ActivateAI(name, coin, id);
-        players[calculatedPos].SetAction(status);
+        players[calculatedPos].SetAction(actionInput);
         players[calculatedPos].ResetStatus();
         players[calculatedPos].progress.value = progressValue;
     }
@@ -2447,9 +2422,7 @@ public class GameController : Photon.MonoBehaviour
 
             JSONNode jsonObject = JSON.Parse(result);
 
-            var r = jsonObject["return"].AsBool;
-
-            if (r)
+            if (jsonObject["return"].AsBool)
             {
                 gameplay_id = (string)jsonObject["gameplay_id"];
                 Debug.Log("GAME PLAY ID : " + gameplay_id);
@@ -2465,9 +2438,9 @@ public class GameController : Photon.MonoBehaviour
 
     public void ChangeRoom()
     {
-        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, ACTION_FOLD);
+        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, PlayerItem.ACTION_FOLD);
         PhotonNetwork.LeaveRoom();
-        StartCoroutine(ChangeScene(2));
+        StartCoroutine(ChangeScene(App.SCENE_ROOM));
     }
 
     public void Fold()
@@ -2512,8 +2485,8 @@ public class GameController : Photon.MonoBehaviour
             foldCounter = 0;
         }
         PlaySound(SOUND_CARD_FOLD);
-        players[calculatedPlayerPosition].SetAction(ACTION_FOLD);
-        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, ACTION_FOLD);
+        players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_FOLD);
+        photonView.RPC("SyncAction", PhotonTargets.Others, playerPosition, PlayerItem.ACTION_FOLD);
         players[calculatedPlayerPosition].ResetStatus();
         DoNextPlayer();
     }
@@ -2523,9 +2496,9 @@ public class GameController : Photon.MonoBehaviour
         int pos = GetThePos(index);
         AutomaticAction.self.someoneIsFolding = true;
         PlaySound(SOUND_CARD_FOLD);
-        players[pos].SetAction(ACTION_FOLD);
+        players[pos].SetAction(PlayerItem.ACTION_FOLD);
         players[pos].HideCard();
-        photonView.RPC("SyncAction", PhotonTargets.Others, index, ACTION_FOLD);
+        photonView.RPC("SyncAction", PhotonTargets.Others, index, PlayerItem.ACTION_FOLD);
         players[pos].ResetStatus();
         DoNextPlayer();
     }
@@ -2578,13 +2551,13 @@ public class GameController : Photon.MonoBehaviour
             players[calculatedPlayerPosition].CalculateChip(currentBet);
             if (players[calculatedPlayerPosition].IsDados())
             {
-                players[calculatedPlayerPosition].SetAction(ACTION_ALL_IN);
+                players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_ALL_IN);
                 PlaySoundEffect(SOUND_ALL_IN);
                 Debug.Log("ALL IN : " + currentBet);
             }
             else
             {
-                players[calculatedPlayerPosition].SetAction(ACTION_RAISE);
+                players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_RAISE);
                 Debug.Log("RAISE : " + currentBet);
             }
             photonView.RPC("SyncRaise", PhotonTargets.Others, playerPosition, currentBet);
@@ -2595,20 +2568,20 @@ public class GameController : Photon.MonoBehaviour
 
     public void DoRaise(int pos, long raiseVal)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         PlaySound(SOUND_CHIP_ALL_IN);
         currentBet += raiseVal;
-        players[pos1].CalculateChip(currentBet);
-        if (players[pos1].IsDados())
+        players[calculatedPos].CalculateChip(currentBet);
+        if (players[calculatedPos].IsDados())
         {
-            players[pos1].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
         }
         else
         {
-            players[pos1].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_RAISE);
         }
         photonView.RPC("SyncRaise", PhotonTargets.Others, pos, currentBet);
-        raiseIndex = pos1;
+        raiseIndex = calculatedPos;
         DoNextPlayer();
     }
 
@@ -2647,7 +2620,7 @@ public class GameController : Photon.MonoBehaviour
     {
         if (playerPosition != -1)
         {
-            if (players[calculatedPlayerPosition].action != ACTION_ALL_IN)
+            if (players[calculatedPlayerPosition].action != PlayerItem.ACTION_ALL_IN)
             {
                 if (players[calculatedPlayerPosition].currentBet < currentBet)
                 {
@@ -2655,14 +2628,14 @@ public class GameController : Photon.MonoBehaviour
                         players[calculatedPlayerPosition].coinValue)
                     {
                         PlaySound(SOUND_CHIP_ALL_IN);
-                        players[calculatedPlayerPosition].SetAction(ACTION_ALL_IN);
+                        players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_ALL_IN);
                         App.chip -= players[calculatedPlayerPosition].coinValue;
                         photonView.RPC("SyncAllIn", PhotonTargets.Others, playerPosition, currentBet);
                     }
                     else
                     {
                         PlaySound(SOUND_CHIP_BET);
-                        players[calculatedPlayerPosition].SetAction(ACTION_CALL);
+                        players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_CALL);
                         App.chip -= (currentBet - players[calculatedPlayerPosition].currentBet);
                         photonView.RPC("SyncCall", PhotonTargets.Others, playerPosition, currentBet);
                     }
@@ -2671,7 +2644,7 @@ public class GameController : Photon.MonoBehaviour
                 else
                 {
                     PlaySound(SOUND_CHIP_CHECK);
-                    players[calculatedPlayerPosition].SetAction(ACTION_CHECK);
+                    players[calculatedPlayerPosition].SetAction(PlayerItem.ACTION_CHECK);
                     photonView.RPC("SyncCheck", PhotonTargets.Others, playerPosition, currentBet);
                 }
             }
@@ -2689,30 +2662,30 @@ public class GameController : Photon.MonoBehaviour
 
     public void DoCheck(int pos)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[pos1].coinValue > 0)
+        if (players[calculatedPos].coinValue > 0)
         {
-            if (raiseIndex != -1 && raiseIndex != pos1)
+            if (raiseIndex != -1 && raiseIndex != calculatedPos)
             {
                 PlaySound(SOUND_CHIP_BET);
-                players[pos1].SetAction(ACTION_CALL);
-                players[pos1].CalculateChip(currentBet);
+                players[calculatedPos].SetAction(PlayerItem.ACTION_CALL);
+                players[calculatedPos].CalculateChip(currentBet);
                 photonView.RPC("SyncCall", PhotonTargets.Others, pos, currentBet);
             }
             else
             {
                 PlaySound(SOUND_CHIP_CHECK);
-                players[pos1].SetAction(ACTION_CHECK);
-                players[pos1].CalculateChip(currentBet);
+                players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
+                players[calculatedPos].CalculateChip(currentBet);
                 photonView.RPC("SyncCheck", PhotonTargets.Others, pos, currentBet);
             }
         }
         else
         {
             PlaySound(SOUND_CHIP_CHECK);
-            players[pos1].SetAction(ACTION_CHECK);
-            players[pos1].CalculateChip(currentBet);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
+            players[calculatedPos].CalculateChip(currentBet);
             photonView.RPC("SyncCheck", PhotonTargets.Others, pos, currentBet);
         }
         DoNextPlayer();
@@ -2721,28 +2694,28 @@ public class GameController : Photon.MonoBehaviour
     [RPC]
     private void FirstCheck(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[pos1].action != ACTION_ALL_IN)
+        if (players[calculatedPos].action != PlayerItem.ACTION_ALL_IN)
         {
             currentBet = bet;
             PlaySound(SOUND_CHIP_CHECK);
-            players[pos1].SetAction(ACTION_CHECK);
-            players[pos1].CalculateChip(bet);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
+            players[calculatedPos].CalculateChip(bet);
         }
     }
 
     [RPC]
     private void SyncCheck(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         AutomaticAction.self.someoneIsFolding = false;
-        if (players[pos1].action != ACTION_ALL_IN)
+        if (players[calculatedPos].action != PlayerItem.ACTION_ALL_IN)
         {
             currentBet = bet;
             PlaySound(SOUND_CHIP_CHECK);
-            players[pos1].SetAction(ACTION_CHECK);
-            players[pos1].CalculateChip(bet);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_CHECK);
+            players[calculatedPos].CalculateChip(bet);
         }
         DoNextPlayer();
     }
@@ -2751,58 +2724,58 @@ public class GameController : Photon.MonoBehaviour
     private void SyncCall(int pos, long bet)
     {
         Debug.Log("SYNC CALL " + pos);
-        int pos1 = GetThePos(pos);
-        Debug.Log("SYNC CALC CALL " + pos1);
+        int calculatedPos = GetThePos(pos);
+        Debug.Log("SYNC CALC CALL " + calculatedPos);
         currentBet = bet;
         PlaySound(SOUND_CHIP_BET);
-        players[pos1].SetAction(ACTION_CALL);
-        players[pos1].CalculateChip(bet);
+        players[calculatedPos].SetAction(PlayerItem.ACTION_CALL);
+        players[calculatedPos].CalculateChip(bet);
         DoNextPlayer();
     }
 
     [RPC]
     private void SyncAllIn(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         currentBet = bet;
         PlaySound(SOUND_CHIP_ALL_IN);
-        players[pos1].SetAction(ACTION_ALL_IN);
-        players[pos1].CalculateChip(bet);
+        players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
+        players[calculatedPos].CalculateChip(bet);
         DoNextPlayer();
     }
 
     [RPC]
     private void FirstRaise(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         currentBet = bet;
-        players[pos1].CalculateChip(bet);
-        if (players[pos1].IsDados())
+        players[calculatedPos].CalculateChip(bet);
+        if (players[calculatedPos].IsDados())
         {
-            players[pos1].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
         }
         else
         {
-            players[pos1].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_RAISE);
         }
-        raiseIndex = pos1;
+        raiseIndex = calculatedPos;
     }
 
     [RPC]
     private void SyncRaise(int pos, long bet)
     {
-        int pos1 = GetThePos(pos);
+        int calculatedPos = GetThePos(pos);
         currentBet = bet;
-        players[pos1].CalculateChip(bet);
-        if (players[pos1].IsDados())
+        players[calculatedPos].CalculateChip(bet);
+        if (players[calculatedPos].IsDados())
         {
-            players[pos1].SetAction(ACTION_ALL_IN);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_ALL_IN);
         }
         else
         {
-            players[pos1].SetAction(ACTION_RAISE);
+            players[calculatedPos].SetAction(PlayerItem.ACTION_RAISE);
         }
-        raiseIndex = pos1;
+        raiseIndex = calculatedPos;
         DoNextPlayer();
     }
 
@@ -2965,20 +2938,6 @@ public class GameController : Photon.MonoBehaviour
         {
             if (!players[aiPosition[i]].isAI)
             {
-                string posString = string.Empty;
-                switch (App.language)
-                {
-                    case LANGUAGE_ENGLISH:
-                        posString = "player ";
-                        break;
-                    case LANGUAGE_INDONESIA:
-                        posString = "pemain ";
-                        break;
-                    case LANGUAGE_CHINA:
-                        posString = "玩家 ";
-                        break;
-                }
-                posString += aiPosition[i];
                 players[aiPosition[i]].ActivateAI(randomAIName[players[aiPosition[i]].randomIndex],
                     MIN + (long)(Random.Range(0f, 1f) * (MAX - MIN)), 0);
             }
@@ -3282,10 +3241,10 @@ public class GameController : Photon.MonoBehaviour
     }
 
     [RPC]
-    void SyncCheckInBoard(int concount)
+    void SyncCheckInBoard(int notConnectedCount)
     {
         Debug.Log("SYNC CHECK IN BOARD");
-        playerNotConnectedCount += concount;
+        playerNotConnectedCount += notConnectedCount;
         playerCount++;
         switch (PLAYING_MODE)
         {
@@ -3325,16 +3284,16 @@ public class GameController : Photon.MonoBehaviour
             case PLAYING_MODE_VIP:
                 if (PhotonNetwork.room.playerCount <= playerCount)
                 {
-                    int indicate = 0;
+                    int aiCount = 0;
                     foreach (var player in players)
                     {
                         if (player.isAI)
-                            indicate++;
+                            aiCount++;
                     }
-                    if (indicate > 0)
+                    if (aiCount > 0)
                     {
-                        int[] aiPositions = new int[indicate];
-                        indicate = 0;
+                        int[] aiPositions = new int[aiCount];
+                        aiCount = 0;
                         for (int i = 0; i < players.Length; i++)
                         {
                             if (players[i].isAI)
@@ -3342,8 +3301,8 @@ public class GameController : Photon.MonoBehaviour
                                 players[i].SetExist(false);
                                 players[i].SetActivate(false);
 
-                                aiPositions[indicate] = i;
-                                indicate++;
+                                aiPositions[aiCount] = i;
+                                aiCount++;
                             }
                             else
                             {
@@ -3392,20 +3351,6 @@ public class GameController : Photon.MonoBehaviour
 
                 for (int i = 0; i < aiPosition.Length; i++)
                 {
-                    string posString = string.Empty;
-                    switch (App.language)
-                    {
-                        case LANGUAGE_ENGLISH:
-                            posString = "player ";
-                            break;
-                        case LANGUAGE_INDONESIA:
-                            posString = "pemain ";
-                            break;
-                        case LANGUAGE_CHINA:
-                            posString = "玩家 ";
-                            break;
-                    }
-                    posString += aiPosition[i];
                     players[aiPosition[i]].ActivateAI(randomAIName[players[aiPosition[i]].randomIndex],
                         MIN + (long)(Random.Range(0f, 1f) * (MAX - MIN)));
                 }
@@ -3506,20 +3451,6 @@ public class GameController : Photon.MonoBehaviour
                     {
                         if (counter != calculatedPlayerPosition)
                         {
-                            string posString = string.Empty;
-                            switch (App.language)
-                            {
-                                case LANGUAGE_ENGLISH:
-                                    posString = "player ";
-                                    break;
-                                case LANGUAGE_INDONESIA:
-                                    posString = "pemain ";
-                                    break;
-                                case LANGUAGE_CHINA:
-                                    posString = "玩家 ";
-                                    break;
-                            }
-                            posString += counter;
                             players[counter]
                                 .ActivateAI(randomAIName[players[counter].randomIndex]);
                         }

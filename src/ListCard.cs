@@ -421,7 +421,7 @@ public class ListCard
 			{
 				if(sameValueCounter>1)
 				{
-					// this is for checking max karma
+					// keeps the size of the largest group so far
 					if(maxOfAKindResult<sameValueCounter)
 					{
 						maxOfAKindResult=sameValueCounter;
@@ -499,24 +499,23 @@ public class ListCard
 					toCompareClone[j]=temp;
 				}
 			}
-			// tenPosition receives the ace's index and acePosition the ten's index, the reverse of
-			// their names. The range from the ace down to the ten is copied into max below.
-			if(acePosition==0)
+			// The range from the ace down to the ten is copied into max below.
+			if(tenPosition==0)
 			{
 				if(toCompareClone[i]%13==12)// ace
 				{
-					tenPosition=i;
-				}
-				if(toCompareClone[i]%13==8 && i-tenPosition==4)// the ten four cards below the ace, so of its suit
-				{
 					acePosition=i;
+				}
+				if(toCompareClone[i]%13==8 && i-acePosition==4)// the ten four cards below the ace, so of its suit
+				{
+					tenPosition=i;
 					break;
 				}
 			}
 		}
 
 		counter=0;
-		for(int i=tenPosition;i<=acePosition;i++)
+		for(int i=acePosition;i<=tenPosition;i++)
 		{
 			max[counter]=toCompareClone[i];//add the highest card to the max result
 			counter++;
@@ -575,22 +574,22 @@ public class ListCard
 					toCompareClone2[j]=temp;
 				}
 			}
-			if(acePosition==0)
+			if(tenPosition==0)
 			{
 				if(toCompareClone2[i]%13==12)// ace
 				{
-					tenPosition=i;
-				}
-				if(toCompareClone2[i]%13==8 && i-tenPosition==4)// the ten four cards below the ace, so of its suit
-				{
 					acePosition=i;
+				}
+				if(toCompareClone2[i]%13==8 && i-acePosition==4)// the ten four cards below the ace, so of its suit
+				{
+					tenPosition=i;
 					break;
 				}
 			}
 		}
 
 		counter=0;
-		for(int i=tenPosition;i<=acePosition;i++)
+		for(int i=acePosition;i<=tenPosition;i++)
 		{
 			max[counter]=toCompareClone2[i];//add the highest card to the max result
 			counter++;
@@ -2319,7 +2318,6 @@ public class ListCard
 		}
 		else
 		{
-			int loop=toCompareInput.Length-1;
 			// do loop until remaining just 5 check
 			for(int i=0;toCompareInput.Length-i>=5;i++)
 			{
@@ -2342,7 +2340,7 @@ public class ListCard
 
 		for(int i=0;i<toCompareInput.Length;i++)
 		{
-			if(IsRoyalFlush(toCompareInput[i]))
+			if(IsTenOrHigher(toCompareInput[i]))
 			{
 				contains++;
 			}
@@ -2356,7 +2354,7 @@ public class ListCard
 		return false;
 	}
 
-	bool IsRoyalFlush(int index)
+	bool IsTenOrHigher(int index)
 	{
 		int value=index%13;
 		// Rank 8 is a ten and 12 an ace; % 13 never yields 13.
@@ -2424,7 +2422,6 @@ public class ListCard
 	/// </summary>
 	public Texture2D GetCardTexture(int index)
 	{
-		Texture2D texture;
 		int suffledKind=0;
 		// For ids below 13, id / 13 is already 0; both branches give the suit number 0..3.
 		if(suffledIndex[index]<13)
@@ -2455,9 +2452,7 @@ public class ListCard
 		}
 		path=path+"/"+suffledValue;
 
-		texture=Resources.Load<Texture2D>(path);
-		
-		return texture;
+		return Resources.Load<Texture2D>(path);
 	}
 
 	/// <summary>
@@ -2465,7 +2460,6 @@ public class ListCard
 	/// </summary>
 	public Texture2D GetCardGlowTexture(int index)
 	{
-		Texture2D texture;
 		int suffledKind=0;
 		if(suffledIndex[index]<13)
 		{
@@ -2495,9 +2489,7 @@ public class ListCard
 		}
 		path=path+"/"+suffledValue;
 
-		texture=Resources.Load<Texture2D>(path);
-		
-		return texture;
+		return Resources.Load<Texture2D>(path);
 	}
 
 	/// <summary>

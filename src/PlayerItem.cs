@@ -288,29 +288,29 @@ using System;
         long remaining = value;
 
         // Greedy breakdown from the largest denomination down. With min 10, a value of 3000 gives
-        // one 2560, no 640, two 160 and three 40 (tempList 0,3,2,0,1). Any remainder below the
+        // one 2560, no 640, two 160 and three 40 (chipCounts 0,3,2,0,1). Any remainder below the
         // smallest denomination gets no chip.
-        int[] tempList = new int[5];
-        int finalIndex = (int)(remaining / listCoinPrice[4]);
-        tempList[4] = finalIndex;
+        int[] chipCounts = new int[5];
+        int chipCount = (int)(remaining / listCoinPrice[4]);
+        chipCounts[4] = chipCount;
         remaining = remaining % listCoinPrice[4];
 
-        finalIndex = (int)(remaining / listCoinPrice[3]);
-        tempList[3] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[3]);
+        chipCounts[3] = chipCount;
         remaining = remaining % listCoinPrice[3];
 
-        finalIndex = (int)(remaining / listCoinPrice[2]);
-        tempList[2] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[2]);
+        chipCounts[2] = chipCount;
         remaining = remaining % listCoinPrice[2];
 
-        finalIndex = (int)(remaining / listCoinPrice[1]);
-        tempList[1] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[1]);
+        chipCounts[1] = chipCount;
         remaining = remaining % listCoinPrice[1];
 
-        finalIndex = (int)(remaining / listCoinPrice[0]);
-        tempList[0] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[0]);
+        chipCounts[0] = chipCount;
 
-        RefundBet(tempList);
+        RefundBet(chipCounts);
     }
 
     /// <summary>
@@ -389,23 +389,23 @@ using System;
     IEnumerator DoResetCurrentBet(Transform transform)
     {
         Vector3 destination = GameController.self.dealerChipPanel.position;
-        Vector3 tokenStartPosition = transform.position;
+        Vector3 startPosition = transform.position;
 
-        float tokenStartTime = Time.time;
-        float tokenJourneyLength = Vector3.Distance(tokenStartPosition, destination);
+        float startTime = Time.time;
+        float journeyLength = Vector3.Distance(startPosition, destination);
         float fracJourney = 0;
 
         yield return null;
         while (fracJourney < 1 && transform != null)
         {
-            float distCovered = (Time.time - tokenStartTime) * tokenJourneyLength;
-            fracJourney = distCovered / tokenJourneyLength;
+            float distCovered = (Time.time - startTime) * journeyLength;
+            fracJourney = distCovered / journeyLength;
             if (fracJourney > 0.99f)
             {
                 fracJourney = 1;
             }
 
-            transform.position = Vector3.Lerp(tokenStartPosition, destination, fracJourney);
+            transform.position = Vector3.Lerp(startPosition, destination, fracJourney);
             yield return null;
         }
         yield return null;
@@ -450,28 +450,28 @@ using System;
         ResetChip();
         long remaining = currentBet;
 
-        int[] tempList = new int[5];
-        int finalIndex = (int)(remaining / listCoinPrice[4]);
-        tempList[4] = finalIndex;
+        int[] chipCounts = new int[5];
+        int chipCount = (int)(remaining / listCoinPrice[4]);
+        chipCounts[4] = chipCount;
         remaining = remaining % listCoinPrice[4];
 
-        finalIndex = (int)(remaining / listCoinPrice[3]);
-        tempList[3] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[3]);
+        chipCounts[3] = chipCount;
         remaining = remaining % listCoinPrice[3];
 
-        finalIndex = (int)(remaining / listCoinPrice[2]);
-        tempList[2] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[2]);
+        chipCounts[2] = chipCount;
         remaining = remaining % listCoinPrice[2];
 
-        finalIndex = (int)(remaining / listCoinPrice[1]);
-        tempList[1] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[1]);
+        chipCounts[1] = chipCount;
         remaining = remaining % listCoinPrice[1];
 
-        finalIndex = (int)(remaining / listCoinPrice[0]);
-        tempList[0] = finalIndex;
+        chipCount = (int)(remaining / listCoinPrice[0]);
+        chipCounts[0] = chipCount;
 
         if (currentBet > 0)
-            ShowChip(tempList);
+            ShowChip(chipCounts);
 
         coin.text = "$" + App.GetFormatedNumber(coinValue);
 
@@ -511,28 +511,28 @@ using System;
             ResetChip();
             long remaining = currentBet;
 
-            int[] tempList = new int[5];
-            int finalIndex = (int)(remaining / listCoinPrice[4]);
-            tempList[4] = finalIndex;
+            int[] chipCounts = new int[5];
+            int chipCount = (int)(remaining / listCoinPrice[4]);
+            chipCounts[4] = chipCount;
             remaining = remaining % listCoinPrice[4];
 
-            finalIndex = (int)(remaining / listCoinPrice[3]);
-            tempList[3] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[3]);
+            chipCounts[3] = chipCount;
             remaining = remaining % listCoinPrice[3];
 
-            finalIndex = (int)(remaining / listCoinPrice[2]);
-            tempList[2] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[2]);
+            chipCounts[2] = chipCount;
             remaining = remaining % listCoinPrice[2];
 
-            finalIndex = (int)(remaining / listCoinPrice[1]);
-            tempList[1] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[1]);
+            chipCounts[1] = chipCount;
             remaining = remaining % listCoinPrice[1];
 
-            finalIndex = (int)(remaining / listCoinPrice[0]);
-            tempList[0] = finalIndex;
+            chipCount = (int)(remaining / listCoinPrice[0]);
+            chipCounts[0] = chipCount;
 
             if (currentBet > 0)
-                ShowChip(tempList);
+                ShowChip(chipCounts);
 
             coin.text = "$" + App.GetFormatedNumber(coinValue);
 
@@ -575,7 +575,7 @@ using System;
     {
         if (currentBet > 0)
         {
-            GameController.self.PlaySound(0);
+            GameController.self.PlaySound(GameController.SOUND_CHIP_BET);
 
             for (int i = 0; i < value; i++)
             {
@@ -626,15 +626,15 @@ using System;
     }
 
     /// <summary>
-    /// Here the action value is passed to SetActivate(int), which stores it in status.
+    /// The status is passed to SetActivate(int), which stores it.
     /// </summary>
-    public void SetSitting(int action, string idInput, string nameInput, long coinInput)
+    public void SetSitting(int statusInput, string idInput, string nameInput, long coinInput)
     {
         if (!IsExist())
             SetExist(true);
 
         isAI = false;
-        SetActivate(action);
+        SetActivate(statusInput);
 
         id = idInput;
         SetName(nameInput);
@@ -769,7 +769,7 @@ using System;
         {
             profilePicture.texture = defaultImageTexture;
         }
-        profilePicture.texture = App.MakeScalledTexture(tex, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+        profilePicture.texture = App.MakeScalledTexture(tex, profilePicture.texture.width, profilePicture.texture.height);
         tex = null;
 
         yield return null;
@@ -814,32 +814,32 @@ using System;
 
         switch (ListCard.self.cardResult)
         {
-            case 0:
-            case 1:
-            case 2:
-            case 3:
-            case 4:
+            case ListCard.RESULT_ROYALFLUSH:
+            case ListCard.RESULT_STRAIGHTFLUSH:
+            case ListCard.RESULT_4OFAKIND:
+            case ListCard.RESULT_FULLHOUSE:
+            case ListCard.RESULT_FLUSH:
                 {
                     tempMax = 1;
                     break;
                 }
-            case 5:
-            case 6:
+            case ListCard.RESULT_STRAIGHT:
+            case ListCard.RESULT_3OFAKIND:
                 {
                     tempMax = 0.95f;
                     break;
                 }
-            case 7:
+            case ListCard.RESULT_DUALPAIRS:
                 {
                     tempMax = 0.75f;
                     break;
                 }
-            case 8:
+            case ListCard.RESULT_PAIRS:
                 {
                     tempMax = 0.65f;
                     break;
                 }
-            case 9:
+            case ListCard.RESULT_HIGHCARD:
                 {
                     tempMax = 0.45f;
                     break;
@@ -988,7 +988,7 @@ using System;
             else if (currentTime > 7.5f && currentTime < 8f)
             {
                 if (!GameController.self.effectSound.isPlaying)
-                    GameController.self.PlaySoundEffect(1);
+                    GameController.self.PlaySoundEffect(GameController.SOUND_TIMER);
             }
         }
 
@@ -1001,7 +1001,7 @@ using System;
     public void FinishPlay()
     {
         status = STATUS_DONE;
-        action = 0;
+        action = ACTION_FOLD;
         HideCard();
         SetStatusText();
     }
@@ -1236,7 +1236,7 @@ using System;
         imageTexture = new Texture2D(2, 2);
         imageTexture.LoadImage(bytes);
 
-        profilePicture.texture = App.MakeScalledTexture(imageTexture, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+        profilePicture.texture = App.MakeScalledTexture(imageTexture, profilePicture.texture.width, profilePicture.texture.height);
     }
 
     /// <summary>
@@ -1252,7 +1252,7 @@ using System;
                    tempTexture = (Texture2D)profilePicture.texture;
                }
     
-               profilePicture.texture = App.MakeScalledTexture(texture, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+               profilePicture.texture = App.MakeScalledTexture(texture, profilePicture.texture.width, profilePicture.texture.height);
            }
     }
 
@@ -1281,7 +1281,7 @@ using System;
             imageTexture = new Texture2D(texture.width, texture.height, TextureFormat.RGB24, false, true);
             imageTexture.SetPixels(texture.GetPixels());
             imageTexture.Apply();
-            profilePicture.texture = App.MakeScalledTexture(imageTexture, (int)profilePicture.texture.width, (int)profilePicture.texture.height);
+            profilePicture.texture = App.MakeScalledTexture(imageTexture, profilePicture.texture.width, profilePicture.texture.height);
         }
     }
 
@@ -1340,19 +1340,19 @@ using System;
     }
 
     /// <summary>
-    /// The player's own seat that arrives already folded is not marked as playing. Every other seat
-    /// is. The action value is stored as status.
+    /// The player's own seat is not marked as playing when the status equals ACTION_FOLD. Every
+    /// other seat is. The value is stored as status.
     /// </summary>
-    public void SetActivate(int action)
+    public void SetActivate(int statusInput)
     {
-        if (action != PlayerItem.ACTION_FOLD || this.index != GameController.self.playerPosition)
+        if (statusInput != PlayerItem.ACTION_FOLD || this.index != GameController.self.playerPosition)
         {
             isPlaying = true;
         }
         profilePicture.gameObject.SetActive(true);
         sitGameObject.SetActive(false);
 
-        status = action;
+        status = statusInput;
     }
 
     public void AddChip(long val)
@@ -1750,7 +1750,7 @@ using System;
 
         switch (action)
         {
-            case (int)PlayerItem.ACTION_RAISE:
+            case ACTION_RAISE:
                 {
                     switch (App.language)
                     {
@@ -1769,7 +1769,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_ALL_IN:
+            case ACTION_ALL_IN:
                 {
                     switch (App.language)
                     {
@@ -1788,7 +1788,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_CALL:
+            case ACTION_CALL:
                 {
                     switch (App.language)
                     {
@@ -1807,7 +1807,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_CHECK:
+            case ACTION_CHECK:
                 {
                     switch (App.language)
                     {
@@ -1826,7 +1826,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_FOLD:
+            case ACTION_FOLD:
                 {
                     switch (App.language)
                     {
@@ -1845,7 +1845,7 @@ using System;
                     }
                     break;
                 }
-            case (int)PlayerItem.ACTION_NULL:
+            case ACTION_NULL:
                 {
                     switch (App.language)
                     {
