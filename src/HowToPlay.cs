@@ -643,7 +643,7 @@ public class HowToPlay : MonoBehaviour
 	void OnJoinedRoom()
 	{
 		//load scene
-		StartCoroutine(ChangeScene(3));
+		StartCoroutine(ChangeScene(App.SCENE_GAME));
 	}
 
 	/// <summary>
@@ -662,6 +662,6 @@ public class HowToPlay : MonoBehaviour
 		//close loading message create game failed
 		Loading.self.Close();
 
-		StartCoroutine(ChangeScene(1));
+		StartCoroutine(ChangeScene(App.SCENE_MENU));
 	}
 }

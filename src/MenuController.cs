@@ -119,7 +119,7 @@ public class MenuController : MonoBehaviour
 				WWW www = new WWW ("http://203.0.113.10/golden_poker/index.php/api/user/logout", form);
 				yield return www;
 				
-				yield return StartCoroutine (ChangeScene (0));
+				yield return StartCoroutine (ChangeScene (App.SCENE_LOGIN));
 				Loading.self.Close ();
 		}
 
@@ -131,55 +131,55 @@ public class MenuController : MonoBehaviour
 		public void DailyMission ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (15));
+				StartCoroutine (ChangeScene (App.SCENE_DAILYMISSION));
 		}
 
 		public void Achievement ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (14));
+				StartCoroutine (ChangeScene (App.SCENE_ACHIEVEMENT));
 		}
 
 		public void TapInteract ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (11));
+				StartCoroutine (ChangeScene (App.SCENE_INTERACT));
 		}
 
 		public void TapMessage ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (10));
+				StartCoroutine (ChangeScene (App.SCENE_MESSAGE));
 		}
 
 		public void TapEvent ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (9));
+				StartCoroutine (ChangeScene (App.SCENE_EVENT));
 		}
 
 		public void TapTool ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (8));
+				StartCoroutine (ChangeScene (App.SCENE_TOOL));
 		}
 
 		public void Profile ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (13));
+				StartCoroutine (ChangeScene (App.SCENE_DETAILPROFILE));
 		}
 		
 		public void AllUser()
 		{
 			audioSource.Play ();
-			StartCoroutine(ChangeScene(16));
+			StartCoroutine(ChangeScene(App.SCENE_ALL_USER));
 		}
 		
 		public void AllFeedback()
 		{
 			audioSource.Play ();
-			StartCoroutine(ChangeScene(17));
+			StartCoroutine(ChangeScene(App.SCENE_ALL_FEEDBACK));
 		}
 		
 		public void SetUserLanguage()
@@ -282,31 +282,31 @@ public class MenuController : MonoBehaviour
 		public void TapTable ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (2));
+				StartCoroutine (ChangeScene (App.SCENE_ROOM));
 		}
 
 		public void TapTournament ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (5));
+				StartCoroutine (ChangeScene (App.SCENE_TOURNAMENT));
 		}
 
 		public void TapHowToPlay ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (6));
+				StartCoroutine (ChangeScene (App.SCENE_HOWTOPLAY));
 		}
 		
 		public void Shop ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (7));
+				StartCoroutine (ChangeScene (App.SCENE_SHOP));
 		}
 
 		public void Help ()
 		{
 				audioSource.Play ();
-				StartCoroutine (ChangeScene (12));
+				StartCoroutine (ChangeScene (App.SCENE_SUPPORT));
 		}
 
 		public void Setting ()
@@ -314,12 +314,12 @@ public class MenuController : MonoBehaviour
 				audioSource.Play ();
 				SettingController.fromGame = true;
 				SettingController.ROOM_ID = null;
-				StartCoroutine (ChangeScene (4));
+				StartCoroutine (ChangeScene (App.SCENE_SETTING));
 		}
 
 		void OnJoinedRoom ()
 		{
-				StartCoroutine (ChangeScene (3));
+				StartCoroutine (ChangeScene (App.SCENE_GAME));
 		}
 
 		void OnPhotonJoinRoomFailed (object[] codeAndMsg)

@@ -100,7 +100,7 @@ public class RoomController : MonoBehaviour
     void OnJoinedRoom()
     {
         Debug.Log("on joined room");
-        StartCoroutine(ChangeScene(3));
+        StartCoroutine(ChangeScene(App.SCENE_GAME));
     }
 
     public void SetRoomListController(RoomListController controller)
@@ -154,7 +154,7 @@ public class RoomController : MonoBehaviour
     public void AddCoin()
     {
         audioSource.Play();
-        StartCoroutine(ChangeScene(7));
+        StartCoroutine(ChangeScene(App.SCENE_SHOP));
     }
 
     public void Vip()
@@ -166,7 +166,7 @@ public class RoomController : MonoBehaviour
     public void Back()
     {
         audioSource.Play();
-        StartCoroutine(ChangeScene(1));
+        StartCoroutine(ChangeScene(App.SCENE_MENU));
     }
 
     public void ListSelected(Text text)

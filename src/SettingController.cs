@@ -146,9 +146,9 @@ public class SettingController : MonoBehaviour {
 		if(ROOM_ID == null) {
 			/* Scene lobby dan game awal */
 			if(fromGame) {
-				StartCoroutine(ChangeScene(1));
+				StartCoroutine(ChangeScene(App.SCENE_MENU));
 			}else {
-				StartCoroutine(ChangeScene(0));
+				StartCoroutine(ChangeScene(App.SCENE_LOGIN));
 			}
 		}else {
 			/* hanya close setting */

@@ -31,7 +31,7 @@ public class ToolController : MonoBehaviour {
 
     public void Back() {
         audioSource.Play();
-        StartCoroutine(ChangeScene(7));
+        StartCoroutine(ChangeScene(App.SCENE_SHOP));
     }
 
     IEnumerator DoGetTools() {

@@ -56,7 +56,7 @@ public class TournamentController : MonoBehaviour
 
     public void Back() {
         audioSource.Play();
-        StartCoroutine(ChangeScene(1));
+        StartCoroutine(ChangeScene(App.SCENE_MENU));
     }
 
     public void PopSetting() {

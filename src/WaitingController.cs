@@ -67,6 +67,6 @@ public class WaitingController : MonoBehaviour
         if (!PhotonNetwork.isMasterClient) {
             yield return new WaitForSeconds(2f);
         }
-        StartCoroutine(ChangeScene(3));
+        StartCoroutine(ChangeScene(App.SCENE_GAME));
     }
 }
