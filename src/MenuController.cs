@@ -48,13 +48,13 @@ public class MenuController : MonoBehaviour
 		{
 			switch(App.language)
 			{
-			case 1:
+			case App.LANGUAGE_BAHASA:
 				winLose.text = "MENANG : " + App.totalWin + " , KALAH : " + App.totalLose;
 				break;
-			case 0:
+			case App.LANGUAGE_ENGLISH:
 				winLose.text = "WIN : " + App.totalWin + " , LOSE : " + App.totalLose;
 				break;
-			case 2:
+			case App.LANGUAGE_CHINESE:
 				winLose.text = "赢 : " + App.totalWin + " , 输 : " + App.totalLose;
 				break;
 			}
@@ -76,13 +76,13 @@ public class MenuController : MonoBehaviour
 				string levelText = string.Empty;
 				switch(App.language)
 				{
-				case 1:
+				case App.LANGUAGE_BAHASA:
 					levelText = "TINGKATAN : ";
 					break;
-				case 0:
+				case App.LANGUAGE_ENGLISH:
 					levelText = "LEVEL : ";
 					break;
-				case 2:
+				case App.LANGUAGE_CHINESE:
 					levelText = "级别 : ";
 					break;
 				}

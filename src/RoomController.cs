@@ -268,13 +268,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_BEGINER:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Beginer";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Pemula";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }
@@ -286,13 +286,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_BASIC:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Basic";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Dasar";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }
@@ -304,13 +304,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_ADVANCE:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Advance";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Lanjut";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }
@@ -322,13 +322,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_NATIVE:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Expert";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Ahli";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }

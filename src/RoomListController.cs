@@ -104,13 +104,13 @@ public class RoomListController : MonoBehaviour {
 		if (App.chip <= min) {
 			string message = string.Empty;
 			switch (App.language) {
-			case 0 :
+			case App.LANGUAGE_ENGLISH :
 				message = "You dont have sufficient chip to join this room";
 				break;
-			case 1 :
+			case App.LANGUAGE_BAHASA :
 				message = "Kamu tidak punya chip yang cukup untuk bergabung dengan ruangan ini";
 				break;
-			case 2 :
+			case App.LANGUAGE_CHINESE :
 				message = "cang cing cong";
 				break;
 			}
@@ -155,13 +155,13 @@ public class RoomListController : MonoBehaviour {
 			if(jsonObject["STATUS_ROOM"].AsInt == 0) {
 				
 				switch(App.language) {
-				case 1 :
+				case App.LANGUAGE_BAHASA :
 					result = "Anda tidak bisa mengikuti turnamen ini";
 					break;
-				case 0 :
+				case App.LANGUAGE_ENGLISH :
 					result = "You cant join this tournament";
 					break;
-				case 2 :
+				case App.LANGUAGE_CHINESE :
 					result = "cing cong";
 					break;
 				}
