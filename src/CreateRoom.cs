@@ -142,7 +142,7 @@ public class CreateRoom : MonoBehaviour
 					int.Parse (GetBig ()), 
 					int.Parse (GetMin ()), 
 					int.Parse (GetMax ()), 
-					2,
+					GameController.PLAYING_MODE_VIP,
 					(friendInvitation.GetFriendNumber () + 1));
 
 				www.Dispose ();

@@ -57,7 +57,7 @@ public class RoomListController : MonoBehaviour {
 		maxPlayer = maxPlayerInput;
 		
 		playerNumber.minValue = 0;
-		playerNumber.maxValue = (float)maxPlayer;
+		playerNumber.maxValue = maxPlayer;
 		playerNumber.value = 0;
 		
 		button.onClick.AddListener(
@@ -89,7 +89,7 @@ public class RoomListController : MonoBehaviour {
 		this.maxPlayer = maxPlayerInput;
 		
 		playerNumber.minValue = 0;
-		playerNumber.maxValue = (float)maxPlayer;
+		playerNumber.maxValue = maxPlayer;
 		playerNumber.value = 0;
 		
 		button.onClick.AddListener(
@@ -170,7 +170,7 @@ public class RoomListController : MonoBehaviour {
 				Toast.self.Show(result);
 			}else {
 				TournamentController.self.SetRoomListController(this);
-				GameController.InitParam(roomId,roomName, little, big, min, max, 1, maxPlayer);
+				GameController.InitParam(roomId,roomName, little, big, min, max, GameController.PLAYING_MODE_TOURNAMENT, maxPlayer);
 				PhotonNetwork.JoinRoom(roomId);
 			}
 		}else {
@@ -214,24 +214,24 @@ public class RoomListController : MonoBehaviour {
 		
 		if(gameObject.activeSelf) {
 			switch(settingIndex) {
-			case -1 :
+			case RoomController.SETTING_NONE :
 				break;
-			case 0 :
+			case RoomController.SETTING_9PLAYERS :
 				if(maxPlayer != 9) {
 					gameObject.SetActive(false);
 				}
 				break;
-			case 1 :
+			case RoomController.SETTING_FULL :
 				if(currentPlayer != maxPlayer) {
 					gameObject.SetActive(false);
 				}
 				break;
-			case 2 :
+			case RoomController.SETTING_EMPTY :
 				if(currentPlayer != 0) {
 					gameObject.SetActive(false);
 				}
 				break;
-			case 3 :
+			case RoomController.SETTING_OTHERS :
 				if(maxPlayer == 9 || currentPlayer == maxPlayer || currentPlayer == 0) {
 					gameObject.SetActive(false);
 				}
