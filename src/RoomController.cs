@@ -462,9 +462,9 @@ public class RoomController : MonoBehaviour
                     Destroy(child.gameObject);
                 }
 
-                GameObject temp = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
-                temp.transform.SetParent(contentParent, false);
-                RoomListController rlc = temp.GetComponent<RoomListController>();
+                GameObject item = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
+                item.transform.SetParent(contentParent, false);
+                RoomListController rlc = item.GetComponent<RoomListController>();
                 rlc.SetInfo(jsonObject["ROOM_ID"], jsonObject["ROOM_TYPE"], jsonObject["ROOM_NAME"], jsonObject["ROOM_STATUS"].AsInt, jsonObject["BUYIN_MIN"].AsLong, jsonObject["BUYIN_MAX"].AsLong, jsonObject["STAKES_MIN"].AsLong, jsonObject["STAKES_MAX"].AsLong, jsonObject["MAX_PLAYER"].AsInt, jsonObject["PLAYSPEED_POKER"].AsInt, jsonObject["USER_VIP_ID"], jsonObject["LOCKED_FLAG"].AsInt, jsonObject["CREATED_DT"], jsonObject["TIP_DEALER"].AsInt, jsonObject["VIP_FLAG"].AsInt);
                 listRoom = new RoomListController[1];
                 listRoom[0] = rlc;
@@ -482,9 +482,9 @@ public class RoomController : MonoBehaviour
                 for (int i = 0; i < jsonArray.Count; i++)
                 {
                     SimpleJSON.JSONNode jsonObject = jsonArray[i];
-                    GameObject temp = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
-                    temp.transform.SetParent(contentParent, false);
-                    RoomListController rlc = temp.GetComponent<RoomListController>();
+                    GameObject item = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
+                    item.transform.SetParent(contentParent, false);
+                    RoomListController rlc = item.GetComponent<RoomListController>();
                     rlc.SetInfo(jsonObject["ROOM_ID"], jsonObject["ROOM_TYPE"], jsonObject["ROOM_NAME"], jsonObject["ROOM_STATUS"].AsInt, jsonObject["BUYIN_MIN"].AsLong, jsonObject["BUYIN_MAX"].AsLong, jsonObject["STAKES_MIN"].AsLong, jsonObject["STAKES_MAX"].AsLong, jsonObject["MAX_PLAYER"].AsInt, jsonObject["PLAYSPEED_POKER"].AsInt, jsonObject["USER_VIP_ID"], jsonObject["LOCKED_FLAG"].AsInt, jsonObject["CREATED_DT"], jsonObject["TIP_DEALER"].AsInt, jsonObject["VIP_FLAG"].AsInt);
                     listRoom[i] = rlc;
                 }

@@ -218,8 +218,8 @@ public class TournamentController : MonoBehaviour
 
                 GameObject item = (GameObject) Instantiate(Resources.Load("Prefabs/RoomList"));
                 item.transform.SetParent(contentParent, false);
-                RoomListController roomListController = item.GetComponent<RoomListController>();
-                roomListController.SetInfo(
+                RoomListController rlc = item.GetComponent<RoomListController>();
+                rlc.SetInfo(
                         jsonObject["ROOM_ID"],
                         jsonObject["ROOM_TYPE"],
                         jsonObject["ROOM_NAME"],
@@ -239,10 +239,10 @@ public class TournamentController : MonoBehaviour
                         jsonObject["TIP_DEALER"].AsInt,
                         jsonObject["VIP_FLAG"].AsInt
                         );
-                roomListController.isTournament = true;
+                rlc.isTournament = true;
 
                 listRoom = new RoomListController[1];
-                listRoom[0] = roomListController;
+                listRoom[0] = rlc;
 
             } else if (result.StartsWith("[")) {
                 JSONNode jsonArray = JSON.Parse(result);
@@ -260,8 +260,8 @@ public class TournamentController : MonoBehaviour
 
                     GameObject item = (GameObject) Instantiate(Resources.Load("Prefabs/RoomList"));
                     item.transform.SetParent(contentParent, false);
-                    RoomListController roomListController = item.GetComponent<RoomListController>();
-                    roomListController.SetInfo(
+                    RoomListController rlc = item.GetComponent<RoomListController>();
+                    rlc.SetInfo(
                             jsonObject["ROOM_ID"],
                             jsonObject["ROOM_TYPE"],
                             jsonObject["ROOM_NAME"],
@@ -281,9 +281,9 @@ public class TournamentController : MonoBehaviour
                             jsonObject["TIP_DEALER"].AsInt,
                             jsonObject["VIP_FLAG"].AsInt
                             );
-                    roomListController.isTournament = true;
+                    rlc.isTournament = true;
 
-                    listRoom[i] = roomListController;
+                    listRoom[i] = rlc;
 
 
                 }
