@@ -26,9 +26,7 @@ public class Brightness : MonoBehaviour
 	public static float brightnessValue = 1.0f;
 
 	public void SetBrightness(int value){
-		float f = (value*0.01f);
-
-		SetBrightness(f);
+		SetBrightness(value*0.01f);
 	}
 
 	public void SetBrightness(float value)
@@ -56,12 +54,12 @@ public class Brightness : MonoBehaviour
 				// request running.
 				if (saveRoutine != null)
 					StopCoroutine(saveRoutine);
-				saveRoutine = StartCoroutine(SetBrightness());
+				saveRoutine = StartCoroutine(DoSetBrightness());
 			}
 		}
 	}
 
-	private IEnumerator SetBrightness()
+	private IEnumerator DoSetBrightness()
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("user_id", App.userId);        
