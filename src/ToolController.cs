@@ -13,11 +13,11 @@ public class ToolController : MonoBehaviour {
         self = this;
         StopCoroutine(DoGetTools());
         StartCoroutine(DoGetTools());
-        coin.text = @App.GetFormatedNumber(App.coin);
+        coin.text = App.GetFormatedNumber(App.coin);
     }
 
     public void SetCoin() {
-        coin.text = @App.GetFormatedNumber(App.coin);
+        coin.text = App.GetFormatedNumber(App.coin);
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class ToolsUserItem : MonoBehaviour
         yield return www;
 
         if (www.error == null) {
-            image.texture = App.MakeScalledTexture(www.texture, (int) image.texture.width, (int) image.texture.height);
+            image.texture = App.MakeScalledTexture(www.texture, image.texture.width, image.texture.height);
         }
     }
 
