@@ -121,9 +121,8 @@ public class CreateRoom : MonoBehaviour
 		form.AddField ("locked_flag", "1");
 		form.AddField ("tip_dealer", "1");
 		form.AddField ("vip_flag", "1");
-		string url = "http://203.0.113.10/golden_poker/index.php/api/user/create_room_vip";
 
-		WWW www = new WWW (url, form);
+		WWW www = new WWW ("http://203.0.113.10/golden_poker/index.php/api/user/create_room_vip", form);
 		yield return www;
 
 		if (www.error == null) {
@@ -131,10 +130,9 @@ public class CreateRoom : MonoBehaviour
 			Debug.Log (result);
 
 			var jsonObject = JSON.Parse (result);
-			bool isSuccess = jsonObject ["return"].AsBool;
 
-			if (isSuccess) {
-				string roomId = (string)jsonObject ["room_id"];
+			if (jsonObject ["return"].AsBool) {
+				string roomId = jsonObject ["room_id"];
 
 				GameController.InitParam (roomId, 
 					GetRoomName (), 

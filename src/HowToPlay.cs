@@ -555,11 +555,11 @@ public class HowToPlay : MonoBehaviour
 				{
 					JSONNode jsonObject = JSON.Parse(result);
 					
-					roomId = (string)jsonObject["ROOM_ID"];
-					roomType = (string)jsonObject["ROOM_TYPE"];
+					roomId = jsonObject["ROOM_ID"];
+					roomType = jsonObject["ROOM_TYPE"];
 					// This assigns the component's own name property, and that value is also
 					// passed to InitParam as the room name.
-					name = (string)jsonObject["ROOM_NAME"];
+					name = jsonObject["ROOM_NAME"];
 					roomStatus = jsonObject["ROOM_STATUS"].AsInt;
 					little = jsonObject["STAKES_MIN"].AsLong;
 					big = jsonObject["STAKES_MAX"].AsLong;
@@ -567,9 +567,9 @@ public class HowToPlay : MonoBehaviour
 					max = jsonObject["BUYIN_MAX"].AsLong;
 					maxPlayer = jsonObject["MAX_PLAYER"].AsInt;
 					playspeedPoker = jsonObject["PLAYSPEED_POKER"].AsInt;
-					userVipId = (string)jsonObject["USER_VIP_ID"];
+					userVipId = jsonObject["USER_VIP_ID"];
 					lockedFlag = jsonObject["LOCKED_FLAG"].AsInt;
-					createdDate = (string)jsonObject["CREATED_DT"];
+					createdDate = jsonObject["CREATED_DT"];
 					tipDealer = jsonObject["TIP_DEALER"].AsInt;
 					vipFlag = jsonObject["VIP_FLAG"].AsInt;
 					
@@ -577,7 +577,7 @@ public class HowToPlay : MonoBehaviour
 					// loads the game scene.
 					GameController.InitParam(roomId, name, little, big, min, max);
 
-					PhotonNetwork.JoinRoom((string)jsonObject["ROOM_ID"]);
+					PhotonNetwork.JoinRoom(jsonObject["ROOM_ID"]);
 				}
 				else if (result.StartsWith("["))
 				{
@@ -588,9 +588,9 @@ public class HowToPlay : MonoBehaviour
 					
 					JSONNode jsonObject = jsonArray[random];
 					
-					roomId = (string)jsonObject["ROOM_ID"];
-					roomType = (string)jsonObject["ROOM_TYPE"];
-					name = (string)jsonObject["ROOM_NAME"];
+					roomId = jsonObject["ROOM_ID"];
+					roomType = jsonObject["ROOM_TYPE"];
+					name = jsonObject["ROOM_NAME"];
 					roomStatus = jsonObject["ROOM_STATUS"].AsInt;
 					little = jsonObject["STAKES_MIN"].AsLong;
 					big = jsonObject["STAKES_MAX"].AsLong;
@@ -598,15 +598,15 @@ public class HowToPlay : MonoBehaviour
 					max = jsonObject["BUYIN_MAX"].AsLong;
 					maxPlayer = jsonObject["MAX_PLAYER"].AsInt;
 					playspeedPoker = jsonObject["PLAYSPEED_POKER"].AsInt;
-					userVipId = (string)jsonObject["USER_VIP_ID"];
+					userVipId = jsonObject["USER_VIP_ID"];
 					lockedFlag = jsonObject["LOCKED_FLAG"].AsInt;
-					createdDate = (string)jsonObject["CREATED_DT"];
+					createdDate = jsonObject["CREATED_DT"];
 					tipDealer = jsonObject["TIP_DEALER"].AsInt;
 					vipFlag = jsonObject["VIP_FLAG"].AsInt;
 					
 					GameController.InitParam(roomId, name, little, big, min, max);
 
-					PhotonNetwork.JoinRoom((string)jsonObject["ROOM_ID"]);
+					PhotonNetwork.JoinRoom(jsonObject["ROOM_ID"]);
 				}
 			}
 			catch(UnityException ex)
@@ -628,7 +628,7 @@ public class HowToPlay : MonoBehaviour
 	{
 		try
 		{
-			NetworkManager.CreateRoom(roomId, (little)+"", (big)+"", (min)+"", (max)+"", "1");
+			NetworkManager.CreateRoom(roomId, little+"", big+"", min+"", max+"", "1");
 			Loading.self.Open();
 		}
 		catch(UnityException)

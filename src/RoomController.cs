@@ -432,7 +432,7 @@ public class RoomController : MonoBehaviour
             SimpleJSON.JSONNode jsonObject = SimpleJSON.JSON.Parse(result);
             if (jsonObject["return"].AsBool)
             {
-                GameController.InitParam((string)jsonObject["room_id"], createRoom.GetRoomName(), int.Parse(createRoom.GetLittle()), int.Parse(createRoom.GetBig()), int.Parse(createRoom.GetMin()), int.Parse(createRoom.GetMax()));
+                GameController.InitParam(jsonObject["room_id"], createRoom.GetRoomName(), int.Parse(createRoom.GetLittle()), int.Parse(createRoom.GetBig()), int.Parse(createRoom.GetMin()), int.Parse(createRoom.GetMax()));
             }
         }
         else
