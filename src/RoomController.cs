@@ -100,7 +100,7 @@ public class RoomController : MonoBehaviour
     void OnJoinedRoom()
     {
         Debug.Log("on joined room");
-        StartCoroutine(ChangeScene(3));
+        StartCoroutine(ChangeScene(App.SCENE_GAME));
     }
 
     public void SetRoomListController(RoomListController controller)
@@ -154,7 +154,7 @@ public class RoomController : MonoBehaviour
     public void AddCoin()
     {
         audioSource.Play();
-        StartCoroutine(ChangeScene(7));
+        StartCoroutine(ChangeScene(App.SCENE_SHOP));
     }
 
     public void Vip()
@@ -166,7 +166,7 @@ public class RoomController : MonoBehaviour
     public void Back()
     {
         audioSource.Play();
-        StartCoroutine(ChangeScene(1));
+        StartCoroutine(ChangeScene(App.SCENE_MENU));
     }
 
     public void ListSelected(Text text)
@@ -268,13 +268,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_BEGINER:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Beginer";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Pemula";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }
@@ -286,13 +286,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_BASIC:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Basic";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Dasar";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }
@@ -304,13 +304,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_ADVANCE:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Advance";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Lanjut";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }
@@ -322,13 +322,13 @@ public class RoomController : MonoBehaviour
                 case LEVEL_NATIVE:
                     switch (App.language)
                     {
-                        case 0:
+                        case App.LANGUAGE_ENGLISH:
                             levelText.text = "Expert";
                             break;
-                        case 1:
+                        case App.LANGUAGE_BAHASA:
                             levelText.text = "Ahli";
                             break;
-                        case 2:
+                        case App.LANGUAGE_CHINESE:
                             levelText.text = "Cing cong";
                             break;
                     }
@@ -432,7 +432,7 @@ public class RoomController : MonoBehaviour
             SimpleJSON.JSONNode jsonObject = SimpleJSON.JSON.Parse(result);
             if (jsonObject["return"].AsBool)
             {
-                GameController.InitParam((string)jsonObject["room_id"], createRoom.GetRoomName(), int.Parse(createRoom.GetLittle()), int.Parse(createRoom.GetBig()), int.Parse(createRoom.GetMin()), int.Parse(createRoom.GetMax()));
+                GameController.InitParam(jsonObject["room_id"], createRoom.GetRoomName(), int.Parse(createRoom.GetLittle()), int.Parse(createRoom.GetBig()), int.Parse(createRoom.GetMin()), int.Parse(createRoom.GetMax()));
             }
         }
         else
@@ -462,9 +462,9 @@ public class RoomController : MonoBehaviour
                     Destroy(child.gameObject);
                 }
 
-                GameObject temp = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
-                temp.transform.SetParent(contentParent, false);
-                RoomListController rlc = temp.GetComponent<RoomListController>();
+                GameObject item = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
+                item.transform.SetParent(contentParent, false);
+                RoomListController rlc = item.GetComponent<RoomListController>();
                 rlc.SetInfo(jsonObject["ROOM_ID"], jsonObject["ROOM_TYPE"], jsonObject["ROOM_NAME"], jsonObject["ROOM_STATUS"].AsInt, jsonObject["BUYIN_MIN"].AsLong, jsonObject["BUYIN_MAX"].AsLong, jsonObject["STAKES_MIN"].AsLong, jsonObject["STAKES_MAX"].AsLong, jsonObject["MAX_PLAYER"].AsInt, jsonObject["PLAYSPEED_POKER"].AsInt, jsonObject["USER_VIP_ID"], jsonObject["LOCKED_FLAG"].AsInt, jsonObject["CREATED_DT"], jsonObject["TIP_DEALER"].AsInt, jsonObject["VIP_FLAG"].AsInt);
                 listRoom = new RoomListController[1];
                 listRoom[0] = rlc;
@@ -482,9 +482,9 @@ public class RoomController : MonoBehaviour
                 for (int i = 0; i < jsonArray.Count; i++)
                 {
                     SimpleJSON.JSONNode jsonObject = jsonArray[i];
-                    GameObject temp = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
-                    temp.transform.SetParent(contentParent, false);
-                    RoomListController rlc = temp.GetComponent<RoomListController>();
+                    GameObject item = (GameObject)Instantiate(Resources.Load("Prefabs/RoomList"));
+                    item.transform.SetParent(contentParent, false);
+                    RoomListController rlc = item.GetComponent<RoomListController>();
                     rlc.SetInfo(jsonObject["ROOM_ID"], jsonObject["ROOM_TYPE"], jsonObject["ROOM_NAME"], jsonObject["ROOM_STATUS"].AsInt, jsonObject["BUYIN_MIN"].AsLong, jsonObject["BUYIN_MAX"].AsLong, jsonObject["STAKES_MIN"].AsLong, jsonObject["STAKES_MAX"].AsLong, jsonObject["MAX_PLAYER"].AsInt, jsonObject["PLAYSPEED_POKER"].AsInt, jsonObject["USER_VIP_ID"], jsonObject["LOCKED_FLAG"].AsInt, jsonObject["CREATED_DT"], jsonObject["TIP_DEALER"].AsInt, jsonObject["VIP_FLAG"].AsInt);
                     listRoom[i] = rlc;
                 }

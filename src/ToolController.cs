@@ -13,11 +13,11 @@ public class ToolController : MonoBehaviour {
         self = this;
         StopCoroutine(DoGetTools());
         StartCoroutine(DoGetTools());
-        coin.text = @App.GetFormatedNumber(App.coin);
+        coin.text = App.GetFormatedNumber(App.coin);
     }
 
     public void SetCoin() {
-        coin.text = @App.GetFormatedNumber(App.coin);
+        coin.text = App.GetFormatedNumber(App.coin);
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ public class ToolController : MonoBehaviour {
 
     public void Back() {
         audioSource.Play();
-        StartCoroutine(ChangeScene(7));
+        StartCoroutine(ChangeScene(App.SCENE_SHOP));
     }
 
     IEnumerator DoGetTools() {
