@@ -218,8 +218,8 @@ public class TournamentController : MonoBehaviour
 
                 GameObject item = (GameObject) Instantiate(Resources.Load("Prefabs/RoomList"));
                 item.transform.SetParent(contentParent, false);
-                RoomListController rlc = item.GetComponent<RoomListController>();
-                rlc.SetInfo(
+                RoomListController row = item.GetComponent<RoomListController>();
+                row.SetInfo(
                         jsonObject["ROOM_ID"],
                         jsonObject["ROOM_TYPE"],
                         jsonObject["ROOM_NAME"],
@@ -239,10 +239,10 @@ public class TournamentController : MonoBehaviour
                         jsonObject["TIP_DEALER"].AsInt,
                         jsonObject["VIP_FLAG"].AsInt
                         );
-                rlc.isTournament = true;
+                row.isTournament = true;
 
                 listRoom = new RoomListController[1];
-                listRoom[0] = rlc;
+                listRoom[0] = row;
 
             } else if (result.StartsWith("[")) {
                 JSONNode jsonArray = JSON.Parse(result);
@@ -260,8 +260,8 @@ public class TournamentController : MonoBehaviour
 
                     GameObject item = (GameObject) Instantiate(Resources.Load("Prefabs/RoomList"));
                     item.transform.SetParent(contentParent, false);
-                    RoomListController rlc = item.GetComponent<RoomListController>();
-                    rlc.SetInfo(
+                    RoomListController row = item.GetComponent<RoomListController>();
+                    row.SetInfo(
                             jsonObject["ROOM_ID"],
                             jsonObject["ROOM_TYPE"],
                             jsonObject["ROOM_NAME"],
@@ -281,9 +281,9 @@ public class TournamentController : MonoBehaviour
                             jsonObject["TIP_DEALER"].AsInt,
                             jsonObject["VIP_FLAG"].AsInt
                             );
-                    rlc.isTournament = true;
+                    row.isTournament = true;
 
-                    listRoom[i] = rlc;
+                    listRoom[i] = row;
 
 
                 }
